@@ -1,0 +1,7 @@
+namespace DeleteDataRecover.ViewModels
+{
+    public partial class ScanDataViewModel
+    {
+
+    }
+}

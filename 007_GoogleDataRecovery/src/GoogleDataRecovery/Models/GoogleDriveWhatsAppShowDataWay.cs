@@ -1,0 +1,13 @@
+namespace GoogleDataRecovery.Models
+{
+    public enum GoogleDriveWhatsAppShowDataWay
+    {
+        /// <summary>
+        /// Same members in the same order as ShowDataType.
+        /// </summary>
+        None,
+        Chat,
+        Image,
+        Grid
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Text.RegularExpressions;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using AppService.Component;
+using AppService.Component.ViewModel;
+using AppService.Core;
+using AppService.VVM;
+using AppService.Updater;
+using GoogleDataRecovery.Core;
+using GoogleDataRecovery.Core.ComObj;
+using GoogleDataRecovery.ViewModels;
+using TS.Common.Helpers;
+using static GoogleDataRecovery.Core.Enums.Enums;
+using GoogleDataRecovery.Controls;
+using GoogleDataRecovery.Dialogs;
+using GoogleDataRecovery.Helper;
+using TS.UI.Presentations;
+
+using System.Windows.Media.Animation;
+using System.Windows.Resources;
+using TS.Common;
+using GoogleDataRecovery.Models;
+using TS.MvvmLight;
+using TS.MvvmLight.Messaging;
+using TS.UI.Dialogs;
+using AndroidDataNetServer;
+using UltData_Android.Helper;
+
+namespace GoogleDataRecovery.Views
+{
+    /// <summary>
+    /// WhatsAppDataDownloadView.xaml 的交互逻辑
+    /// </summary>
+    public partial class WhatsAppDataDownloadView
+    {
+
+
+        private string _legalDecyptKey;
+        
+
+
+        #region 构造函数
+
+        /// <summary>
+        /// 初始化
+        /// </summary>
+        public WhatsAppDataDownloadView()
+        {
+            InitializeComponent();
+        }
+
+
+        #endregion
+
+        #region 事件处理
+
+        /// <summary>
+        /// 找回密钥再次输入验证，只能输入16进制数
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void TxtDecryptKey_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            TextBox tb = sender as TextBox;
+            if (tb == null) return;
+
+            var index = tb.SelectionStart;
+            var str = tb.Text.Replace(" ", "");
+            if (string.IsNullOrEmpty(str))
+            {
+                tb.SelectionStart = index;
+                return;
+            }
+            string rstr = "";
+
+            // The loop runs counter + 1 times. When the length is an exact multiple of 4, the last
+            // pass takes a zero-length substring, which is harmless.
+            var counter = str.Length / 4;
+            for (var i = 0; i <= counter; i++)
+            {
+                var length = str.Length - (i * 4);
+                var step = 4;
+                var spaceStr = " ";
+                if (length < 4)
+                {
+                    step = length;
+                    spaceStr = "";
+                }
+
+                rstr += str.Substring(i * 4, step) + spaceStr;
+            }
+            tb.Text = rstr.Trim();
+            _legalDecyptKey = tb.Text;
+
+            // The caret is moved one past its old index, to step over an inserted space. If that
+            // would land at or near the end, it goes to the end instead.
+            if (rstr.Length - index > 1)
+            {
+                tb.SelectionStart = index + 1;
+                return;
+            }
+            tb.SelectionStart = rstr.Length;
+        }
+
+        private void TxtDecryptKey_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        {
+            // Only hex characters are accepted from typing. Pasted text does not pass through this
+            // event, so the TextChanged handler only strips spaces.
+            e.Handled = !Regex.IsMatch(e.Text, "^[A-Fa-f0-9]+$");
+        }
+   
+        #endregion
+
+       
+    }
+}

@@ -1,0 +1,12 @@
+namespace TSAndroidRecovery.ViewModel
+{
+    /// <summary>
+    /// Shared static values with no synchronisation.
+    /// </summary>
+    public static class GetCurrentModelHelper
+    {
+        public static int pullCounts { get; set; }
+
+        public static string currentModelName="DeviceModel";
+    }
+}

@@ -1,0 +1,10 @@
+namespace WeChatDataRecover.Helper.ChatSessionSerializer
+{
+    public interface IChatElement
+    {
+        /// <summary>
+        /// Returns the chat as an Element for serialization.
+        /// </summary>
+        Element GetElement();
+    }
+}

@@ -1,0 +1,12 @@
+namespace WhatsApp.Helper
+{
+    public enum BackupWay
+    {
+        /// <summary>
+        /// None is 0; the other two name the backup method.
+        /// </summary>
+        None,
+        WhatsappBackup,
+        Downgrade
+    }
+}

@@ -1,0 +1,12 @@
+namespace WhatsApp.Helper
+{
+    public enum Crypt15DecryptWay
+    {
+        /// <summary>
+        /// None is 0; decryption uses either a key or a password.
+        /// </summary>
+        None,
+        Key,
+        Password
+    }
+}

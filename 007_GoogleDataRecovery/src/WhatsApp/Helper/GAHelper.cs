@@ -1,0 +1,9 @@
+namespace WhatsApp.Helper
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class GAHelper
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace WhatsApp.ViewModels
+{
+    public enum RunStatus
+    {
+        /// <summary>
+        /// None is 0, before the task starts.
+        /// </summary>
+        None,
+        Running,
+        Success,
+        Fail
+    }
+}

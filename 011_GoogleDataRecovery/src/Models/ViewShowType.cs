@@ -1,0 +1,12 @@
+using AppService.Messenger;
+
+namespace GoogleDataRecovery.Models
+{
+    /// <summary>
+    /// Empty class with no members or state.
+    /// </summary>
+    public class ViewShowType
+    {
+    }
+
+}
