@@ -6,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using TSAndroidRecovery.ViewModel;
 
 namespace DeleteDataRecover.Helper
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 
-namespace TSAndroidRecovery.ViewModel
+namespace DeleteDataRecover.Helper
 {
     /// <summary>
     /// The process-wide set of data types the user selected. Each type appears at most once.

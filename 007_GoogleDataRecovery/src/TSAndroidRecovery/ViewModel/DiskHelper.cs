@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Management;
 
-namespace TSAndroidRecovery.ViewModel
+namespace DeleteDataRecover.Helper
 {
     public static class DiskHelper
     {

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Threading;
 
-namespace TSAndroidRecovery.ViewModel
+namespace DeleteDataRecover.Helper
 {
     public class DispatcherHelper
     {

@@ -1,4 +1,4 @@
-namespace TSAndroidRecovery.ViewModel
+namespace DeleteDataRecover.Helper
 {
     /// <summary>
     /// Shared static values with no synchronisation.
