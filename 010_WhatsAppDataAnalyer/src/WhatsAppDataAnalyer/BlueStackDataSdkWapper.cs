@@ -19,6 +19,8 @@ namespace WhatsAppDataAnalyer
         /// SYSTEM_MAX counts the real values and is not a system of its own.
         /// </summary>
         SYSTEM_MAX          = 0x2,
+        WADA_SYSTEM_ANDROID      = SYSTEM_ANDROID,
+        WADA_SYSTEM_TYPE_IPHONE  = SYSTEM_IOS,
     };
     /// <summary>
     /// 扫描的数据类型
@@ -39,6 +41,8 @@ namespace WhatsAppDataAnalyer
         /// DATA_TYPE_MAX counts the real values and is not a data type of its own.
         /// </summary>
         DATA_TYPE_MAX           = 0xA,
+        WADA_DATA_WHATSAPP      = DATA_TYPE_WHATSAPP,
+        WADA_DATA_IM            = DATA_TYPE_WECHAT,     // 即时通讯(微信)
     };
     /// <summary>
     /// 扫描的数据结果范围
@@ -52,6 +56,9 @@ namespace WhatsAppDataAnalyer
         /// SCAN_RANGE_MAX counts the real values and is not a scan range of its own.
         /// </summary>
         SCAN_RANGE_MAX     = 0x3,
+        WADA_SCAN_RANGE_ONLY_EXIST   = SCAN_RANGE_EXIST,
+        WADA_SCAN_RANGE_ONLY_DELETED = SCAN_RANGE_DELETED,
+        WADA_SCAN_RANGE_DELETED      = SCAN_RANGE_DELETED,
     };
 
 

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using WhatsAppDataAnalyerNative;
+
 namespace WhatsAppDataAnalyer
 {
     /// <summary>
@@ -6,7 +9,7 @@ namespace WhatsAppDataAnalyer
     public class CTSSqliteSDKWapper
     {
         /// <summary>
-        /// Set to false by the constructor and not changed anywhere in this file.
+        /// Set by StopScan, cleared by InitSqlite; a set flag skips the scans still to come.
         /// </summary>
         private bool m_StopScan;
 
@@ -19,5 +22,46 @@ namespace WhatsAppDataAnalyer
 
         // event 失败回调
         public event TSSqliteFailedEventHandler TSSqliteFailedEvent;
+
+        /// <summary>
+        /// 初始化SDK(日志目录, 配置目录)
+        /// </summary>
+        public int InitSqlite(ref string logsPath, ref string configPath)
+        {
+            this.m_StopScan = false;
+            return SqliteEngine.Init(logsPath, configPath);
+        }
+
+        /// <summary>
+        /// 依次扫描每个数据库, 每个结果经回调通知; 返回最后一次扫描的结果
+        /// </summary>
+        public int ScanMethod(ref List<ScanParam> scanParams)
+        {
+            int result = 0;
+            foreach (ScanParam param in scanParams)
+            {
+                if (this.m_StopScan)
+                    break;
+                result = SqliteEngine.Scan(param.source_db_path);
+                if (result == 0)
+                    TSSqliteCompleteEvent?.Invoke(this, param.source_db_path, param.dest_db_path);
+                else
+                    TSSqliteFailedEvent?.Invoke(this, param.source_db_path);
+            }
+            return result;
+        }
+
+        public void UninitSqlite()
+        {
+            SqliteEngine.Uninit();
+        }
+
+        /// <summary>
+        /// 停止扫描
+        /// </summary>
+        public void StopScan()
+        {
+            this.m_StopScan = true;
+        }
     }
 }
