@@ -1,0 +1,115 @@
+// Stand-in for the outside UI library TS.UI: a content frame that navigates to XAML pages named by
+// pack URIs (NavigationCommands.GoToPage, with the URI as parameter) and back again
+// (NavigationCommands.BrowseBack: to the URI given, or to the previous page when it is null).
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using AppService.VVM;
+using TS.UI.Navigations;
+
+namespace TS.UI.Controls
+{
+    public class ModernFrame : ContentControl
+    {
+        private readonly Stack<Uri> history = new Stack<Uri>();
+        private Uri source;
+
+        public ModernFrame()
+        {
+            CommandBindings.Add(new CommandBinding(NavigationCommands.GoToPage, OnGoToPage, OnCanGoToPage));
+            CommandBindings.Add(new CommandBinding(NavigationCommands.BrowseBack, OnBrowseBack, OnCanBrowseBack));
+        }
+
+        public event EventHandler<NavigatingCancelEventArgs> Navigating;
+
+        public event EventHandler<NavigationEventArgs> Navigated;
+
+        public event EventHandler<NavigationFailedEventArgs> NavigationFailed;
+
+        private static Uri ToUri(object parameter)
+        {
+            Uri uri = parameter as Uri;
+            string text = parameter as string;
+            return uri ?? (string.IsNullOrEmpty(text) ? null : new Uri(text, UriKind.RelativeOrAbsolute));
+        }
+
+        private void OnCanGoToPage(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = ToUri(e.Parameter) != null;
+            e.Handled = true;
+        }
+
+        private void OnGoToPage(object sender, ExecutedRoutedEventArgs e)
+        {
+            e.Handled = true;
+            Navigate(ToUri(e.Parameter), true);
+        }
+
+        private void OnCanBrowseBack(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = e.Parameter != null || history.Count > 0;
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// Pops the history down to the page asked for; a page that is not in the history is opened
+        /// with the history cleared.
+        /// </summary>
+        private void OnBrowseBack(object sender, ExecutedRoutedEventArgs e)
+        {
+            e.Handled = true;
+            Uri target = ToUri(e.Parameter);
+            if (target == null)
+            {
+                if (history.Count > 0)
+                    Navigate(history.Peek(), false);
+                return;
+            }
+            Navigate(target, false);
+        }
+
+        private void Navigate(Uri uri, bool isNew)
+        {
+            NavigatingCancelEventArgs navigating = new NavigatingCancelEventArgs(uri);
+            Navigating?.Invoke(this, navigating);
+            if (navigating.Cancel)
+                return;
+
+            object content;
+            try
+            {
+                content = Application.LoadComponent(uri.IsAbsoluteUri ? new Uri(uri.AbsolutePath, UriKind.Relative) : uri);
+            }
+            catch (Exception ex)
+            {
+                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs(uri, ex));
+                return;
+            }
+
+            if (isNew)
+            {
+                if (source != null)
+                    history.Push(source);
+            }
+            else
+            {
+                while (history.Count > 0 && !SameUri(history.Pop(), uri))
+                {
+                }
+            }
+
+            source = uri;
+            if (content is IView view && view.NavigationFrame == null)
+                view.NavigationFrame = this;
+            Content = content;
+            Navigated?.Invoke(this, new NavigationEventArgs(uri, content));
+        }
+
+        private static bool SameUri(Uri a, Uri b)
+        {
+            return string.Equals(a.OriginalString, b.OriginalString, StringComparison.OrdinalIgnoreCase);
+        }
+    }
+}
