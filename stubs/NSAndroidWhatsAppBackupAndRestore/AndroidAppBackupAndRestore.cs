@@ -1,0 +1,18 @@
+// Stands in for the native library that drives a chat app's backup on the phone
+// (NSAndroidWhatsAppBackupAndRestore). No phone is attached: asking the phone again answers
+// NoDevice.
+namespace NSAndroidWhatsAppBackupAndRestore
+{
+    public class AndroidWhatsAppBackupAndRestore
+    {
+        public const int NoDevice = 1;
+
+        public int RedisplayBackup() => NoDevice;
+        public int RetryAfterFailed() => NoDevice;
+    }
+
+    public class AndroidWechatAppBackupAndRestore
+    {
+        public int RedisplayBackup() => AndroidWhatsAppBackupAndRestore.NoDevice;
+    }
+}
