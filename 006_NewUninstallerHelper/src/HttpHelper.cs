@@ -1,5 +1,4 @@
 using NewUninstaller.Model;
-using NewUninstaller.Util;
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -62,7 +61,8 @@ namespace NewUninstaller.Helper
                 currency = currencyLetter,
                 ip = "203.0.113.10"
             };
-            var reqUrl = "https://order-test.shop.example/api/v1/cart/pre-init/goods-info";
+            // SHOP_URL (environment) points the query at another shop address, e.g. this machine.
+            var reqUrl = (Environment.GetEnvironmentVariable("SHOP_URL") ?? "https://order-test.shop.example") + "/api/v1/cart/pre-init/goods-info";
             var sendStr = Newtonsoft.Json.JsonConvert.SerializeObject(sendObj);
             return await PostRequestAsync(reqUrl, sendStr);
         }

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Security;
 using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
 using System.Windows;
 using System.Windows.Interop;
 using System.IO;
