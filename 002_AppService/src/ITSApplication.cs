@@ -1,5 +1,4 @@
 using AppService.Component;
-using BugSplatDotNet;
 using System;
 using System.Windows;
 

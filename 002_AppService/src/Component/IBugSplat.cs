@@ -1,4 +1,3 @@
-using BugSplatDotNet;
 using System;
 using System.Windows;
 

@@ -24,7 +24,7 @@ namespace AppService.Component
         /// <summary>
         /// 初始化语言加载信息，注有些窗体加载之前会初始化该类，为避免加载语言包资源后被新的语言包资源覆盖，该方法只加载一次
         /// </summary>
-        void Init(FrameworkElement root, List<Uri> uris);
+        void Init(FrameworkElement root, IList<Uri> uris);
         /// <summary>
         /// The name matches the one GetRegisterLanguageName returns from the registry.
         /// </summary>

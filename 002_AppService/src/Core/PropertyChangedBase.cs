@@ -1,0 +1,32 @@
+using System;
+using System.ComponentModel;
+using System.Linq.Expressions;
+
+namespace AppService.Core
+{
+    /// <summary>
+    /// Base for bindable objects.
+    /// </summary>
+    public class PropertyChangedBase : INotifyPropertyChangedEx
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public bool IsNotifying { get; set; } = true;
+
+        public virtual void NotifyOfPropertyChange(string propertyName)
+        {
+            if (IsNotifying)
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        public void NotifyOfPropertyChange<TProperty>(Expression<Func<TProperty>> property)
+        {
+            NotifyOfPropertyChange(((MemberExpression)property.Body).Member.Name);
+        }
+
+        public void Refresh()
+        {
+            NotifyOfPropertyChange(string.Empty);
+        }
+    }
+}
