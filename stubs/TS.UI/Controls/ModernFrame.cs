@@ -1,6 +1,7 @@
 // Stand-in for the outside UI library TS.UI: a content frame that navigates to XAML pages named by
 // pack URIs (NavigationCommands.GoToPage, with the URI as parameter) and back again
 // (NavigationCommands.BrowseBack: to the URI given, or to the previous page when it is null).
+// Source names the start page.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -15,11 +16,36 @@ namespace TS.UI.Controls
     {
         private readonly Stack<Uri> history = new Stack<Uri>();
         private Uri source;
+        private Uri pendingSource;
 
         public ModernFrame()
         {
+            Loaded += (sender, e) =>
+            {
+                if (pendingSource == null)
+                    return;
+                Uri start = pendingSource;
+                pendingSource = null;
+                Navigate(start, true);
+            };
             CommandBindings.Add(new CommandBinding(NavigationCommands.GoToPage, OnGoToPage, OnCanGoToPage));
             CommandBindings.Add(new CommandBinding(NavigationCommands.BrowseBack, OnBrowseBack, OnCanBrowseBack));
+        }
+
+        /// <summary>
+        /// The start page; set in XAML, it is opened once the frame has loaded (after its
+        /// navigation handlers are attached).
+        /// </summary>
+        public Uri Source
+        {
+            get { return source ?? pendingSource; }
+            set
+            {
+                if (IsLoaded)
+                    Navigate(value, true);
+                else
+                    pendingSource = value;
+            }
         }
 
         public event EventHandler<NavigatingCancelEventArgs> Navigating;
