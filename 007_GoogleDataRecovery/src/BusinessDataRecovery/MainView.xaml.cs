@@ -1,9 +1,7 @@
 using AppService.VVM;
-using DeleteDataRecover.Resources;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using UltData_Android.File_Exporter;
 
 namespace BusinessDataRecovery
 {

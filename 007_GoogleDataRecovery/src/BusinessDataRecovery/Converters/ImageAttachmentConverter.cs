@@ -18,7 +18,7 @@ namespace BusinessDataRecovery.Converters
                 // instead.
                 if (info.Length > 10485760)
                 {
-                    return new System.Uri("/DeleteDataRecover;component/Themes/Images/Photo_normal.png", System.UriKind.RelativeOrAbsolute);
+                    return new System.Uri("/UltData_Android;component/Functions/DeleteDataRecover/Themes/Images/Photo_normal.png", System.UriKind.RelativeOrAbsolute);
                 }
 
                 try
@@ -45,18 +45,18 @@ namespace BusinessDataRecovery.Converters
                 }
                 catch (Exception)
                 {
-                    return new System.Uri("/DeleteDataRecover;component/Themes/Images/Photo_normal.png", System.UriKind.RelativeOrAbsolute);
+                    return new System.Uri("/UltData_Android;component/Functions/DeleteDataRecover/Themes/Images/Photo_normal.png", System.UriKind.RelativeOrAbsolute);
                 }
             }
-            else if (value != null && value.ToString() == "/DeleteDataRecover;component/Themes/Images/Data/Contacts@2x.png")
+            else if (value != null && value.ToString() == "/UltData_Android;component/Functions/DeleteDataRecover/Themes/Images/Data/Contacts@2x.png")
             {
-                return new System.Uri("/DeleteDataRecover;component/Themes/Images/Data/Contacts@2x.png", System.UriKind.RelativeOrAbsolute);
+                return new System.Uri("/UltData_Android;component/Functions/DeleteDataRecover/Themes/Images/Data/Contacts@2x.png", System.UriKind.RelativeOrAbsolute);
             }
-            else if (value != null && value.ToString() == "/DeleteDataRecover;component/Themes/Images/Data/audio@2x.png")
+            else if (value != null && value.ToString() == "/UltData_Android;component/Functions/DeleteDataRecover/Themes/Images/Data/audio@2x.png")
             {
-                return new System.Uri("/DeleteDataRecover;component/Themes/Images/Data/audio@2x.png", System.UriKind.RelativeOrAbsolute);
+                return new System.Uri("/UltData_Android;component/Functions/DeleteDataRecover/Themes/Images/Data/audio@2x.png", System.UriKind.RelativeOrAbsolute);
             }
-            return new System.Uri("/DeleteDataRecover;component/Themes/Images/Photo_normal.png", System.UriKind.RelativeOrAbsolute);
+            return new System.Uri("/UltData_Android;component/Functions/DeleteDataRecover/Themes/Images/Photo_normal.png", System.UriKind.RelativeOrAbsolute);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

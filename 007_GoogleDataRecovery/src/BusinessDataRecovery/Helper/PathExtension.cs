@@ -3,7 +3,7 @@ using System.IO;
 
 namespace BusinessDataRecovery.Helper
 {
-    public class PathExtension
+    public static class PathExtension
     {
         /// <summary>
         /// Falls back to manual parsing when Path.GetDirectoryName throws, for example on invalid
@@ -69,7 +69,7 @@ namespace BusinessDataRecovery.Helper
             return extensionName;
         }
 
-        public static string TSGetFileName(string path)
+        public static string TSGetFileName(this string path)
         {
             string fileName = string.Empty;
             try

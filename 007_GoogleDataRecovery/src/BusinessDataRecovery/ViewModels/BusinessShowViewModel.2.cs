@@ -1,13 +1,8 @@
 using AndroidProc;
 using AppService.Core;
-using AppService.Processes;
-using AppService.Processes.Analyzer;
-using AppService.Stratage;
 using BusinessDataRecovery.Helper;
 using BusinessDataRecovery.Models;
 using BusinessDataRecovery.Views;
-using BusinessDataRecovery.WABBackupAndRestore.Services;
-using BusinessDataRecovery.WABModels;
 using log4net;
 using Microsoft.Win32;
 using System;
@@ -20,13 +15,8 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using thumbnaildecoder;
-using TSMonitorCLR;
-using static AppService.Core.ClsEnum;
-using static BusinessDataRecovery.Models.BusinessDataResult;
 using UltData_Android.Themes.Controls;
-using UltData_Android.Themes.Dialog;
 using UltData_Android;
-using USBStatus_Android.Business;
 using BugSplatDotNet;
 
 namespace BusinessDataRecovery.ViewModels

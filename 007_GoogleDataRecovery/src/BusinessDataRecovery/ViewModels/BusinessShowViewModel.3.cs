@@ -19,7 +19,6 @@ using UltData_Android.Themes.Controls;
 using BusinessDataRecovery;
 using BusinessDataRecovery.Helper;
 using BusinessDataRecovery.Models;
-using BusinessDataRecovery.Business;
 using BusinessDataRecovery.Dialogs;
 
 namespace BusinessDataRecovery.ViewModels

@@ -3,7 +3,6 @@ using AppService;
 using AppService.Component;
 using AppService.Core;
 using AppService.Messenger;
-using BusinessDataRecovery.Base;
 using BusinessDataRecovery.Dialogs;
 using BusinessDataRecovery.Helper;
 using BusinessDataRecovery.Manager;

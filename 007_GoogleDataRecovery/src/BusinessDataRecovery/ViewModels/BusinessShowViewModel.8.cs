@@ -1,6 +1,5 @@
 using BusinessDataRecovery.Helper;
 using BusinessDataRecovery.Models;
-using BusinessDataRecovery.Models.Wire;
 using BusinessDataRecovery.Views;
 using AndroidProc;
 using AppService;
@@ -15,9 +14,6 @@ using TS.UI.Presentations;
 using UltData_Android.Themes;
 using UltData_Android.Themes.Controls;
 using static BusinessDataRecovery.Models.BusinessDataInfoEnums;
-using static BusinessDataRecovery.ViewModels.BusinessExportAllViewModel;
-using static BusinessDataRecovery.ViewModels.BusinessRestoreAllViewModel;
-using static BusinessDataRecovery.Views.BusinessSelectTypeDataView;
 using static BusinessDataRecovery.Views.BusinessShowView;
 
 namespace BusinessDataRecovery.ViewModels

@@ -1,5 +1,4 @@
 #region Using
-using AndroidDataScanner;
 using AndroidProc;
 using AppService;
 using AppService.Core;
@@ -7,9 +6,7 @@ using AppService.Messenger;
 using AppService.VVM;
 using BusinessDataRecovery.Helper;
 using BusinessDataRecovery.Models;
-using DataRecovery.Helper;
 using DeleteDataRecover.Helper;
-using Extend.Json;
 using log4net;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -21,11 +18,10 @@ using System.Threading.Tasks;
 using System.Windows;
 using UltData_Android.Themes.Controls;
 using TSADB = AndroidProc.AdbService;
-using AppService.Util;
+using TempInfoHelper = BusinessDataRecovery.Helper.TempInfoHelper;
+using DiskHelper = BusinessDataRecovery.Helper.DiskHelper;
 using System.Windows.Controls;
-using UltData_Android.Themes.Windows;
 using System.Runtime.CompilerServices;
-using Common.Utils;
 #endregion
 namespace BusinessDataRecovery.ViewModels
 {
@@ -1077,7 +1073,7 @@ namespace BusinessDataRecovery.ViewModels
         public override void OnActivate()
         {
             //设置home可用性
-            Messenger.Default.Send(false, Message2.CommonMessageType.HomeEnableMessage);
+            Messenger.Default.Send(false, AppService.Message2.CommonMessageType.HomeEnableMessage);
 
             DeviceModel = string.Empty;
             // The remaining time starts at 300 seconds, matching countTrueTime below. Keep the two

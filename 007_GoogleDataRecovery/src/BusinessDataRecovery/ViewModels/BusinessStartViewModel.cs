@@ -1,5 +1,4 @@
 using AndroidProc;
-using AndroidProc.Message;
 using AppService;
 using AppService.Component;
 using AppService.Core;

@@ -1,10 +1,8 @@
 using AndroidProc;
-using AndroidProc.Message;
 using AppService.Component;
 using AppService.Core;
 using AppService.VVM;
 using AppService.VVM.Interface;
-using UltData_Android.Base;
 
 namespace BusinessDataRecovery.ViewModels
 {

@@ -2,7 +2,6 @@ using AppService;
 using AppService.Core;
 using AppService.VVM.Interface;
 using AppService.Component;
-using BusinessDataRecovery.Common;
 using BusinessDataRecovery.Helper;
 using BusinessDataRecovery.Models;
 using System;
@@ -17,7 +16,6 @@ using System.Windows.Media.Effects;
 using TS.UI.Presentations;
 using BusinessDataRecovery.ViewModels;
 using AppService.VVM;
-using AppService.Interface;
 using TS.UI;
 
 namespace BusinessDataRecovery.Views

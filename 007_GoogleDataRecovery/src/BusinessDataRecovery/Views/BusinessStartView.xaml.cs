@@ -1,14 +1,12 @@
 using AppService;
 using AppService.Core;
 using AppService.VVM.Interface;
-using BusinessDataRecovery.Common;
 using BusinessDataRecovery.Helper;
 using BusinessDataRecovery.ViewModels;
 using System.Windows.Controls;
 using TS.UI.Presentations;
 using System.Windows;
 using AppService.Component;
-using AppService.Helper;
 using BusinessDataRecovery.Models;
 
 namespace BusinessDataRecovery.Views
