@@ -87,7 +87,7 @@ namespace BusinessDataRecovery.Views
             tb_searchKey.PreviewMouseUp -= new MouseButtonEventHandler(Tb_searchKey_PreviewMouseDown);
         }
         /// <summary>
-        /// Arrow and Backspace keys are swallowed for the whole view; the search box re-enables
+        /// Arrow and Backspace keys are swallowed for the tabs and their lists; the search box re-enables
         /// Backspace in its own preview handler.
         /// </summary>
         private void View_PreviewKeyDown(object sender, KeyEventArgs e)
