@@ -14,5 +14,8 @@ namespace NSAndroidWhatsAppBackupAndRestore
     public class AndroidWechatAppBackupAndRestore
     {
         public int RedisplayBackup() => AndroidWhatsAppBackupAndRestore.NoDevice;
+
+        /// <summary>Backs WeChat up from the phone into backupFolder (apps/com.tencent.mm/...).</summary>
+        public int Backup(string serial, string backupFolder) => AndroidWhatsAppBackupAndRestore.NoDevice;
     }
 }

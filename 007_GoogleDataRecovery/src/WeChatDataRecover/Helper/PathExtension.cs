@@ -4,13 +4,13 @@ using System.Windows;
 
 namespace WeChatDataRecover.Helper
 {
-    public class PathExtension
+    public static class PathExtension
     {
         /// <summary>
         /// Falls back to manual splitting only when Path.GetDirectoryName throws, for example on
         /// invalid path characters.
         /// </summary>
-        public static string TSGetDirectoryName(string path)
+        public static string TSGetDirectoryName(this string path)
         {
             string retPath = null;
             try
@@ -73,7 +73,7 @@ namespace WeChatDataRecover.Helper
         }
 
 
-        public static string TSGetFileName(string path)
+        public static string TSGetFileName(this string path)
         {
             string retPath = string.Empty;
             try

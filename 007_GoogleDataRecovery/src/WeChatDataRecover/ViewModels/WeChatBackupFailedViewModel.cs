@@ -19,7 +19,7 @@ namespace WeChatDataRecover.ViewModels
         public override void OnActivate()
         {
             //激活界面后，允许显示Main条目
-            Messenger.Default.Send(true, Message2.CommonMessageType.HomeEnableMessage);
+            Messenger.Default.Send(true, AppService.Message2.CommonMessageType.HomeEnableMessage);
             base.OnActivate();
         }
 

@@ -1,10 +1,8 @@
 using AppService;
 using AppService.Component;
 using AppService.Core;
-using AppService.Data;
 using AppService.Messenger;
 using AppService.Message2;
-using AppService.Proxy;
 using log4net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -28,13 +26,9 @@ using WeChatDataRecover.Dialogs;
 using WeChatDataRecover.Enum;
 using WeChatDataRecover.Helper;
 using WeChatDataRecover.Models;
-using WhatsApp.Decrypt_WhatsApp.Helper;
 using WhatsApp.Manager;
 using WhatsappAuthKey;
-using TS.UI.Themes.Controls;
 using Window = System.Windows.Window;
-using MessageBox = TS.UI.Controls.MessageBox;
-using MenuItem = TS.UI.Presentations.MenuItem;
 
 namespace WeChatDataRecover.ViewModels
 {

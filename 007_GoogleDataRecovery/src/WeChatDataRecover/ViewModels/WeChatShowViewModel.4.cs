@@ -1,5 +1,4 @@
 using AppService.Core;
-using AppService.Extension;
 using log4net;
 using System;
 using System.Linq;

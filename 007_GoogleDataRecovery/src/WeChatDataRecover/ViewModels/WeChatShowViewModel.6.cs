@@ -1,11 +1,9 @@
-using AndroidWhatsAppBackupAndRestore.Models;
 using AppService.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using TS.UI.Presentations;
-using TSMonitorCLR;
 using UltData_Android;
 using WeChatDataRecover.Models;
 

@@ -9,10 +9,8 @@ using TS.UI.Presentations;
 using System.IO;
 using System.Net.NetworkInformation;
 
-using DeleteDataRecover.Protocol;
 using AndroidProc;
-using AndroidWhatsAppBackupAndRestore;
-using DeleteDataRecover.Helper;
+using ScanCompleteType = DeleteDataRecover.Helper.ScanCompleteType;
 using System.Windows;
 using AppService.Component;
 using AppService.Core;

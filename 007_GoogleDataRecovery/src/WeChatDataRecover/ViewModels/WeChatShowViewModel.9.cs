@@ -1,13 +1,8 @@
 using AndroidProc;
-using AndroidWeChatDataBackup.Model;
-using AndroidWhatsAppBackupAndRestore.M3u8Toxml;
-using AndroidWhatsAppBackupAndRestore.PublicHelper;
 using AppService.Core;
-using Common;
-using DeleteDataRecover.Helper;
+using ScanCompleteType = DeleteDataRecover.Helper.ScanCompleteType;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using RegisterAndLog;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
@@ -19,10 +14,7 @@ using TS.UI.Controls;
 using UltData_Android.Themes.Controls;
 using WeChatDataRecover.Dialogs;
 using WeChatDataRecover.Helper;
-using WeChatDataRecover.Messages;
 using WeChatDataRecover.Models;
-using WeChatDataRecover.Templates;
-using WeChatDataRecover.UserControls;
 using WeChatDataRecover.Views;
 
 namespace WeChatDataRecover.ViewModels

@@ -1,18 +1,10 @@
 using AndroidProc;
 using AppService;
 using AppService.Core;
-using AppService.Helpers;
 using AppService.Message2;
 using AppService.Messenger;
 using AppService.VVM;
-using DeleteDataRecover.Constants;
-using DeleteDataRecover.Helper;
-using AndroidCommon;
-using DeleteDataRecover.Model;
-using DeleteDataRecover.Models;
-using DeleteDataRecover.Models.AndroidWeChatDataRecover;
-using DeleteDataRecover.ViewModels.SelectDeviceViewModels;
-using DeleteDataRecover.Views.AndroidView;
+using ScanCompleteType = DeleteDataRecover.Helper.ScanCompleteType;
 using System;
 using System.IO;
 using System.Linq;
@@ -22,14 +14,11 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using UltData_Android.Functions.AndroidWeChatDataBackup.Models;
-using UltData_Android.Functions.WeChatDataRecover.Mash;
 using UltData_Android.Themes.Controls;
 using WeChatDataRecover.Helper;
 using WeChatDataRecover.Models;
 using WeChatDataRecover.ViewModels;
 using WeChatDataRecover.Views;
-using WhatsAppDataAnalyer.Core;
 
 namespace WeChatDataRecover.ViewModels
 {

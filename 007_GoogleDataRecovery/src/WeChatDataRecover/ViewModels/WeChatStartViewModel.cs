@@ -6,7 +6,6 @@ using AppService.Core;
 using AppService.Message2;
 using AppService.Messenger;
 using AppService.VVM;
-using DeleteDataRecover.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -190,130 +189,7 @@ namespace WeChatDataRecover.ViewModels
                         }
                         else
                         {
-                            // bFlag false means the device is refused. Only the first maker's
-                            // version check and one exact model string clear it.
-                            bool bFlag = true;
-                            if (device != null)
-                            {
-                                if (device.Manufacture.ToLower() == "samsung")
-                                {
-                                    if (versionResult == 0)
-                                    {
-                                        string versionStr = string.Empty;
-                                        int getVersonResult;
-                                        // Keeps only the major version: "12.1" gives 12 and "9"
-                                        // gives 9. The part before the first dot must be a plain
-                                        // integer, or Convert.ToInt32 throws.
-                                        if (androidVersion.Length > 1)
-                                        {
-                                            string[] arrSplit = androidVersion.Split('.');
-                                            versionStr = arrSplit[0];
-                                        }
-                                        else
-                                        {
-                                            versionStr = androidVersion;
-                                        }
-
-                                        getVersonResult = Convert.ToInt32(versionStr);
-                                        // 安卓12及以上的三星手机不支持
-                                        if (getVersonResult >= 12)
-                                        {
-                                            bFlag = false;
-                                            wechatProgrammeType = Enum.Enum.WechatProgrammeType.Notsupport;
-                                        }
-                                        wechatProgrammeType = Enum.Enum.WechatProgrammeType.Downgrade;
-                                    }
-                                    else
-                                    {
-                                        logger.Info("ImageCacheStartDevice.Manufacture:" + device.Manufacture.ToLower() + "version" + versionResult);
-                                    }
-                                }
-                                else if (device.Manufacture.ToLower() == "oppo" && device.Model.ToLower() == "oppo r11")
-                                {
-                                    bFlag = false;
-                                }
-                                else if (device.Manufacture.ToLower() == "huawei")
-                                {
-                                    bool bIsHarmony = false;
-                                    // The Harmony check comes first, so a Harmony device always
-                                    // gets Downgrade whatever its version.
-                                    _adbService.AdbCheckIsHarmony(ref bIsHarmony);
-                                    if (bIsHarmony)
-                                    {
-                                        wechatProgrammeType = Enum.Enum.WechatProgrammeType.Downgrade;
-                                    }
-                                    else
-                                    {
-                                        if (versionResult == 0)
-                                        {
-                                            string versionStr = string.Empty;
-                                            int getVersonResult;
-                                            if (androidVersion.Length > 1)
-                                            {
-                                                string[] arrSplit = androidVersion.Split('.');
-                                                versionStr = arrSplit[0];
-                                            }
-                                            else
-                                            {
-                                                versionStr = androidVersion;
-                                            }
-
-                                            getVersonResult = Convert.ToInt32(versionStr);
-
-                                            // Example: "10" gives Old and "11" gives Downgrade.
-                                            if (getVersonResult > 10)
-                                            {
-                                                wechatProgrammeType = Enum.Enum.WechatProgrammeType.Downgrade;
-                                            }
-                                            else
-                                            {
-                                                wechatProgrammeType = Enum.Enum.WechatProgrammeType.Old;
-                                            }
-                                        }
-                                        else
-                                        {
-                                            logger.Info("AdbGetAppVersion error=======>" + versionResult);
-                                        }
-                                    }
-                                }
-                                else if (device.Manufacture.ToLower() == "xiaomi")
-                                {
-                                    // Seeded default. A successful call that returns an empty
-                                    // region counts as "cn", which maps to Old; any other region
-                                    // maps to Downgrade. A failed call leaves the field unchanged,
-                                    // so if it is still Notsupport the switch below matches no
-                                    // case.
-                                    string strPG1_miuiRegin = "zh";
-                                    result = (int)_adbService.AdbGetMiuiBuildRegin(ref strPG1_miuiRegin);
-                                    if (result == 0)
-                                    {
-                                        if (string.IsNullOrEmpty(strPG1_miuiRegin))
-                                        {
-                                            strPG1_miuiRegin = "cn";
-                                        }
-
-                                        if (strPG1_miuiRegin.ToLower() != "cn")
-                                        {
-                                            wechatProgrammeType = Enum.Enum.WechatProgrammeType.Downgrade;
-                                        }
-                                        else
-                                        {
-                                            wechatProgrammeType = Enum.Enum.WechatProgrammeType.Old;
-                                        }
-                                    }
-                                    else
-                                    {
-                                        logger.Info("AdbGetAppVersion error=======>" + result);
-                                    }
-                                }
-                                else
-                                {
-
-                                    // Any other maker takes the Downgrade approach.
-                                    bFlag = true;
-                                    wechatProgrammeType = Enum.Enum.WechatProgrammeType.Downgrade;
-                                }
-                            }
+                            bool bFlag = ChooseProgrammeType(androidVersion, versionResult);
                             if (!bFlag)
                             {
                                 TS.UI.Controls.MessageBoxResult messageResult = UltData_Android.Themes.Controls.OkMessageDialogCustom.ShowMessage(_view.GetRDString("wechat_start_no_support"), "", _view.GetRDString("btn_ok"), MessageBoxImage.Question, System.Windows.Application.Current.MainWindow);
@@ -328,6 +204,7 @@ namespace WeChatDataRecover.ViewModels
                                 // Published before the backup check and navigation, because the
                                 // next views read the chosen approach from here.
                                 SavePathHelper.wechatProgrammeType = wechatProgrammeType;
+                                DisProgramTypeHelper.RecordProgramType(wechatProgrammeType);
                                 // An existing backup in the temp folder skips the backup step and
                                 // opens the results view.
                                 if (IsBackupWeChatData())
@@ -387,6 +264,138 @@ namespace WeChatDataRecover.ViewModels
                 });
             }
 
+        }
+
+        /// <summary>
+        /// Picks the backup approach by maker and Android version into wechatProgrammeType.
+        /// </summary>
+        private bool ChooseProgrammeType(string androidVersion, int versionResult)
+        {
+            // bFlag false means the device is refused. Only the first maker's
+            // version check and one exact model string clear it.
+            bool bFlag = true;
+            if (device != null)
+            {
+                if (device.Manufacture.ToLower() == "samsung")
+                {
+                    if (versionResult == 0)
+                    {
+                        string versionStr = string.Empty;
+                        int getVersonResult;
+                        // Keeps only the major version: "12.1" gives 12 and "9"
+                        // gives 9. The part before the first dot must be a plain
+                        // integer, or Convert.ToInt32 throws.
+                        if (androidVersion.Length > 1)
+                        {
+                            string[] arrSplit = androidVersion.Split('.');
+                            versionStr = arrSplit[0];
+                        }
+                        else
+                        {
+                            versionStr = androidVersion;
+                        }
+
+                        getVersonResult = Convert.ToInt32(versionStr);
+                        // 安卓12及以上的三星手机不支持
+                        if (getVersonResult >= 12)
+                        {
+                            bFlag = false;
+                            wechatProgrammeType = Enum.Enum.WechatProgrammeType.Notsupport;
+                        }
+                        wechatProgrammeType = Enum.Enum.WechatProgrammeType.Downgrade;
+                    }
+                    else
+                    {
+                        logger.Info("ImageCacheStartDevice.Manufacture:" + device.Manufacture.ToLower() + "version" + versionResult);
+                    }
+                }
+                else if (device.Manufacture.ToLower() == "oppo" && device.Model.ToLower() == "oppo r11")
+                {
+                    bFlag = false;
+                }
+                else if (device.Manufacture.ToLower() == "huawei")
+                {
+                    bool bIsHarmony = false;
+                    // The Harmony check comes first, so a Harmony device always
+                    // gets Downgrade whatever its version.
+                    _adbService.AdbCheckIsHarmony(ref bIsHarmony);
+                    if (bIsHarmony)
+                    {
+                        wechatProgrammeType = Enum.Enum.WechatProgrammeType.Downgrade;
+                    }
+                    else
+                    {
+                        if (versionResult == 0)
+                        {
+                            string versionStr = string.Empty;
+                            int getVersonResult;
+                            if (androidVersion.Length > 1)
+                            {
+                                string[] arrSplit = androidVersion.Split('.');
+                                versionStr = arrSplit[0];
+                            }
+                            else
+                            {
+                                versionStr = androidVersion;
+                            }
+
+                            getVersonResult = Convert.ToInt32(versionStr);
+
+                            // Example: "10" gives Old and "11" gives Downgrade.
+                            if (getVersonResult > 10)
+                            {
+                                wechatProgrammeType = Enum.Enum.WechatProgrammeType.Downgrade;
+                            }
+                            else
+                            {
+                                wechatProgrammeType = Enum.Enum.WechatProgrammeType.Old;
+                            }
+                        }
+                        else
+                        {
+                            logger.Info("AdbGetAppVersion error=======>" + versionResult);
+                        }
+                    }
+                }
+                else if (device.Manufacture.ToLower() == "xiaomi")
+                {
+                    // Seeded default. A successful call that returns an empty
+                    // region counts as "cn", which maps to Old; any other region
+                    // maps to Downgrade. A failed call leaves the field unchanged,
+                    // so if it is still Notsupport the switch below matches no
+                    // case.
+                    string strPG1_miuiRegin = "zh";
+                    int result = (int)_adbService.AdbGetMiuiBuildRegin(ref strPG1_miuiRegin);
+                    if (result == 0)
+                    {
+                        if (string.IsNullOrEmpty(strPG1_miuiRegin))
+                        {
+                            strPG1_miuiRegin = "cn";
+                        }
+
+                        if (strPG1_miuiRegin.ToLower() != "cn")
+                        {
+                            wechatProgrammeType = Enum.Enum.WechatProgrammeType.Downgrade;
+                        }
+                        else
+                        {
+                            wechatProgrammeType = Enum.Enum.WechatProgrammeType.Old;
+                        }
+                    }
+                    else
+                    {
+                        logger.Info("AdbGetAppVersion error=======>" + result);
+                    }
+                }
+                else
+                {
+
+                    // Any other maker takes the Downgrade approach.
+                    bFlag = true;
+                    wechatProgrammeType = Enum.Enum.WechatProgrammeType.Downgrade;
+                }
+            }
+            return bFlag;
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using WeChatDataRecover.ViewModels;
 
 using TS.UI.Presentations;
 using WeChatDataRecover.Controls;
+using HighlightTextBlock = DeleteDataRecover.Controls.HighlightTextBlock;
 
 namespace WeChatDataRecover.Views
 {

@@ -27,7 +27,7 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
         private static int messageCount = 0;
         private static int indexProgress = 0;
         private static int moreNameCount = 0;
-        private static BaseView _baseView = null;
+        private static Views.BaseView _baseView = null;
         private static int exportCount = 0;
         public static string MyJid = string.Empty;
         private static bool isbreak = false;
@@ -808,7 +808,7 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
         /// Unless allowDuplicate is set, a second call with the same key overwrites the value
         /// rather than adding the attribute again.
         /// </summary>
-        public void AddAttribute(string key, string value, bool allowDuplicate)
+        public void AddAttribute(string key, string value, bool allowDuplicate = false)
         {
             if (allowDuplicate)
             {

@@ -10,6 +10,7 @@ using System.Windows.Media;
 using DeleteDataRecover;
 using TS.UI.Controls;
 using WeChatDataRecover.Controls;
+using HighlightTextBlock = DeleteDataRecover.Controls.HighlightTextBlock;
 using WeChatDataRecover.Dialogs;
 using WeChatDataRecover.Models;
 using WeChatDataRecover.Helper;
@@ -372,7 +373,7 @@ namespace WeChatDataRecover.Views.WeChatContent
         ImageExportDialog dialog = null;
         private int dialogExportCount = 0;
         private double exportValue = 0;
-        private static readonly ILog logger = LogManager.GetLogger("WeChatContent");
+        private static readonly ILog logger = log4net.LogManager.GetLogger("WeChatContent");
 
         private void ExportOneData(SelecteMessageDetail selecteMessage)
         {
