@@ -1,0 +1,58 @@
+using System.Reflection;
+using AndroidProc;
+using WeChatDataRecover.Enum;
+using WeChatDataRecover.Helper.ChatSessionSerializer;
+using WeChatDataRecover.ViewModels;
+using Xunit;
+
+namespace Tests.WeChat
+{
+    public class WeChatTests
+    {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
+
+        // The start page's choice of backup approach by maker, model and Android version (false:
+        // refused); the device stand-in answers no HarmonyOS and no MIUI region.
+        [Theory]
+        [InlineData("samsung", "SM-S901", "12", 0, false, Enum.WechatProgrammeType.Notsupport)]
+        [InlineData("samsung", "SM-G973", "11.0", 0, true, Enum.WechatProgrammeType.Downgrade)]
+        [InlineData("samsung", "SM-G973", "1", 1, true, Enum.WechatProgrammeType.Notsupport)]
+        [InlineData("OPPO", "OPPO R11", "9", 0, false, Enum.WechatProgrammeType.Notsupport)]
+        [InlineData("HUAWEI", "P30", "10", 0, true, Enum.WechatProgrammeType.Old)]
+        [InlineData("HUAWEI", "P40", "11", 0, true, Enum.WechatProgrammeType.Downgrade)]
+        [InlineData("Xiaomi", "Mi 11", "12", 0, true, Enum.WechatProgrammeType.Notsupport)]
+        [InlineData("vivo", "X60", "11", 0, true, Enum.WechatProgrammeType.Downgrade)]
+        public void StartScanPicksTheApproachByMakerAndOs(string maker, string model, string version, int versionResult,
+            bool supported, Enum.WechatProgrammeType expected)
+        {
+            var vm = new WeChatStartViewModel();
+            var device = new DeviceBaseInfo { Manufacture = maker, Model = model, Serial = "S1" };
+            typeof(WeChatStartViewModel).GetField("device", Any).SetValue(vm, device);
+            typeof(ViewModelBase).GetField("_adbService", Any).SetValue(null, new AdbService(device));
+
+            object result = typeof(WeChatStartViewModel).GetMethod("ChooseProgrammeType", Any).Invoke(vm, new object[] { version, versionResult });
+
+            Assert.Equal(supported, (bool)result);
+            if (supported)
+                Assert.Equal(expected, typeof(WeChatStartViewModel).GetField("wechatProgrammeType", Any).GetValue(vm));
+        }
+
+        // The red-packet bubble of the messages' HTML export (text and location bubbles carry WPF
+        // brushes and do not run here).
+        [Fact]
+        public void RedPacketMessageExportsAsHtmlCard()
+        {
+            var body = new Body();
+            body.AddElement(new RedPackSession("Best wishes", "Red packet", "right", "Personal red packet").GetElement());
+
+            string html = new Document { HtmlBody = body }.ToString();
+
+            Assert.StartsWith("<!doctype html>", html);
+            Assert.Contains("align=\"right\"", html);
+            Assert.Contains(">Best wishes", html);
+            Assert.Contains(">Red packet", html);
+            Assert.Contains(">Personal red packet", html);
+            Assert.Contains("hongbao.png", html);
+        }
+    }
+}
