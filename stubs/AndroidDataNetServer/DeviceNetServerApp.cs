@@ -5,13 +5,6 @@ namespace AndroidDataNetServer
 {
     public delegate void DataInfoChangedEventHandler(object sender, int typeCount, string json, int errorCode);
 
-    /// <summary>Request kinds for GetDeviceDataApp (same values as the program's request type list).</summary>
-    public enum GetDataType
-    {
-        AUTHORIZATION_STATUS = 0x0002,
-        AUTHORIZATION = 0x10000,
-    }
-
     /// <summary>Log sink handed to the server.</summary>
     public class NetServerLog { }
 

@@ -19,6 +19,14 @@ namespace AppService.Core
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        /// <summary>
+        /// Raises PropertyChanged at once on the calling thread, whatever IsNotifying says.
+        /// </summary>
+        public void RaisePropertyChangedEventImmediately(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
         public void NotifyOfPropertyChange<TProperty>(Expression<Func<TProperty>> property)
         {
             NotifyOfPropertyChange(((MemberExpression)property.Body).Member.Name);

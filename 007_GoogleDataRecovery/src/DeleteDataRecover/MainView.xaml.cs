@@ -10,7 +10,7 @@ namespace DeleteDataRecover
     /// <summary>
     /// MainView.xaml
     /// </summary>
-    public partial class MainView : BaseView
+    public partial class MainView : Views.BaseView
     {
         /// <summary>
         /// Hosts the deleted-data recovery flow in main_frame.

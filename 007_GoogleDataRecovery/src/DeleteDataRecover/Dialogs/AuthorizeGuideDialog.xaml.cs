@@ -1,4 +1,4 @@
-using AppService;
+using Core = AppService.Core;
 using System;
 using System.Linq;
 using System.Windows;

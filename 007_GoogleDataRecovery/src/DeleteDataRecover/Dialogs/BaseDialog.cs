@@ -1,4 +1,4 @@
-using AppService;
+using Core = AppService.Core;
 using AppService.Component;
 using System;
 using TS.UI.Controls;

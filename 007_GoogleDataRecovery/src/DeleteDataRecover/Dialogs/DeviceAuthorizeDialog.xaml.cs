@@ -1,5 +1,5 @@
 using AndroidProc;
-using AppService;
+using Core = AppService.Core;
 using AppService.Component;
 using System;
 using System.Text;

@@ -1,11 +1,9 @@
-using WhatsAppDataAnalyer;
-
 namespace DeleteDataRecover.Helper
 {
     public interface IChatElement
     {
         /// <summary>
-        /// Returns this item as an Element from WhatsAppDataAnalyer.
+        /// Returns this item as an Element of the HTML document.
         /// </summary>
         Element GetElement();
     }

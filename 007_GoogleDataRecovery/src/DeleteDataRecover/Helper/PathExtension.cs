@@ -3,14 +3,14 @@ using System.IO;
 
 namespace DeleteDataRecover.Helper
 {
-    public class PathExtension
+    public static class PathExtension
     {
         /// <summary>
         /// Falls back to manual parsing when Path.GetDirectoryName throws. It returns the text up
         /// to the last slash, a 3-character root such as "C:\" when that slash sits at index 2, or
         /// null when there is no usable slash.
         /// </summary>
-        public static string TSGetDirectoryName(string path)
+        public static string TSGetDirectoryName(this string path)
         {
             string targetPath = null;
             try
@@ -69,7 +69,7 @@ namespace DeleteDataRecover.Helper
         /// Newlines are stripped first. If parsing still fails, the whole path with bad characters
         /// replaced by underscores is returned, not just the last segment.
         /// </summary>
-        public static string TSGetFileName(string path)
+        public static string TSGetFileName(this string path)
         {
             var result = string.Empty;
             try

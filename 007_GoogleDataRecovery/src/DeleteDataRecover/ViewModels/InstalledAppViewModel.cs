@@ -16,7 +16,6 @@ using DeleteDataRecover.Enums;
 using DeleteDataRecover.Helper;
 using DeleteDataRecover.Models;
 using DeleteDataRecover.Views;
-using DeleteDataRecover.Views.UserControls;
 
 using UltData_Android.Functions.DeleteDataRecover.Helper;
 using UltData_Android.Themes.Controls;
@@ -30,7 +29,6 @@ using Newtonsoft.Json.Linq;
 using AndroidDataNetServer;
 using TS.UI.Presentations;
 using System.Windows.Input;
-using DeleteDataRecover.Common;
 using RelayCommand = TS.UI.Presentations.RelayCommand;
 
 namespace DeleteDataRecover.ViewModels

@@ -38,7 +38,7 @@ namespace DeleteDataRecover.ViewModels
             // Opens the support link only when the running application implements ITSApplication.
             if (Application.Current is AppService.ITSApplication t)
             {
-                TSCommon.Instance.JumpLink(TSCommon.ProductLinkType.Android_Support,"");
+                TSCommon.__nca5b25da1ca0d18ff8ad9751.Instance().JumpLink(TSCommon.ProductLinkType.Android_Support,"");
             }
         }, (Func<object, bool>)null);
     }

@@ -13,23 +13,17 @@ using DeleteDataRecover.Dialogs;
 using DeleteDataRecover.Helper;
 using DeleteDataRecover.Models;
 using DeleteDataRecover.Views;
-using DeleteDataRecover.Attributes;
 
-using TsWhatsApp.Helper;
-using TsBackuper;
 
 
 using System.Runtime.InteropServices;
 
-using CommonRegister.Register;
 
 using AppService;
 using AppService.Core;
 using TS.MvvmLight.Command;
 using TS.UI.Controls;
 
-using TSWhatsApp.Models;
-using WeChatBackupAndRestore.Modes;
 
 
 using UltData_Android.Themes;

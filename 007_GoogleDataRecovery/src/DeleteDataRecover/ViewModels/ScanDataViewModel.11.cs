@@ -137,6 +137,67 @@ namespace DeleteDataRecover.ViewModels
 
 
         }
+        /// <summary>
+        /// Writes one CSV row per contact to Contacts\Contacts.csv under exportPath, replacing any
+        /// file already there, in the same way as CallExportToCSV: each written row raises both
+        /// export counters and removes that contact from failedDataFile. A column with several
+        /// values lists them separated by ";".
+        /// </summary>
+        private void ContactsExportToCSV(String exportPath, List<MoreDataFileInfo> ContactsList)
+        {
+            string filePath = System.IO.Path.Combine(exportPath, "Contacts");
+            if (!Directory.Exists(filePath))
+            {
+                Directory.CreateDirectory(filePath);
+            }
+            try
+            {
+                using (var csvFileStream = new System.IO.FileStream(System.IO.Path.Combine(filePath, "Contacts.csv"), System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None))
+                using (var sw = new System.IO.StreamWriter(csvFileStream, System.Text.Encoding.UTF8))
+                {
+                    sw.WriteLine("Name,Mobile,Home,Work,Other Number,Email,Address,Organization,Job,Group,Notes,");
+                    foreach (MoreDataFileInfo contact in ContactsList)
+                    {
+                        if (stopExport)
+                            break;
+                        var cells = new[]
+                        {
+                            contact.ContactsName,
+                            JoinContactValues(contact.ContactsMobileNumber),
+                            JoinContactValues(contact.ContactsHomeNumber),
+                            JoinContactValues(contact.ContactsCompanyNumber),
+                            JoinContactValues(contact.ContactsWorkFaxNumber, contact.ContactsHomeFaxNumber, contact.ContactsPagerNumber, contact.ContactsCallBackNumber, contact.ContactsOtherNumber),
+                            JoinContactValues(contact.ContactsHomeEmail, contact.ContactsCompanyEmail, contact.ContactsOtherEmail),
+                            JoinContactValues(contact.ContactsHomeAddress, contact.ContactsCompanyAddress, contact.ContactsOtherAddress),
+                            contact.ContactsOrganization,
+                            contact.ContactsJob,
+                            contact.ContactsGroup,
+                            contact.ContactsNotes,
+                        };
+                        StringBuilder itemInfo = new StringBuilder();
+                        foreach (var cell in cells)
+                        {
+                            itemInfo.Append(TempInfoHelper.WriteCellToCSV(cell));
+                            itemInfo.Append(",");
+                        }
+                        sw.WriteLine(itemInfo.ToString());
+                        DialogExportCount++;
+                        exportedCount++;
+                        failedDataFile.Remove(contact);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                logger.Error("Export Contacts Exception====>" + e.ToString());
+            }
+        }
+
+        private static string JoinContactValues(params List<string>[] lists)
+        {
+            return string.Join(";", lists.Where(list => list != null).SelectMany(list => list));
+        }
+
         private void MessageExportToHtlm(String exportPath, List<MoreDataFileInfo> MessageList)
         {
             try
@@ -157,7 +218,7 @@ namespace DeleteDataRecover.ViewModels
                 int tempexportedCount = 0;
                 // ItemSessionToHtml receives stopExport and failedDataFile by ref, so it can see a
                 // stop request and drop items it exported from the failed list.
-                ChatSessionSerializer.ItemSessionToHtml(messagePath, MessageList, ref failedDataFile, DeviceModel, ref stopExport, s => GetLanguageString(s), _view, (double progress) =>
+                Helper.ChatSessionSerializer.ItemSessionToHtml(messagePath, MessageList, ref failedDataFile, DeviceModel, ref stopExport, s => GetLanguageString(s), _view, (double progress) =>
                 {
                     // When messages are the only selected data, the serializer's progress drives
                     // the bar directly, clamped at 100. Otherwise it is scaled down by 20, so a

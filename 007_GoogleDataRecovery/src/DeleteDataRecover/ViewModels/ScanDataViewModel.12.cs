@@ -1,7 +1,4 @@
-using AndroidDataRecover.ToolLogic.HelperClass;
-using AndroidDataRecover.Tools;
 using DeleteDataRecover.Models;
-using DeleteDataRecover.Service;
 using DeleteDataRecover.ViewModels;
 using DeleteDataRecover.Views;
 using System;
@@ -9,9 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using TS.UI.Presentations;
-using UltData_Android.DeleteDataRecover.ViewModels;
-using UltData_Android.DelWindows;
-using UTF7ConverterLib;
 
 namespace DeleteDataRecover.ViewModels
 {

@@ -1,26 +1,8 @@
 using System.Linq;
-using AndroidWhatsAppBackupAndRestore.DBHelper;
-using DeleteDataRecover.Common;
 using DeleteDataRecover.Models;
 using AppService.Core;
-using DeleteDataRecover.AppServices;
 using DeleteDataRecover.ViewModels;
-using DeleteDataRecover.AppServices.Thumbnail;
-using DeleteDataRecover.Pages;
-using DeleteDataRecover.AppServices.Helpers;
-using AndroidWeChatDataBackup.Model.WeChatDataModel;
-using AndroidWeChatDataBackup.Model;
-using DeleteDataRecover.Common.Helpers;
-using AndroidProcess.Model;
-using AndroidProcess;
-using AppService.Helpers;
-using TSD.Model;
-using TS.ControlLib.Control;
 using System.Windows;
-using AndroidProcess.Android;
-using DeleteDataRecover.CrossCuttingConcerns.GoogleAnalytics;
-using DeleteDataRecover.Bi;
-using DeleteDataRecover.AppServices.Ai;
 
 namespace DeleteDataRecover.ViewModels
 {

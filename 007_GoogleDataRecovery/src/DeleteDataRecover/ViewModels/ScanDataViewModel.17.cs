@@ -1,11 +1,9 @@
 using AndroidProc;
 using AppService;
 using AppService.Core;
-using DeleteDataRecover.Configuration;
 using DeleteDataRecover.EnhanceImage;
 using DeleteDataRecover.Helper;
 using DeleteDataRecover.Models;
-using DeleteDataRecover.Service;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -17,7 +15,6 @@ using System.Threading;
 using System.Windows;
 using thumbnaildecoder;
 using TS.Common.Helper;
-using TS.Common.Os;
 using UltData_Android.Functions.DeleteDataRecover.Helper;
 using UltData_Android.Themes;
 using UltData_Android.Themes.Controls;
@@ -819,7 +816,7 @@ namespace DeleteDataRecover.ViewModels
                         if (LookBuyDialogHelper.IsRecovering)
                         {
                             //关闭"恢复到设备"窗口
-                            base.CloseDialog();
+                            CloseDialog();
 
                             _gAManager.AsynSendGAReport("FunctionUseDR", "DeviceRecoveryRate", "Fail");
                             OkMessageDialogCustom.ShowMessage(this._view.GetRDString("scaning_data_recoverToDevice_result_fail"), "", this._view.GetRDString("btn_yes"), MessageBoxImage.Hand, Application.Current.MainWindow);

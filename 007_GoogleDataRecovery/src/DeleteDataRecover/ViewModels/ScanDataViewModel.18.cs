@@ -6,10 +6,8 @@ using AppService.Core;
 using DeleteDataRecover.Dialogs;
 using DeleteDataRecover.Helper;
 using DeleteDataRecover.Models;
-using DeleteDataRecover.Utilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using TSMonitorCLR;
 using UltData_Android.Functions.DeleteDataRecover.Models;
 
 namespace DeleteDataRecover.ViewModels

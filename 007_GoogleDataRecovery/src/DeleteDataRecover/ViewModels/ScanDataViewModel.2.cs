@@ -1,7 +1,4 @@
-using Android.FilesOperate;
-using Android.FilesOperate.Helper;
 using AndroidDataNetServer;
-using AndroidDataNetServer.CheckListManager;
 using AppService;
 using AppService.Core;
 using DeleteDataRecover.Helper;
@@ -10,7 +7,6 @@ using GalaSoft.MvvmLight.Messaging;
 using log4net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RegisterAndLog;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -21,15 +17,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Windows;
-using TS.ADBLib;
-using TS.DeviceProber;
-using TS.Utility;
-using ThumbnailLibrary.Analyzer;
 using thumbnaildecoder;
 using UltData_Android.Models;
 using UltData_Android.Themes.Controls;
-using UltData_Android.Themes.Controls.Base;
-using UltData_Android.Utils;
 using CheckListHelper = DeleteDataRecover.Helper.CheckListHelper;
 
 namespace DeleteDataRecover.ViewModels
@@ -196,7 +186,7 @@ namespace DeleteDataRecover.ViewModels
                             {
                                 if (AndroidDataManager.CurrentDevice.Serial != null)
                                 {
-                                    int callcode = ViewModelBase._serverSDK.GetDeviceDataApp(AndroidDataManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_CALLHISTORY_FILEPATH);
+                                    int callcode = ViewModelBase._serverSDK.GetDeviceDataApp(AndroidDataManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_CALL);
                                     logger.Info("request call history result:" + callcode);
                                     totleFilesCount++;
                                     SendGetDeviceDataFailedGa(callcode);

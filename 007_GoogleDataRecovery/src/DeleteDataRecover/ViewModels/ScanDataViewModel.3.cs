@@ -1,9 +1,6 @@
 namespace DeleteDataRecover.ViewModels
 {
     using AppService;
-    using AndroidDevice = global::AndroidProc;
-    using TS.DependRD;
-    using ExecCommand;
     using System;
     using System.Collections.Concurrent;
     using System.Collections.Generic;
@@ -18,8 +15,6 @@ namespace DeleteDataRecover.ViewModels
     using Newtonsoft.Json.Linq;
     using DeleteDataRecover.ViewModels;
     using System.Linq.Expressions;
-    using global::Com.TrustPort.Tools;
-    using TS.FrameworkUtils;
     public partial class ScanDataViewModel : ViewModelBase
     {
         /// <summary>

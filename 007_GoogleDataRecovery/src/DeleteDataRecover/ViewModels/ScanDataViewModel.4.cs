@@ -7,20 +7,8 @@ using System.Windows.Forms;
 
 using AndroidProc;
 
-using DeleteDataRecover.Main.Data;
 using DeleteDataRecover.Models;
-using DeleteDataRecover.Service.AndroidDevice;
-using DeleteDataRecover.Service.DeveloperOption;
-using DeleteDataRecover.Service.SystemService;
-using DeleteDataRecover.ShareMemoryHelperNameSpace;
-using DeleteDataRecover.Utils;
-using DeleteDataRecover.Utils.CommonMethod;
-using DeleteDataRecover.Utils.DataCounter;
-using DeleteDataRecover.Utils.Enum;
-using DeleteDataRecover.ViewModels.DataViewModel;
 using DeleteDataRecover.Views;
-using DeleteDataRecover.Views.CustomControls;
-using DeleteDataRecover.Views.ScanOpTypeSelectWin;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Linq;

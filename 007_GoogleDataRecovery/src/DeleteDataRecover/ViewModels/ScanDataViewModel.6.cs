@@ -21,6 +21,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using thumbnaildecoder;
+using ErrorCode = thumbnaildecoder.ErrorCode;
 using UltData_Android.Themes.Controls;
 using System.Timers;
 

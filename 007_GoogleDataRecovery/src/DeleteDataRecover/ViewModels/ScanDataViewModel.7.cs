@@ -3,7 +3,6 @@ using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using DeleteDataRecover.Event;
 using DeleteDataRecover.Helper;
 using DeleteDataRecover.Models;
 using GalaSoft.MvvmLight.Threading;
@@ -11,19 +10,16 @@ using log4net;
 using System.Windows.Input;
 
 using UltData_Android.Helper;
-using DeleteDataRecover.StartView;
 using UltData_Android.Themes.Controls;
 using System.Windows;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using TS.Support;
 using thumbnaildecoder;
 using DeleteDataRecover.EnhanceImage;
 using AppService.Core;
 using AppService.Messenger;
 using AppService.Message2;
 using AndroidProc;
-using AgentSupportCLR;
 
 namespace DeleteDataRecover.ViewModels
 {
@@ -196,10 +192,10 @@ namespace DeleteDataRecover.ViewModels
         {
             // pullCounts is the sum of all eight category totals, for example 10 contacts, 5
             // messages and 20 photos give 35.
-            GetCurrentModelHelper.pullCounts = ContactsCountTotal + MessageCountTotal + MessageFileCountTotal + CallHistoryCountTotal + PictureCountTotal
+            DeleteDataRecover.Helper.GetCurrentModelHelper.pullCounts = ContactsCountTotal + MessageCountTotal + MessageFileCountTotal + CallHistoryCountTotal + PictureCountTotal
             + VideoCountTotal + AudioCountTotal + DocumentCountTotal;
             bool boolTemp = EnhancedImageManager.CheckHardware();
-            GetCurrentModelHelper.currentModelName = "DeviceModel";
+            DeleteDataRecover.Helper.GetCurrentModelHelper.currentModelName = "DeviceModel";
             // The buy link is sent only when a label is given. The register-limit message is
             // always sent, carrying the hardware check result.
             if (!String.IsNullOrWhiteSpace(label2))

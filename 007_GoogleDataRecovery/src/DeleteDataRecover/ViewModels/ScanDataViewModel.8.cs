@@ -2,20 +2,13 @@ using AndroidDataNetServer;
 using AndroidProc;
 using AppService.Component;
 using AppService.Core;
-using AppService.Device;
 using AppService.VVM;
-using AppServices;
 using DeleteDataRecover.Dialogs;
-using DeleteDataRecover.Functions;
 using DeleteDataRecover.Helper;
-using DeleteDataRecover.Humanizer;
 using DeleteDataRecover.Manager;
 using DeleteDataRecover.Models;
-using DeleteDataRecover.Pages.DeleteDataRecoverPage.SelectDataFunc.ContactsRecoveryFunc;
-using DeleteDataRecover.Pages.DeleteDataRecoverPage;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RegisterAndLog;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,7 +21,6 @@ using TS.UI.Controls;
 using TS.UI.Presentations;
 using UltData_Android.Functions.DeleteDataRecover.Helper;
 using UltData_Android.Helper;
-using UltData_Android.MvvmLight;
 using UltData_Android.Themes.Controls;
 using MessageBoxResult = TS.UI.Controls.MessageBoxResult;
 
@@ -475,7 +467,7 @@ namespace DeleteDataRecover.ViewModels
             // Nothing is sent when no contacts are selected. The user is only shown a prompt.
             if (!(recoveryDataFile.Count > 0))
             {
-                OkMessageDialogCustom.ShowMessage(_view.GetRDString("deletedatarecover_deletedatarecover_deletedatarecover_deletedatarecover_deletedatarecover_deletedatarecover_scan_data_start_tip"), "", _view.GetRDString("btn_ok"), MessageBoxImage.Exclamation, Application.Current.MainWindow);
+                OkMessageDialogCustom.ShowMessage(_view.GetRDString("deletedatarecover_scan_data_start_tip"), "", _view.GetRDString("btn_ok"), MessageBoxImage.Exclamation, Application.Current.MainWindow);
                 return;
             }
             _gAManager.AsynSendGAReport("ExportDataDR", "ContactsEDDRDevice", newContactisClick);

@@ -15,14 +15,11 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using TS.StaticRes;
 using TS.UI.Controls;
 using TS.UI.Presentations;
 using UltData_Android.Functions.DeleteDataRecover.Helper;
 using UltData_Android.Helper;
 using UltData_Android.Themes.Controls;
-using UltData_Android.View.ViewUser.RecoverView;
-using UltData_Android.ViewModels.AdbConnectHelpser;
 using DeleteDataRecover.Models;
 
 namespace DeleteDataRecover.ViewModels
@@ -274,7 +271,7 @@ namespace DeleteDataRecover.ViewModels
             {
                 // For the GoogleDrive module, device brand, model and OS version are sent as the
                 // literal "null" instead of device details.
-                var checkIsGoogleDrive = GetCurrentModelHelper.mainModuleName.Equals("GoogleDrive", StringComparison.CurrentCultureIgnoreCase);
+                var checkIsGoogleDrive = UltData_Android.Helper.GetCurrentModelHelper.mainModuleName.Equals("GoogleDrive", StringComparison.CurrentCultureIgnoreCase);
                 string statInfoLabel = string.Empty;
                 var LabelModel = string.Format("{0}_{1}_{2}", aaz?.CurrentDevice?.Manufacture ?? "", aaz?.CurrentDevice?.Model ?? "", aaz?.CurrentDevice?.OSVersion ?? "");
                 // Only categories with at least one selected item are reported. statInfoLabel
@@ -380,7 +377,7 @@ namespace DeleteDataRecover.ViewModels
             stopExport = false;
             if (recoveryDataFile.Count <= 0)
             {
-                UltData_Android.Themes.Controls.OkMessageDialogCustom.ShowMessage(_view.GetRDString("deletedatarecover_deletedatarecover_deletedatarecover_deletedatarecover_deletedatarecover_deletedatarecover_scan_data_start_tip"),
+                UltData_Android.Themes.Controls.OkMessageDialogCustom.ShowMessage(_view.GetRDString("deletedatarecover_scan_data_start_tip"),
                "", _view.GetRDString("btn_ok"), System.Windows.MessageBoxImage.Exclamation, Application.Current.MainWindow);
                 return;
             }

@@ -1,5 +1,4 @@
 using AndroidProc;
-using AndroidWhatsAppBackupAndRestore;
 using AppService;
 using AppService.Core;
 using AppService.Message2;

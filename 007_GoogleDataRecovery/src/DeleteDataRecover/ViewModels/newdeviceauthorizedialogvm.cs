@@ -1,7 +1,6 @@
 using AndroidProc;
 using AppService.Core;
 using AppService.Messenger;
-using AppService.Messenger.Delegates;
 using DeleteDataRecover.Enums;
 using DeleteDataRecover.Manager;
 using DeleteDataRecover.Views;

@@ -1,4 +1,3 @@
-using AppService.Controls;
 using AppService.Core;
 using AppService.VVM;
 using DeleteDataRecover.ViewModels;

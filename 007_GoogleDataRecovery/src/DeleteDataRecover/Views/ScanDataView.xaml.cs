@@ -1,5 +1,4 @@
 using AppService.Component;
-using AppService.Config;
 using DeleteDataRecover.Controls;
 using DeleteDataRecover.Dialogs;
 using DeleteDataRecover.Helper;
@@ -17,7 +16,6 @@ using TS.UI.Presentations;
 using UltData_Android.Functions.DeleteDataRecover.Helper;
 using AppService.Core;
 using AppService;
-using AppService.Commom;
 
 namespace DeleteDataRecover.Views
 {
