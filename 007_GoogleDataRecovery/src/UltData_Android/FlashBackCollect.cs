@@ -8,6 +8,7 @@ using System.Linq;
 using System.Diagnostics;
 using log4net;
 using System.Threading.Tasks;
+using BugSplatDotNet;
 
 namespace UltData_Android
 {

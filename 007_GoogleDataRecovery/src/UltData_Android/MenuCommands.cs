@@ -1,4 +1,3 @@
-using AppService.TSClassLibrary;
 using log4net;
 using System;
 using System.Collections.Generic;

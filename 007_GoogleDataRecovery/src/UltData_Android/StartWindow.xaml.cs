@@ -8,7 +8,7 @@ using System.Windows.Shapes;
 
 #region 使用
 using AppService.Core;
-using AppService.TSClassLibrary;
+using AppService;
 using AndroidProc;
 #endregion
 

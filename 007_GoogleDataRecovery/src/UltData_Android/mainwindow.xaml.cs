@@ -1232,7 +1232,7 @@ namespace UltData_Android
         {
             // The WeChat temp folder sits on the drive with the most free space, so the same
             // helper must be used to find it again for deletion.
-            string path = System.IO.Path.Combine(DiskHelper.GetHardDiskLargestFreeSpace(), "UltData_WeChat");
+            string path = System.IO.Path.Combine(WeChatDataRecover.Helper.DiskHelper.GetHardDiskLargestFreeSpace(), "UltData_WeChat");
             try
             {
                 //深度清理生成的微信数据

@@ -27,5 +27,20 @@ namespace AndroidConnection.Views
 			_gAManager.AsynSendGAReport("Connect", "4.USBDebugAuthorization", GetCurrentModelHelper.currentModelName);
 			WindowManager.ShowDialog<MtpDialog>();
 		}
+
+		private void Link_universal_guid_Click(object sender, RoutedEventArgs e)
+		{
+			(ViewModel as ViewModels.USBDebugGuideViewModel).OnUniversalGuidClick();
+		}
+
+		private void Link_more_guid_Click(object sender, RoutedEventArgs e)
+		{
+			(ViewModel as ViewModels.USBDebugGuideViewModel).OnMoreGuidClick();
+		}
+
+		private void Brand_Click(object sender, RoutedEventArgs e)
+		{
+			(ViewModel as ViewModels.USBDebugGuideViewModel).OnBrandClick((string)((FrameworkElement)sender).Tag);
+		}
 	}
 }

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using TS.Common;
 using TS.UI.Presentations;
 using UltData_Android.Helper;
+using TSCommon;
 
 namespace UltData_Android.Dialogs
 {
@@ -28,7 +29,7 @@ namespace UltData_Android.Dialogs
         private void link_home_Click(object sender, RoutedEventArgs e)
         {
             isClickLine = true;
-            TSCommon.Instance().JumpLink(ProductLinkType.KnowLearn);
+            __nca5b25da1ca0d18ff8ad9751.Instance().JumpLink(ProductLinkType.KnowLearn);
             Close();
         }
 
@@ -40,7 +41,7 @@ namespace UltData_Android.Dialogs
             MenuCommands.MenuChangeLanguageCommand.Execute(language.CurrentInfo.Name);
             this.txt_tip1.Text = string.Format(language.GetString("crack_title_tip", this), TSApplication.appConfig.Name);
             this.txt_tip2.Text = string.Format(language.GetString("crack_title_pro", this), TSApplication.appConfig.Name);
-            this.link_home_text.Text = TSCommon.Instance().GetHomeAddressForAboutShow();
+            this.link_home_text.Text = __nca5b25da1ca0d18ff8ad9751.Instance().GetHomeAddressForAboutShow();
         }
 
         /// <summary>
@@ -51,7 +52,7 @@ namespace UltData_Android.Dialogs
         {
             if (!isClickLine)
             {
-                TSCommon.Instance().JumpLink(ProductLinkType.KnowLearn);
+                __nca5b25da1ca0d18ff8ad9751.Instance().JumpLink(ProductLinkType.KnowLearn);
             }
             this.Close();
         }

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using TS.Common;
 using TS.UI.Presentations;
 using UltData_Android.Helper;
+using TSCommon;
 
 namespace UltData_Android.Dialogs
 {
@@ -34,7 +35,7 @@ namespace UltData_Android.Dialogs
         /// </summary>
         private void BtnContactUs_Click(object sender, RoutedEventArgs e)
         {
-            TSCommon.Instance().JumpLink(ProductLinkType.ProductServices);
+            __nca5b25da1ca0d18ff8ad9751.Instance().JumpLink(ProductLinkType.ProductServices);
         }
 
         private void BtnBuy_Click(object sender, RoutedEventArgs e)

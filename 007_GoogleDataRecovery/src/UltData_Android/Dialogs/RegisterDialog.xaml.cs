@@ -114,7 +114,7 @@ namespace UltData_Android.Dialogs
         /// removes the stored registration, and only Success shows a message, so other results
         /// close the dialog without one.
         /// </summary>
-        private void RegisterDialog_CheckRegisterValidEvent(object sender, Register.RegisterResult state)
+        private void RegisterDialog_CheckRegisterValidEvent(object sender, DllWrapper.Register.RegisterResult state)
         {
             if (state != 0) Weblog.Instance().RemoveRegisterInfo();
             AppService.Core.Execute.OnUIThread(() =>
@@ -124,7 +124,7 @@ namespace UltData_Android.Dialogs
                 this.Close();
                 switch (state)
                 {
-                    case Register.RegisterResult.Success:
+                    case DllWrapper.Register.RegisterResult.Success:
                         //已注册
                         MenuCommands.RegisterLineCommand.Execute(null);                       
                         Themes.Controls.OkMessageDialogCustom.ShowMessage(lanService.GetString("register_dialog_success", this),"", lanService.GetString("btn_ok", this), MessageBoxImage.Information, Application.Current.MainWindow);

@@ -1,7 +1,6 @@
 using AndroidProc;
 using AppService.Component;
 using AppService.Core;
-using DeleteDataRecover.Common.EnumDefine;
 using System.Collections.Generic;
 using UltData_Android.Functions.DeleteDataRecover.Models;
 using UltData_Android.GA;

@@ -307,7 +307,7 @@ namespace UltData_Android.Helper
                             // The last argument tells the window the source of the update: 0 means
                             // a login state change, 1 means an entitlement change.
                             mainwindow.NewUpdatePayStatus(e.ResultCode == RegisterResultCode.Success,
-                                  e.ResultCode,
+                                  e.ResultCode == RegisterResultCode.Success ? RegisterResult.Success : RegisterResult.NoRegist,
                                   0);
                         }
                     });

@@ -1,4 +1,3 @@
-using TSFetchDependvalue.Model;
 using System.Collections.Generic;
 
 namespace UltData_Android.Models
