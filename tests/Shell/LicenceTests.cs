@@ -4,6 +4,9 @@ using AccountCenterV3.Services;
 using UltData_Android.Helper;
 using Xunit;
 
+// The licence stand-in, the IoC container and the GA module name are process-wide: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests.Shell
 {
     /// <summary>
