@@ -3,7 +3,7 @@ using AppService.Core;
 using BusinessDataRecovery.Dialogs;
 using BusinessDataRecovery.Helper;
 using BusinessDataRecovery.Models;
-using DeleteDataRecover.Helper;
+using ScanCompleteType = DeleteDataRecover.Helper.ScanCompleteType;
 using System;
 using System.Collections.Generic;
 using System.IO;
