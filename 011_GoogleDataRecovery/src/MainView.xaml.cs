@@ -1,31 +1,11 @@
-using AppService.Attribute;
 using AppService.Component;
 using AppService.Core;
-using AppService.Core.Event.Window;
-using AppService.Core.ILogger;
-using AppService.Data;
-using AppService.Func;
-using AppService.I;
-using AppService.IData;
-using AppService.Service;
-using AppService.Service.OnlineUpdate.Java;
-using AppService.Service.ToServerApi;
-using AppService.Update;
-using AppService.Update.ToSevers;
 using AppService.VVM;
-using AppService.VVM.Commands;
 using AppService.VVM.Interface;
 using GoogleDataRecovery;
 using GoogleDataRecovery.Models;
-using GoogleDataRecovery.Services;
-using GoogleDataRecovery.Themes.Controls;
-using GoogleDataRecovery.Themes.Model;
-using GoogleDataRecovery.Themes.Model.Filter;
-using GoogleDataRecovery.Themes.Model.MessageContent;
-using GoogleDataRecovery.Themes.Model.TabGalleryItem;
 using GoogleDataRecovery.ViewModels;
 using GoogleDataRecovery.Views;
-using GoogleDataRecovery.Views.ThreeStep;
 using log4net;
 using log4net.Appender;
 using log4net.Core;
@@ -44,12 +24,8 @@ using System.Windows.Resources;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 using TS.Common.Helper;
-using TS.UI.Collections;
-using TS.UI.Command;
 using TS.UI.Controls;
-using TS.UI.Controls.DataGrid;
 using TS.UI.Navigations;
-using UltData_Android.ThreeStep;
 using UltData_Android.Themes.Controls;
 
 
@@ -68,16 +44,16 @@ namespace GoogleDataRecovery
             // file must be built as a component resource under Languages.
             InitLanguage(new List<Uri>
             {
-                new Uri("/GoogleDataRecovery;component/Languages/ar.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/GoogleDataRecovery;component/Languages/de.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/GoogleDataRecovery;component/Languages/en.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/GoogleDataRecovery;component/Languages/es.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/GoogleDataRecovery;component/Languages/fr.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/GoogleDataRecovery;component/Languages/ja.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/GoogleDataRecovery;component/Languages/pt.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/GoogleDataRecovery;component/Languages/ru.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/GoogleDataRecovery;component/Languages/zhcn.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/GoogleDataRecovery;component/Languages/zhtw.xaml", UriKind.RelativeOrAbsolute)
+                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/ar.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/de.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/en.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/es.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/fr.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/ja.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/pt.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/ru.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/zhcn.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/zhtw.xaml", UriKind.RelativeOrAbsolute)
             });
 
             // Removing before adding keeps exactly one subscription even if this code runs more
@@ -93,7 +69,7 @@ namespace GoogleDataRecovery
         {
             // main_frame is the ModernFrame declared in MainView.xaml, so the login page is hosted
             // inside this view.
-            AppService.VVM.NavigationHelper.GoToPage("/GoogleDataRecovery;component/Views/GoogleDriveLoginView.xaml", main_frame);
+            AppService.VVM.NavigationHelper.GoToPage("/UltData_Android;component/Functions/GoogleDataRecovery/Views/GoogleDriveLoginView.xaml", main_frame);
             // Marking the routed event handled stops it from bubbling to parent elements.
             e.Handled = true;
         }

@@ -1,20 +1,8 @@
 using AppService;
-using AppService.Attribute;
 using AppService.Core;
-using AppService.Core.ILogger;
-using AppService.I;
-using AppService.IData;
-using AppService.Service.ToServerApi;
-using AppService.Update.ToSevers;
 using GoogleDataRecovery;
 using GoogleDataRecovery.Models;
-using GoogleDataRecovery.Themes.Model;
-using GoogleDataRecovery.Themes.Model.Filter;
-using GoogleDataRecovery.Themes.Model.MessageContent;
-using GoogleDataRecovery.UserControls;
-using GoogleDataRecovery.Utilities;
 using GoogleDataRecovery.Views;
-using GoogleDataRecovery.Views.ThreeStep;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System.Diagnostics.CodeAnalysis;
@@ -26,12 +14,8 @@ using System.Windows.Media.Animation;
 using System.Windows.Resources;
 using System.Xml.Serialization;
 using TS.Common.Helper;
-using TS.UI.Collections;
-using TS.UI.Command;
 using TS.UI.Controls;
-using TS.UI.Controls.DataGrid;
 using UltData_Android.Themes.Controls;
-using GoogleDataRecovery.Themes.Controls;
 
 namespace GoogleDataRecovery
 {

@@ -1,7 +1,7 @@
 // Stands in for the native Google account / Google Drive client (GoogleDriveCLR.AndroidGoogleDataClass).
 // It has no network and never signs in: the network check answers -1 (no network), sign-in and
-// every token check or query answer -2 (network problem), no data file is written and no event is
-// raised.
+// every token check, query or download answer -2 (network problem), no data file is written and no
+// event is raised.
 namespace GoogleDriveCLR
 {
     public enum LogLevel { v, d, i, w, e }
@@ -37,5 +37,6 @@ namespace GoogleDriveCLR
         public int QueryCalendarData() => NetworkError;
         public int QueryWifiData() => NetworkError;
         public int QueryWhatsApp() => NetworkError;
+        public int DownloadWhatsApp(string backupName, string savePath) => NetworkError;
     }
 }

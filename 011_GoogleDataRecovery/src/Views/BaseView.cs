@@ -1,9 +1,5 @@
-using AppService.Addition;
 using AppService.Component;
-using AppService.VVM;
 using AppService.VVM.Interface;
-using GoogleDataRecovery.Modules.GoogleAuth;
-using GoogleDataRecovery.Themes.Model.Storage;
 using GoogleDataRecovery.ViewModels;
 using log4net;
 using System.Windows;

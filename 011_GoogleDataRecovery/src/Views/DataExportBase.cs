@@ -1,14 +1,7 @@
 using AppService.Core;
 using AppService.VVM.Interface;
 using GoogleDataRecovery.Models;
-using GoogleDataRecovery.Models.ChatList;
-using GoogleDataRecovery.Models.MessagesContent;
-using GoogleDataRecovery.Models.Tg;
-using GoogleDataRecovery.Models.Wa;
-using GoogleDataRecovery.Services;
-using GoogleDataRecovery.Themes.Model.SpecialItem;
-using GoogleDataRecovery.Themes.Model.TabGalleryItem;
-using GoogleDataRecovery.Utilities;
+using static GoogleDataRecovery.Models.MessagesContent;
 using GoogleDataRecovery.ViewModels;
 using log4net;
 using Newtonsoft.Json;
@@ -20,8 +13,6 @@ using System.Text;
 using System.Threading;
 using System.Windows;
 using TS.Common.Helper;
-using TS.Common.Helper.WP;
-using TS.UI.Collections;
 using UltData_Android.Themes.Controls;
 
 namespace GoogleDataRecovery.Views

@@ -2,23 +2,17 @@ using AppService.Component;
 using AppService.Core;
 using AppService.VVM.Interface;
 using GoogleDataRecovery.Models;
-using GoogleDataRecovery.Models.MessagesContent;
-using GoogleDataRecovery.UserControls;
-using GoogleDataRecovery.Utilities;
+using static GoogleDataRecovery.Models.MessagesContent;
 using GoogleDataRecovery.ViewModels;
 using log4net;
 using Newtonsoft.Json;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using AndroidGoogleDataBackup;
 using AndroidWeChatDataBackup;
 using TS.Common.Helper;
-using TS.UI.Collections;
 using TS.UI.Controls;
 using TS.UI.Navigations;
-using TS.UI.VVM.Presenters.Page.Navigations;
-using UltData_Android.ThreeStep;
 using UltData_Android.Themes.Controls;
 
 namespace GoogleDataRecovery.Views

@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
+using LogHelper = WhatsApp.Helper.LogHelper;
 
 namespace GoogleDataRecovery.Converters
 {

@@ -3,6 +3,7 @@ using System.Windows.Data;
 using System.IO;
 using System.Windows.Media.Imaging;
 using GoogleDataRecovery.Helper;
+using LogHelper = WhatsApp.Helper.LogHelper;
 
 namespace GoogleDataRecovery.Converters
 {                                                                                      

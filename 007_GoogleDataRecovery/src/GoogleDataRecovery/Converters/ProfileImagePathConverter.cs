@@ -5,6 +5,7 @@ using System.Windows.Media.Imaging;
 using WhatsAppDataAnalyer;
 using System.IO;
 using GoogleDataRecovery.Helper;
+using LogHelper = WhatsApp.Helper.LogHelper;
 
 namespace GoogleDataRecovery.Converters
 {

@@ -1,13 +1,8 @@
 using System;
 using System.Windows;
-using GoogleDataRecovery.Context;
 using TSCommon;
-using Application = AndroidProc.Application;
 using WindowManager = AppService.Component.WindowManager;
 using System.ComponentModel;
-using GoogleDataRecovery.Handlers;
-using static GoogleDataRecovery.Context.ApplicationContext;
-using GoogleServices;
 
 namespace GoogleDataRecovery.Dialogs
 {

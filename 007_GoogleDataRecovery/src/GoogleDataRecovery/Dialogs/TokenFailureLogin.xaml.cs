@@ -1,5 +1,4 @@
 using GoogleDataRecovery.Helper;
-using GoogleDataRecovery.Helper.Language;
 using GoogleDataRecovery.Helper.Network;
 using TS.UI.Controls;
 using System.Text;
@@ -7,7 +6,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using AppService.VVM;
-using AppService.Component.Resource;
 using UltData_Android.Themes.Controls;
 using AppService.Core;
 using AppService.Component;
@@ -23,8 +21,8 @@ namespace GoogleDataRecovery.Dialogs
     public partial class TokenFailureLogin : ModernWindow
     {
         protected static AndroidGoogleDataClass _googleClass;
-        protected IView _view;
-        protected AppService.Component.ILog logger;
+        protected IView _view = NavigationHelper.CurrentView;
+        protected log4net.ILog logger = LogManager.GetLog4logger(typeof(TokenFailureLogin));
         TwoStepsCodeDialog codeDialog = null;
 
         private string email = string.Empty;

@@ -7,10 +7,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Timers;
-using TS.Downloader.Core;
 using AppService.Core;
 using System.Windows.Media.Animation;
-using TS.UI.Windows;
 using TSCommon;
 namespace GoogleDataRecovery.Dialogs
 {

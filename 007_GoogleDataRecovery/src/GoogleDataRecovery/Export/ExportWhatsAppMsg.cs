@@ -1,4 +1,3 @@
-using GoogleDataRecovery.Analyer;
 using log4net;
 using System;
 using System.Collections.Generic;
@@ -80,7 +79,7 @@ namespace GoogleDataRecovery.Export
         /// 添加属性
         /// </summary>
         /// <param name="allowDuplicate">是否允许重复，为true时直接添加</param>
-        public void AddAttribute(string key,string value,bool allowDuplicate)
+        public void AddAttribute(string key,string value,bool allowDuplicate = false)
         {
             if (allowDuplicate)
             {

@@ -5,7 +5,6 @@ using System.Text;
 using WhatsAppDataAnalyer;
 using System.IO;
 using GoogleDataRecovery.Manager;
-using TS.ControlLibV2;
 using VCardReader;
 using System.Globalization;
 using GoogleDataRecovery.Views;
@@ -13,10 +12,12 @@ using System.Windows;
 using TS.UI.Presentations;
 using System.Threading;
 using System.Windows.Media;
-using TS.UI.Vm;
 using System.Windows.Media.Animation;
 using TS.Common.Helper;
 using ChatSessionSerializer;
+using LogHelper = WhatsApp.Helper.LogHelper;
+using DispatcherHelper = DeleteDataRecover.Helper.DispatcherHelper;
+using BaseView = GoogleDataRecovery.Views.BaseView;
 
 namespace GoogleDataRecovery.Helper
 {

@@ -2,6 +2,7 @@ using GoogleDataRecovery.Helper;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using LogHelper = WhatsApp.Helper.LogHelper;
 
 namespace GoogleDataRecovery.Manager
 {

@@ -556,7 +556,7 @@ namespace GoogleDataRecovery.Models
         /// <summary>
         /// Each ChatModel gets its own logger field.
         /// </summary>
-        protected ILog logger = LogManager.GetLog4logger("ChatModel");
+        protected ILog logger = AppService.Component.LogManager.GetLog4logger("ChatModel");
 
 
         private string _name;

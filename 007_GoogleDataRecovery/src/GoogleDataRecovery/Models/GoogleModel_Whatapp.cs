@@ -1,5 +1,4 @@
 using AppService.Component;
-using GoogleDataRecovery.Enums;
 using GoogleDataRecovery.Helper;
 using log4net;
 using System.Windows;

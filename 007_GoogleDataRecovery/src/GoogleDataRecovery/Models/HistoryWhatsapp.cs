@@ -48,7 +48,7 @@ namespace GoogleDataRecovery.Models
 
         private HistoryWhatsapp()
         {
-            logger = LogManager.GetLog4logger(this.GetType());
+            logger = AppService.Component.LogManager.GetLog4logger(this.GetType());
         }
 
         public List<SaveData> GetDownloadHistory()

@@ -188,7 +188,7 @@ namespace GoogleDataRecovery.Models
             }
 
             FileInfo fileInfo = new FileInfo(fullFilePath);
-            var result = fileInfo.Exists && fileInfo.Length == fileSize ? CheckCrptyDbResult.Ok : CheckCrptyDbResult.FileSizeError;
+            var result = fileInfo.Exists && fileInfo.Length == fileSize ? CheckCrptyDbResult.Whole : CheckCrptyDbResult.NotWhole;
             return result;
         }
     }

@@ -17,14 +17,11 @@ namespace GoogleDataRecovery.ViewModels
 	using System.Threading.Tasks;
 	using System.Windows;
 	using System.Windows.Input;
-	using TaskBackgrounder;
-	using TS.Logging;
 	using TS.UI;
 	using TS.UI.Controls;
 	using TS.UI.Presentations;
 	using UltData_Android;
 	using UltData_Android.Functions.GoogleDataRecovery.Enum;
-	using UltData_Android.Functions.GoogleDataRecovery.Feedback;
 	using UltData_Android.Functions.GoogleDataRecovery.Helper;
 	using UltData_Android.Themes.Controls;
 	using MessageBoxResult = TS.UI.Controls.MessageBoxResult;

@@ -22,7 +22,6 @@ namespace GoogleDataRecovery.ViewModels
 	using UltData_Android;
 	using UltData_Android.Functions.GoogleDataRecovery.Enum;
 	using UltData_Android.Functions.GoogleDataRecovery.Helper;
-	using UltData_Android.Functions.GoogleDataRecovery.View;
 	using UltData_Android.Themes.Controls;
 	using MessageBoxResult = TS.UI.Controls.MessageBoxResult;
 

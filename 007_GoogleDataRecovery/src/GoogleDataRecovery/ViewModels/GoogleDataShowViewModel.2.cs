@@ -13,7 +13,6 @@ using System.Threading;
 using System.Timers;
 using System.Windows;
 using TS.Common.Helper;
-using TS.Foundation.Helper;
 
 namespace GoogleDataRecovery.ViewModels
 {

@@ -10,7 +10,6 @@ namespace GoogleDataRecovery.ViewModels
 	using System.Text;
     using GoogleDataRecovery.Models;
     using System.Windows.Forms;
-    using GoogleDataRecovery.Views.Controls;
     using TS.Common;
     using TS.Common.Helper;
     using TS.UI.Presentations;

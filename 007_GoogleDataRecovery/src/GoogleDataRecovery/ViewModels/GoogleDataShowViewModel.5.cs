@@ -5,20 +5,14 @@ using System.Windows;
 using System.Timers;
 
 using AppService.Core;
-using AppService.Model;
 using AppService.Component;
-using TS.Common.Database;
 using TS.UI.Presentations;
-using Common.Device;
 using GoogleDataRecovery.Models;
 using GoogleDataRecovery.Helper;
 using GoogleDataRecovery.Views;
-using GoogleDataRecovery.Natives;
-using UltData_Android.Base;
-using GoogleDataRecovery.Service;
-using UltData_Android.Themes.Pages;
 using UltData_Android.Themes.Controls;
 using DeleteDataRecover.Helper;
+using TempInfoHelper = GoogleDataRecovery.Helper.TempInfoHelper;
 
 namespace GoogleDataRecovery.ViewModels
 {

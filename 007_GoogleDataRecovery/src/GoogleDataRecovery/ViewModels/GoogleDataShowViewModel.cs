@@ -18,6 +18,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using UltData_Android.Helper;
 using UltData_Android.Themes.Controls;
+using TempInfoHelper = GoogleDataRecovery.Helper.TempInfoHelper;
 
 namespace GoogleDataRecovery.ViewModels
 {
@@ -559,7 +560,7 @@ namespace GoogleDataRecovery.ViewModels
         /// </summary>
         private void _googleClass_LogEvent(LogLevel logLevel, string lpBuf)
         {
-            ILog log = LogManager.GetLogger("googleclr");
+            ILog log = log4net.LogManager.GetLogger("googleclr");
             switch (logLevel)
             {
                 case LogLevel.d:

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using AppService.Component;
 using AppService.Core;
-using FrameworkClass;
 using GoogleDataRecovery.Dialogs;
 using GoogleDataRecovery.Helper.Network;
 using GoogleDataRecovery.Views;

@@ -111,7 +111,7 @@ namespace GoogleDataRecovery.ViewModels
             Messenger.Default.Send(true, CommonMessageType.HomeEnableMessage);
             // A non-zero result sets NetError. This covers a failed network check, a query error
             // code and an exception. On success the status stays Loading until the received-data
-            // event sets HasData or NoData.
+            // event sets HaveData or NoData.
             if (res != 0)
             {
                 DataLoadStatus = LoadStatus.NetError;
@@ -149,7 +149,7 @@ namespace GoogleDataRecovery.ViewModels
                 {
                     // An empty or null payload, or JSON that yields null, leaves the list empty
                     // and shows NoData rather than an error.
-                    DataLoadStatus = list.Any() ? LoadStatus.HasData : LoadStatus.NoData;
+                    DataLoadStatus = list.Any() ? LoadStatus.HaveData : LoadStatus.NoData;
                     // The newest backup comes first, and it becomes the default selection.
                     BackupWhatsappLists = new AsyncObservableCollection<BackupWhatsappData>(list.OrderByDescending(o => o.BackupDate));
                     SelectBackupWhatsapp = BackupWhatsappLists.FirstOrDefault();
@@ -679,7 +679,7 @@ namespace GoogleDataRecovery.ViewModels
                 whatsappList.Add(new HistoryBackupWhatsappData(p));
                 _gAManager.AsynSendGAReport("GDW-UserData", "LocalBackupSize", bp.TotalSizeStr);
             }
-            HistoryDataLoadStatus = whatsappList.Any() ? LoadStatus.HasData : LoadStatus.NoData;
+            HistoryDataLoadStatus = whatsappList.Any() ? LoadStatus.HaveData : LoadStatus.NoData;
             HistoryBackupWhatsappDatas = new AsyncObservableCollection<HistoryBackupWhatsappData>(whatsappList.OrderByDescending(o => o.DownloadedDate));
             SelectHistoryBackupWhatsapp = HistoryBackupWhatsappDatas.FirstOrDefault();
         }

@@ -739,6 +739,54 @@ namespace GoogleDataRecovery.ViewModels
         }
         #region 方法
         /// <summary>
+        /// Exports the selected chats as HTML and copies the selected attachments into a folder
+        /// that the user picks, under ExportDialog's progress, then opens that folder.
+        /// </summary>
+        private void Recover(object p)
+        {
+            SendRecoveryGA();
+            List<Chatsession> sessions = ChatSessions.Where(o => o.IsSelected).Select(o => o.Chatsession).ToList();
+            var files = new Dictionary<AttactmentType, List<string>>();
+            foreach (var type in _googleDriveWhatsApp.FunctionDataTypeList.Where(o => o.DataType != (int)GoogleDriveWhatsAppDataType.Message))
+            {
+                List<string> paths = type.Datas.Where(o => o.IsSelected).OfType<CommData>().Select(o => o.LocalPath).ToList();
+                if (paths.Any())
+                {
+                    files[GetAttactmentType(type.DataType)] = paths;
+                }
+            }
+            if (!sessions.Any() && !files.Any())
+            {
+                OkMessageDialogCustom.ShowMessage(_view.GetRDString("recover_data_title_selected_data"), "", _view.GetRDString("btn_ok"), MessageBoxImage.Exclamation, Application.Current.MainWindow);
+                return;
+            }
+
+            var folderDialog = new System.Windows.Forms.FolderBrowserDialog();
+            if (folderDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            {
+                return;
+            }
+            string directory = Path.Combine(folderDialog.SelectedPath, "UltData for Android", DateTime.Now.ToString("yyyyMMddHHmmss"), "Google Drive WhatsApp");
+            if (!CheckCanExport(directory))
+            {
+                return;
+            }
+
+            var exportWhatsApp = new ExportWhatsApp(logger, _view.GetRDString, MyJid);
+            exportWhatsApp.ExportProgressEvent += ExportWhatsApp_ExportProgressEvent;
+            exportWhatsApp.ExportFilesChangeEvent += ExportWhatsApp_ExportFilesChangeEvent;
+            ExportDataViewModel.Instance.Exporter = exportWhatsApp;
+            ExportDataViewModel.Instance.ExportProgress = 0;
+            ExportDataViewModel.Instance.ExportCount = 0;
+            Task.Run(() => exportWhatsApp.Export(directory, sessions, files)).ContinueWith(t => Execute.OnUIThread(() =>
+            {
+                ExportDialog.CloseDialog();
+                System.Diagnostics.Process.Start(directory);
+            }));
+            ExportDialog.ShowExportDialog(ExportDataViewModel.Instance);
+        }
+
+        /// <summary>
         /// Turns a data type number into an export attachment kind. Message and unknown values give
         /// None.
         /// </summary>
@@ -1080,7 +1128,7 @@ namespace GoogleDataRecovery.ViewModels
                 {
                     ShowWhatsAppData showData = (ShowWhatsAppData)p;
                     Datas = _googleDriveWhatsApp.FilterChatMessage(showData.FilterCondition);
-                    UiStatus = Datas.Any() ? UIStatus.Normal : UIStatus.NoData;
+                    UiStatus = Datas.Any() ? UIStatus.HaveData : UIStatus.NoData;
                 });
             }
         }

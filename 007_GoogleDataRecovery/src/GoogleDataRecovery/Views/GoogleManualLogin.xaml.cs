@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using AppService.Component;
-using AppService.Updater;
 using AppService.VVM;
 
 using GoogleDataRecovery.Helper;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using AppService.Core;
 using AppService.VVM;
-using GoogleDataRecovery.Core.ComObj;
 using GoogleDataRecovery.ViewModels;
 
 namespace GoogleDataRecovery.Views

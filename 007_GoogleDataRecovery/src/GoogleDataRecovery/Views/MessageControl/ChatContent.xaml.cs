@@ -21,12 +21,13 @@ using TS.UI.Controls;
 using GoogleDataRecovery.Helper;
 using GoogleDataRecovery.Manager;
 using System.Windows.Threading;
-using GoogleDataRecovery.Views.Dialog;
 using System.Drawing;
 using GoogleDataRecovery.Models;
 using GoogleDataRecovery.Controls;
 using AppService;
 using AppService.Component;
+using LogHelper = WhatsApp.Helper.LogHelper;
+using DispatcherHelper = DeleteDataRecover.Helper.DispatcherHelper;
 
 namespace GoogleDataRecovery.Views.MessageControl
 {
@@ -104,7 +105,7 @@ namespace GoogleDataRecovery.Views.MessageControl
 
         public ChatContent()
         {
-            _gAManager = IoC.Get<IGAManager>();
+            _gAManager = AppService.Core.IoC.Get<IGAManager>();
             InitializeComponent();
         }
         /// <summary>

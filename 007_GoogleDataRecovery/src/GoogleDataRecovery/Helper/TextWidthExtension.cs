@@ -1,11 +1,12 @@
-// Stand-in for the outside UI library TS.UI: measures text as one line of a typeface and cuts it to
-// the longest start that fits a width.
 using System.Globalization;
 using System.Windows;
 using System.Windows.Media;
 
-namespace TS.UI.Presentations
+namespace GoogleDataRecovery.Helper
 {
+    /// <summary>
+    /// Measures text as one line of a typeface and cuts it to the longest start that fits a width.
+    /// </summary>
     public static class TextWidthExtension
     {
         public static Typeface DefaultFace { get; } = new Typeface(SystemFonts.MessageFontFamily, FontStyles.Normal, FontWeights.Normal, FontStretches.Normal);
