@@ -44,16 +44,16 @@ namespace GoogleDataRecovery
             // file must be built as a component resource under Languages.
             InitLanguage(new List<Uri>
             {
-                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/ar.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/de.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/en.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/es.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/fr.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/ja.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/pt.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/ru.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/zhcn.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/UltData_Android;component/Functions/GoogleDataRecovery/Languages/zhtw.xaml", UriKind.RelativeOrAbsolute)
+                new Uri("/UltData_Android;component/Languages/ar.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/de.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/en.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/es.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/fr.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/ja.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/pt.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/ru.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/zhcn.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/zhtw.xaml", UriKind.RelativeOrAbsolute)
             });
 
             // Removing before adding keeps exactly one subscription even if this code runs more
