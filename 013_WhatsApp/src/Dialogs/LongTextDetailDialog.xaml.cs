@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using WhatsApp.Helper;
-using AppService.http.API;
 
 
 namespace WhatsApp.Dialogs

@@ -27,8 +27,8 @@ namespace WhatsApp.Views
 		public virtual void OnLanguageChanged(string languageName)
 		{
 			Collection<ResourceDictionary> mergedDictionaries = this.Resources.MergedDictionaries;
-			string text = "/WhatsApp;component/Languages/{0}.xaml";
-			// Example: languageName "fr" gives "/WhatsApp;component/Languages/fr.xaml".
+			string text = "/UltData_Android;component/Languages/{0}.xaml";
+			// Example: languageName "fr" gives "/UltData_Android;component/Languages/fr.xaml".
 			text = string.Format(text, languageName);
 			// Only one language dictionary is kept merged. The first dictionary whose source path
 			// contains "Languages" is re-pointed at the new file instead of another one being

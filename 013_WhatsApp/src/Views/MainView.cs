@@ -10,19 +10,11 @@ using System.Windows.Automation;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media.Animation;
-using DrWPF.Windows;
 using AppService;
 using AppService.Core;
 using TS.UI.Controls;
-using AppService.Controls;
-using AppService.Modules.Interface;
-using AppService.Modules;
-using AppService.Windowless;
-using AppService.Windowless.Interface;
-using AppService.Windowless.Pattern;
 using WhatsApp.ViewModels;
 using WhatsApp.Helper;
-using WhatsApp.Controls;
 
 namespace WhatsApp.Views
 {
@@ -45,7 +37,7 @@ namespace WhatsApp.Views
         {
             // Every ModuleComplete sends the ModernFrame declared in MainView.xaml to the
             // connection page.
-            NavigationHelper.GoToPage("/WhatsApp;component/Views/ConnectedView.xaml", PART_ContentFrame);
+            NavigationHelper.GoToPage("/UltData_Android;component/Functions/WhatsApp/Views/ConnectedView.xaml", PART_ContentFrame);
         }
 
         #region 接口实现
@@ -66,20 +58,20 @@ namespace WhatsApp.Views
         #region Events
         private void BaseView_Initialized(object sender, EventArgs e)
         {
-            // These paths follow the same "/WhatsApp;component/Languages/{0}.xaml" pattern that
+            // These paths follow the same "/UltData_Android;component/Languages/{0}.xaml" pattern that
             // BaseView.OnLanguageChanged builds, so names such as "de" or "zhcn" refer to these
             // files. Adding a language means adding its file here as well.
             this.InitLanguage(new List<Uri>() {
-                new Uri("/WhatsApp;component/Languages/de.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/WhatsApp;component/Languages/en.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/WhatsApp;component/Languages/es.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/WhatsApp;component/Languages/fr.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/WhatsApp;component/Languages/ja.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/WhatsApp;component/Languages/pt.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/WhatsApp;component/Languages/ru.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/WhatsApp;component/Languages/ar.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/WhatsApp;component/Languages/zhcn.xaml", UriKind.RelativeOrAbsolute),
-                new Uri("/WhatsApp;component/Languages/zhtw.xaml", UriKind.RelativeOrAbsolute)
+                new Uri("/UltData_Android;component/Languages/de.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/en.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/es.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/fr.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/ja.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/pt.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/ru.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/ar.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/zhcn.xaml", UriKind.RelativeOrAbsolute),
+                new Uri("/UltData_Android;component/Languages/zhtw.xaml", UriKind.RelativeOrAbsolute)
             });
         }
 

@@ -1,13 +1,15 @@
 // Stand-in for the outside UI library TS.UI: a page shown in a ModernFrame, with its view model
-// (also its DataContext), the frame that hosts it and its strings from the resource dictionaries.
+// (also its DataContext), the frame that hosts it and its strings from the resource dictionaries;
+// closing the window and the Home button ask its view model first.
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using AppService.VVM;
+using AppService.VVM.Interface;
 
 namespace TS.UI.Presentations
 {
-    public class BaseView : UserControl, IView
+    public class BaseView : UserControl, IView, IWindowClosing, IBackToMain
     {
         private object viewModel;
 
@@ -41,6 +43,16 @@ namespace TS.UI.Presentations
         public string GetRDString(string rdKey)
         {
             return TryFindResource(rdKey)?.ToString() ?? rdKey;
+        }
+
+        public virtual void OnClosing(ref bool isCancel)
+        {
+            (ViewModel as IViewModel)?.OnClosing(ref isCancel);
+        }
+
+        public void OnBackToMain(ref bool isCancel)
+        {
+            (ViewModel as IBackToMain)?.OnBackToMain(ref isCancel);
         }
 
         public void Dispose()

@@ -5,7 +5,6 @@ using WhatsAppDataAnalyer;
 using System.IO;
 using System.Windows;
 using System.Globalization;
-using WhatsApp.Utilitiy;
 using AndroidProc;
 
 namespace WhatsApp.Converters

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using WhatsApp.Helper;
-using WhatsApp.Modules.BackupWhatsApp.Style;
 
 namespace WhatsApp.Converters
 {

@@ -1,5 +1,4 @@
 using AndroidProc;
-using RegisterAndLog.Core;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -6,13 +6,11 @@ using System.Text;
 using System.Threading;
 using System.Windows.Media;
 using TS.Common;
-using TS.UI.TemplatingControlHelper;
 using WhatsAppDataAnalyer;
 using WhatsApp.Manager;
 using System.Globalization;
 using VCardReader;
 using WhatsApp.Views;
-using TS.UI.Extensions;
 using System.Windows;
 using TS.UI.Presentations;
 
@@ -22,7 +20,7 @@ namespace WhatsApp.Helper
     {
         static int messageCount = 0;
         static int indexProgress = 0;
-        static BaseView _baseView = null;
+        static Views.BaseView _baseView = null;
 
         /// <summary>
         /// Chat Session to html.
@@ -655,7 +653,7 @@ namespace WhatsApp.Helper
                 // _baseView can only be reached through the visual tree, so it is fetched on the
                 // UI thread. The sleep gives the async invoke time to finish, but nothing waits
                 // for it, so _baseView may still be null when the group notices below use it.
-                DispatcherHelper.CheckBeginInvokeOnUI(() => { _baseView = VisualTreeHelperEx.GetParentObject<BaseView>((WhatsAppDataView)objView); });
+                DispatcherHelper.CheckBeginInvokeOnUI(() => { _baseView = VisualTreeHelperEx.GetParentObject<Views.BaseView>((WhatsAppDataView)objView); });
                 Thread.Sleep(500);
             }
             // This is the per-page message limit. A session with 120,000 messages becomes

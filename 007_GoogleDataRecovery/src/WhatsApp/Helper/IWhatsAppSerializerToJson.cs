@@ -1,4 +1,3 @@
-using AppService.Models;
 using System.Collections.Generic;
 using WhatsApp.Models;
 

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using thumbnail_decoder;
-using WhatsApp.Helpers;
 using WhatsApp.Manager;
 using WhatsApp.Views;
 using System.Security.Cryptography;
@@ -27,7 +25,7 @@ namespace WhatsApp.Helper
             }
 
 
-        public static string GetMsgString(ChatMessage data, string Jid, BaseView view)
+        public static string GetMsgString(ChatMessage data, string Jid, Views.BaseView view)
         {
             string res = string.Empty;
 
@@ -717,7 +715,7 @@ namespace WhatsApp.Helper
             return res;
         }
 
-        private static string GetLanguageString(string key, BaseView view)
+        private static string GetLanguageString(string key, Views.BaseView view)
         {
             var value = key;
             if (view != null)

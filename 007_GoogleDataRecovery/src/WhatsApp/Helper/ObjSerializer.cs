@@ -8,7 +8,6 @@ using log4net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
-using thumbnail_decoder;
 
 namespace WhatsApp.Helper
 {

@@ -1,11 +1,10 @@
 using System.IO;
-using thumbnail_decoder;
 
 namespace WhatsApp.Helper
 {
-    public class PathExtension
+    public static class PathExtension
     {
-        public static string TSGetDirectoryName(string path)
+        public static string TSGetDirectoryName(this string path)
         {
             string dir = null;
             try
@@ -42,7 +41,7 @@ namespace WhatsApp.Helper
             return dir;
         }
 
-        public static string TSGetExtension(string path)
+        public static string TSGetExtension(this string path)
         {
             string extension = string.Empty;
             try
@@ -60,7 +59,7 @@ namespace WhatsApp.Helper
             return extension;
         }
 
-        public static string TSGetFileName(string path)
+        public static string TSGetFileName(this string path)
         {
             string filename = string.Empty;
 

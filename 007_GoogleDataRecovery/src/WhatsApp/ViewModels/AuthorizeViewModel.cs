@@ -1,6 +1,7 @@
 using AndroidProc;
 using TS.UI.Presentations;
 using UltData_Android.Helper;
+using DeleteDataRecover.Helper;
 using WhatsApp.Manager;
 
 namespace WhatsApp.ViewModels

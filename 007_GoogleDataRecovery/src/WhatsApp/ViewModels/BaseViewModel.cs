@@ -7,7 +7,6 @@ using AndroidProc;
 using System.Windows;
 using AppService.VVM.Interface;
 using DeleteDataRecover.Helper;
-using UltData_Android.Component;
 using WhatsApp.Manager;
 using WhatsApp.Helper;
 

@@ -8,23 +8,18 @@ using TS.UI.Presentations;
 using AndroidProc;
 using AppService.VVM;
 using UltData_Android.GA;
-using UltData_Android.Component;
 using TS.UI.Controls;
 using UltData_Android.ViewModels;
 using UltData_Android.Themes.Controls;
 using UltData_Android.Helper;
 using DeleteDataRecover.Helper;
 using AppService.Messenger;
-using AppService.VVM.ViewModel;
 using WhatsApp.Manager;
 using WhatsApp.Protocols;
-using WhatsApp.Servers;
 using WhatsApp.ViewModels;
 using WhatsApp.Helper;
-using WhatsApp.View;
 using WhatsApp.Models.BackupWhatsApp;
 using UltData_Android.Dialogs;
-using TS.UI.Themes;
 using WhatsappAuthKey;
 
 namespace WhatsApp.ViewModels

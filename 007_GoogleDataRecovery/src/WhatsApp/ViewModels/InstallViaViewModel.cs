@@ -1,24 +1,17 @@
 using AndroidWeChatDataBackup;
 using System.Windows;
+using AppService.VVM;
 using AppService.VVM.Interface;
 using AndroidProc;
 using UltData_Android;
 using UltData_Android.Dialogs;
 using UltData_Android.Themes.Controls;
-using UltData_Android.Component;
 using TS.UI.Presentations;
 using UltData_Android.Helper;
-using UltData_Android.MenuSetting;
 using WhatsApp.Manager;
 using WhatsApp.Protocols;
-using WhatsApp.Servers;
-using WhatsApp.View;
 using WhatsApp.Helper;
-using ToolStyle.Component;
 using System.Windows.Input;
-using thumbnail_decoder;
-using LibcurlCLR;
-using AppService.Web;
 using WhatsApp.Models.BackupWhatsApp;
 using WhatsappAuthKey;
 

@@ -21,8 +21,6 @@ using WhatsApp.Protocols;
 using WhatsApp.Views;
 using WhatsApp.Views.Content;
 using WhatsAppDataAnalyer;
-using WhatsAppDataAnalyer.Database;
-using WhatsAppDataAnalyer.Extended;
 
 namespace WhatsApp.ViewModels
 {
@@ -132,7 +130,7 @@ namespace WhatsApp.ViewModels
                     };
                     clearupSearchTimer.Elapsed += delegate (object s, ElapsedEventArgs arg)
                     {
-                        DispatcherHelper.CheckBeginInvokeOnUI(delegate
+                        Helper.DispatcherHelper.CheckBeginInvokeOnUI(delegate
                         {
                             this._whatsAppSearchContent = ((dynamic)this._view).GetWhatsAppSearchContent();
                             if (this._whatsAppSearchContent != null)
@@ -149,7 +147,7 @@ namespace WhatsApp.ViewModels
                     if ((!BackupManager.RestallWhatsAppSucceed) && (BackupSourceHelper.GetBackupWay() == BackupWay.Downgrade))
                     {
                         BackupManager.RestallWhatsAppSucceed = true;
-                        DispatcherHelper.CheckBeginInvokeOnUI(delegate
+                        Helper.DispatcherHelper.CheckBeginInvokeOnUI(delegate
                         {
                             this._reInstallOriginaWhatsAppDlg = new ReInstallOriginalWhatsAppDialog();
                             Window mainWindow = Application.Current.MainWindow;
@@ -408,7 +406,7 @@ namespace WhatsApp.ViewModels
                         }
                         else
                         {
-                            ChatUserManager.GetInstance().AddUser(item.Jid, Util.SendId2Name(item.Jid));
+                            ChatUserManager.GetInstance().AddUser(item.Jid, Helper.Util.SendId2Name(item.Jid));
                         }
                     }
                 });

@@ -16,7 +16,6 @@ using WhatsApp.Manager;
 using WhatsApp.Models;
 using DeleteDataRecover.Helper;
 using AppService.Message2;
-using AppService.Core.ViewModel;
 using MessageBoxResult = TS.UI.Controls.MessageBoxResult;
 
 namespace WhatsApp.ViewModels

@@ -54,9 +54,9 @@ namespace WhatsApp.ViewModels
                         // The writer reads MyJid from a static field, so the value must be set
                         // before each export. Otherwise it would keep the value from an earlier
                         // device.
-                        ChatSessionSerializer.MyJid = MyJid;
+                        Helper.ChatSessionSerializer.MyJid = MyJid;
                        
-                        ChatSessionSerializer.ItemSessionToHtml(wrtiePath,
+                        Helper.ChatSessionSerializer.ItemSessionToHtml(wrtiePath,
                                             datas, DeviceModel, ref stopExport, (string key) => { return GetLanguageString(key); },
                                             _view,
                                             (double progress) =>

@@ -1,21 +1,7 @@
 using AndroidProc;
-using AndroidWhatsAppBackupAndRestore;
-using AndroidWhatsAppBackupAndRestore.BackupService;
 using AppService.Core;
-using AppService.Foundation.Threading;
-using AppService.RDataService;
 using DeleteDataRecover.Helper;
-using FileOpera;
-using FileOpera.FileOperaHelper;
-using FileOpera.Model;
-using FileOpera.NoteService;
 using Microsoft.Win32;
-using MVVM;
-using QRCoder;
-using QRCoder.Svg;
-using RDataEngineConnectService;
-using RegisterAndLog;
-using RProduct.Models;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,25 +13,15 @@ using System.Windows;
 using System.Windows.Threading;
 using TS.Common;
 using TS.WebP;
-using UltData_Android.Common.BuyProductHelper;
 using UltData_Android.Themes.Controls;
 using VCardReader;
 using WhatsApp.Dialogs;
 using WhatsApp.Helper;
-using WhatsApp.Helper.WhatsAppDataHelper;
 using WhatsApp.Manager;
-using WhatsApp.Manager.WhatsAppDataManager;
-using WhatsApp.Messages;
 using WhatsApp.Models;
-using WhatsApp.Session;
-using WhatsApp.ViewModels.Result;
 using WhatsApp.Views;
 using WhatsApp.Views.Content;
 using WhatsAppDataAnalyer;
-using WhatsAppDataAnalyer.Extensions;
-using WhatsAppDataAnalyer.NodeParser;
-using WhatsAppDataAnalyer.NodeParser.ParseAction;
-using Table = WhatsApp.Models.Table;
 
 namespace WhatsApp.ViewModels
 {
@@ -934,7 +910,7 @@ namespace WhatsApp.ViewModels
                 }
                 // Free space is checked every tick on the backup media path, so a disk that fills
                 // during the scan stops it within about a second.
-                long freeSpace = DiskHelper.GetSpecifyDirectoryFreeSpace(BackupManager.BackupMediaPath);
+                long freeSpace = Helper.DiskHelper.GetSpecifyDirectoryFreeSpace(BackupManager.BackupMediaPath);
                 // The threshold is 5 * 1024 * 1024 bytes, which is 5 MB. The Stopping check keeps
                 // a stop already in progress from being triggered again on the next tick.
                 if (!Stopping && freeSpace < 5 * 1024 * 1024)

@@ -14,7 +14,7 @@ namespace WhatsApp.Views
     /// <summary>
     /// WhatsAppDataView.xaml 的交互逻辑
     /// </summary>
-    public partial class WhatsAppDataView : BaseView
+    public partial class WhatsAppDataView : TS.UI.Presentations.BaseView
     {
         /// <summary>
         /// Holds the ItemsSource of the list on the selected tab, so search works on whatever that

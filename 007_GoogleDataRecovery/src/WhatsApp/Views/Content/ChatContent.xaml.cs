@@ -24,7 +24,7 @@ using System.IO;
 using log4net;
 using AppService.Core;
 using AppService.Component;
-using WhatsApp.Controls;
+using DeleteDataRecover.Controls;
 using System.Drawing;
 using System.Collections.Generic;
 
@@ -256,7 +256,7 @@ namespace WhatsApp.Views.Content
                         PART_Content.ContentTemplate = (DataTemplate)this.TryFindResource("Content_Location");
                         break;
                     case ChatMsgType.MSG_TYPE_CONTACT_CARD_OR_LEGACY_VCARD_1:
-                        List<ContactInfo> contactInfos1 = ChatSessionSerializer.GetContactInfos(data.Content);
+                        List<ContactInfo> contactInfos1 = Helper.ChatSessionSerializer.GetContactInfos(data.Content);
                         // Several cards show as one summary line. The format gets the first card's
                         // name and the count of the others. Example: 3 cards give {0} = the first
                         // name and {1} = 2.
@@ -269,7 +269,7 @@ namespace WhatsApp.Views.Content
                         }
                         else
                         {
-                            ContactInfo contactInfo1 = ChatSessionSerializer.GetContactInfo(data.Content);
+                            ContactInfo contactInfo1 = Helper.ChatSessionSerializer.GetContactInfo(data.Content);
                             contactInfo1.TypeString = GetLanguageString("whatapp_notice_one_card");
                             PART_Content.Content = contactInfo1;
                             PART_Content.ContentTemplate = (DataTemplate)this.TryFindResource("Content_ContactCard");
@@ -278,7 +278,7 @@ namespace WhatsApp.Views.Content
                     // This type always uses the summary form, even for one card, in which case the
                     // "others" count is 0.
                     case ChatMsgType.MSG_TYPE_CONTACT_CARD_OR_LEGACY_VCARD_2:
-                        List<ContactInfo> contactInfos2 = ChatSessionSerializer.GetContactInfos(data.Content);
+                        List<ContactInfo> contactInfos2 = Helper.ChatSessionSerializer.GetContactInfos(data.Content);
                         string mulitCardName2 = contactInfos2[0].Name;
                         PART_Content.Content = String.Format(GetLanguageString("whatapp_notice_mulit_card"), mulitCardName2, contactInfos2.Count - 1);
                         PART_Content.ContentTemplate = (DataTemplate)this.TryFindResource("Content_ContactCards");

@@ -1,0 +1,10 @@
+namespace WhatsApp.Views
+{
+    public partial class BackupWhatsAppDataView : BaseView
+    {
+        public BackupWhatsAppDataView()
+        {
+            InitializeComponent();
+        }
+    }
+}

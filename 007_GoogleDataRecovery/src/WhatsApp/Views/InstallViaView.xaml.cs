@@ -1,0 +1,10 @@
+namespace WhatsApp.Views
+{
+    public partial class InstallViaView : BaseView
+    {
+        public InstallViaView()
+        {
+            InitializeComponent();
+        }
+    }
+}

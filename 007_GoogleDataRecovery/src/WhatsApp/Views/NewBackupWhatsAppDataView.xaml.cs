@@ -1,0 +1,10 @@
+namespace WhatsApp.Views
+{
+    public partial class NewBackupWhatsAppDataView : BaseView
+    {
+        public NewBackupWhatsAppDataView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace WhatsApp.Views
+{
+    public partial class NewBackupWhatsAppGuideView : BaseView
+    {
+        public NewBackupWhatsAppGuideView()
+        {
+            InitializeComponent();
+        }
+    }
+}
