@@ -3,6 +3,7 @@ using System.Windows.Interactivity;
 using System.Windows.Controls;
 using System.Windows.Media;
 using WhatsApp.Controls;
+using DeleteDataRecover.Controls;
 using System.Drawing;
 using Font = System.Drawing.Font;
 using FontFamily = System.Drawing.FontFamily;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
-using FastToolsWin;
 using BackupWhatsApp = WhatsApp.Models.BackupWhatsApp;
 using WhatsApp.Helper;
 using System.ComponentModel;

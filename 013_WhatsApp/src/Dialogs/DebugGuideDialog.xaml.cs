@@ -2,16 +2,10 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
-using AppService.Update;
 using TS.UI.Presentations;
-using AppService.DataProcess.Model;
 using WhatsApp.Manager;
 using WhatsApp.Helper;
-using TS.UI.HyperLink;
 using AppService.Core;
-using AppService.BusinessProcess;
-using AppService.Model;
-using TSKernel.Core.Config;
 using AppService.Component;
 
 namespace WhatsApp.Dialogs

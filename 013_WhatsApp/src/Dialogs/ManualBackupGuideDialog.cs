@@ -1,6 +1,5 @@
 using AppService.Component;
 using AppService.Core;
-using AppService.Utilities;
 using System;
 using System.Timers;
 using System.Windows;
