@@ -2,7 +2,6 @@ using AppService;
 using AppService.Core;
 using AppService.VVM.Interface;
 using AppService.Component;
-using BusinessDataRecovery.Common;
 using BusinessDataRecovery.Helper;
 using BusinessDataRecovery.Models;
 using System;
@@ -17,7 +16,6 @@ using System.Windows.Media.Effects;
 using TS.UI.Presentations;
 using BusinessDataRecovery.ViewModels;
 using AppService.VVM;
-using AppService.Interface;
 using TS.UI;
 
 namespace BusinessDataRecovery.Views
@@ -89,7 +87,7 @@ namespace BusinessDataRecovery.Views
             tb_searchKey.PreviewMouseUp -= new MouseButtonEventHandler(Tb_searchKey_PreviewMouseDown);
         }
         /// <summary>
-        /// Arrow and Backspace keys are swallowed for the whole view; the search box re-enables
+        /// Arrow and Backspace keys are swallowed for the tabs and their lists; the search box re-enables
         /// Backspace in its own preview handler.
         /// </summary>
         private void View_PreviewKeyDown(object sender, KeyEventArgs e)
