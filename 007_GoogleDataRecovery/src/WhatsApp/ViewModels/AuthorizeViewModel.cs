@@ -1,7 +1,6 @@
 using AndroidProc;
 using TS.UI.Presentations;
 using UltData_Android.Helper;
-using DeleteDataRecover.Helper;
 using WhatsApp.Manager;
 
 namespace WhatsApp.ViewModels

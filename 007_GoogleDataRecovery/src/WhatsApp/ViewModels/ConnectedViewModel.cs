@@ -86,7 +86,7 @@ namespace WhatsApp.ViewModels
                     // the upgrade prompt without the phone being queried.
                     if (!ComRegisterHelper.CanUseFeatureAccountCenterV3(out tip))
                     {
-                        GetCurrentModelHelper.currentModelName = "WhatsAppModel";
+                        DeleteDataRecover.Helper.GetCurrentModelHelper.currentModelName = "WhatsAppModel";
                         LinkHelper.SendShowBuy("Upgrade", "Upgrade_Start_Func");
                         Messenger.Default.Send(true, "RegisterLimitMessage");
                         return;

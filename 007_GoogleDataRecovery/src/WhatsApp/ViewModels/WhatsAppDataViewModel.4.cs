@@ -87,7 +87,7 @@ namespace WhatsApp.ViewModels
                                     logger.Info("FindFiles===>Stop pull file!");
                                     break;
                                 }
-                                var localPath = Path.Combine(path, item.Name.TSGetFileName());
+                                var localPath = Path.Combine(path, Helper.PathExtension.TSGetFileName(item.Name));
                                 // .nomedia marker files carry no content and are never shown.
                                 if (item.Name.ToLower().Contains(".nomedia"))
                                 {
@@ -131,7 +131,7 @@ namespace WhatsApp.ViewModels
                                 {
                                     Parent = parentInfo,
                                     Path = item.Name,
-                                    Title = item.Name.TSGetFileName(),
+                                    Title = Helper.PathExtension.TSGetFileName(item.Name),
                                     IsFolder = false,
                                     CreateTime = item.Time,
                                     LocalPath = localPath,
