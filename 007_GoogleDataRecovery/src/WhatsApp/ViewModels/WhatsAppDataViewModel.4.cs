@@ -16,7 +16,6 @@ using WhatsApp.Manager;
 using WhatsApp.Models;
 using DeleteDataRecover.Helper;
 using AppService.Message2;
-using AppService.Core.ViewModel;
 using MessageBoxResult = TS.UI.Controls.MessageBoxResult;
 
 namespace WhatsApp.ViewModels
@@ -88,7 +87,7 @@ namespace WhatsApp.ViewModels
                                     logger.Info("FindFiles===>Stop pull file!");
                                     break;
                                 }
-                                var localPath = Path.Combine(path, item.Name.TSGetFileName());
+                                var localPath = Path.Combine(path, Helper.PathExtension.TSGetFileName(item.Name));
                                 // .nomedia marker files carry no content and are never shown.
                                 if (item.Name.ToLower().Contains(".nomedia"))
                                 {
@@ -132,7 +131,7 @@ namespace WhatsApp.ViewModels
                                 {
                                     Parent = parentInfo,
                                     Path = item.Name,
-                                    Title = item.Name.TSGetFileName(),
+                                    Title = Helper.PathExtension.TSGetFileName(item.Name),
                                     IsFolder = false,
                                     CreateTime = item.Time,
                                     LocalPath = localPath,
