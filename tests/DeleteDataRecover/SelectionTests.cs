@@ -15,7 +15,7 @@ namespace Tests.DeleteData
             CheckListHelper.AddDataType(RecoverDeviceDataType.Message);
 
             Assert.Equal(2, CheckListHelper.Count());
-            Assert.Equal(new[] { RecoverDeviceDataType.Message, RecoverDeviceDataType.MessageAttactment }, CheckListHelper.RecoverDeviceDataTypeList());
+            Assert.Equal(new System.Collections.Generic.List<RecoverDeviceDataType> { RecoverDeviceDataType.Message, RecoverDeviceDataType.MessageAttactment }, CheckListHelper.RecoverDeviceDataTypeList());
             Assert.False(CheckListHelper.Contains(RecoverDeviceDataType.Photo));
 
             CheckListHelper.Clear();
