@@ -77,7 +77,7 @@ namespace GoogleDataRecovery.Views
             {
                 // The built-in placeholder is a pack resource rather than a file on disk, so it is
                 // exported as an empty avatar.
-                if (chatSession.avatar != "/GoogleDataRecovery;component/Themes/Images/nav_peoples@2x.png")
+                if (chatSession.avatar != "/UltData_Android;component/Functions/GoogleDataRecovery/Themes/Images/nav_peoples@2x.png")
                 {
 
                     if (!Directory.Exists(mediaPath))
