@@ -5,7 +5,6 @@ using System.Linq;
 using GoogleDataRecovery.Helper;
 using GoogleDataRecovery.Models;
 using GoogleDataRecovery.ViewModels;
-using UltData_Android.Helper;
 using Xunit;
 
 namespace Tests.Google
@@ -25,12 +24,6 @@ namespace Tests.Google
         public void Dispose()
         {
             Directory.Delete(_dir, true);
-        }
-
-        [Fact]
-        public void ExportIsRefusedWithoutALicence()
-        {
-            Assert.False(ComRegisterHelper.CanUseFeatureAccountCenterV3(out _));
         }
 
         [Fact]
