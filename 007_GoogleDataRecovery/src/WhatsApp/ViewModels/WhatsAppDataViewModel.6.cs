@@ -891,9 +891,9 @@ namespace WhatsApp.ViewModels
                         recordOnceInfo = new RecordOnceInfo()
                         {
                             SerialNumber = deviceBaseInfo.Serial,
-                            WhatsAppDataBaseSizeReported = true,
                         };
                     }
+                    recordOnceInfo.WhatsAppAttachementsSizeReported = true;
                     RecordOnceSerializerServer.GetWhatsAppSerializerToJsonInstance().WriteRecordOnceFileInfo(recordOnceInfo);
                 }
             }
