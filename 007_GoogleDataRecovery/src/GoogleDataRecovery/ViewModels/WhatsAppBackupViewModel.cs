@@ -553,7 +553,7 @@ namespace GoogleDataRecovery.ViewModels
 
                         string tip = string.Format(_view.GetRDString("downloading_whatsapp_backup_delete_record_tip"), select.Tel, select.DownloadedDate.ToString("yyyy/MM/dd HH:mm"), select.TotalSizeStr);
                         var res = YesNoMessageDialogCustom.ShowMessage(tip, "", _view.GetRDString("btn_yes"), _view.GetRDString("btn_cancel"), MessageBoxImage.Question, Application.Current.MainWindow);
-                        if (res == TS.UI.Controls.MessageBoxResult.OK)
+                        if (res == TS.UI.Controls.MessageBoxResult.Yes)
                         {
                             // The record is removed and saved first, and the list is refreshed.
                             // The folder is then deleted in the background. A failure to delete
@@ -585,7 +585,7 @@ namespace GoogleDataRecovery.ViewModels
                     (object p) =>
                     {
                         var res = YesNoMessageDialogCustom.ShowMessage(_view.GetRDString("google_drive_back_main") + " " + _view.GetRDString("google_drive_out_account"), "", _view.GetRDString("btn_yes"), _view.GetRDString("btn_cancel"), MessageBoxImage.Question, Application.Current.MainWindow);
-                        if (res != TS.UI.Controls.MessageBoxResult.OK)
+                        if (res != TS.UI.Controls.MessageBoxResult.Yes)
                         {
                             return;
                         }
@@ -711,7 +711,7 @@ namespace GoogleDataRecovery.ViewModels
         {
             var res = YesNoMessageDialogCustom.ShowMessage(_view.GetRDString("scan_finish_sure_close"), "", _view.GetRDString("btn_yes"), _view.GetRDString("btn_no"), MessageBoxImage.Question, Application.Current.MainWindow);
             // Closing goes ahead only when the user confirms. Any other answer cancels it.
-            isCancel = res == TS.UI.Controls.MessageBoxResult.OK ? false : true;
+            isCancel = res == TS.UI.Controls.MessageBoxResult.Yes ? false : true;
 
             base.OnClosing(ref isCancel);
         }
@@ -723,8 +723,8 @@ namespace GoogleDataRecovery.ViewModels
         {
             var res = YesNoMessageDialogCustom.ShowMessage(_view.GetRDString("google_drive_back_main") + " " + _view.GetRDString("google_drive_out_account"), "", _view.GetRDString("btn_yes"), _view.GetRDString("btn_cancel"), MessageBoxImage.Question, Application.Current.MainWindow);
             // Returning to the main page signs out as well, so it also needs a confirmation. Only
-            // OK lets the navigation continue.
-            isCancel = res == TS.UI.Controls.MessageBoxResult.OK ? false : true;
+            // Yes lets the navigation continue.
+            isCancel = res == TS.UI.Controls.MessageBoxResult.Yes ? false : true;
 
             base.OnClosing(ref isCancel);
             base.OnBackToMain(ref isCancel);
