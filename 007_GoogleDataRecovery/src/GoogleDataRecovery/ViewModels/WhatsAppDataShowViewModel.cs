@@ -157,6 +157,7 @@ namespace GoogleDataRecovery.ViewModels
             CurrentUIView = ShowUIViewState.AnalysisingNoData;
             WhatsAppDataTypes = _googleDriveWhatsApp.FunctionDataTypeList;
             SelectedDataType = WhatsAppDataTypes.FirstOrDefault(x => x.DataType == (int)GoogleDriveWhatsAppDataType.Message);
+            IsShowMessage = SelectedDataType != null;
             SetCurrentTypeSelect(WhatsAppDataTypes.FirstOrDefault());
             await AnalysisWhatsAppDataAsync();
             SetScanFinishedView(SelectedDataType);
@@ -758,6 +759,21 @@ namespace GoogleDataRecovery.ViewModels
             if (!sessions.Any() && !files.Any())
             {
                 OkMessageDialogCustom.ShowMessage(_view.GetRDString("recover_data_title_selected_data"), "", _view.GetRDString("btn_ok"), MessageBoxImage.Exclamation, Application.Current.MainWindow);
+                return;
+            }
+            // As the module's other export: an unregistered user gets the purchase prompt, then the
+            // device limit may stop it; nothing is written before both pass.
+            if (!UltData_Android.Helper.ComRegisterHelper.CanUseFeatureAccountCenterV3(out string _key))
+            {
+                DeleteDataRecover.Helper.GetCurrentModelHelper.currentModelName = "GoogleDriveModel";
+                UltData_Android.Helper.LinkHelper.SendShowBuy("Upgrade", "Upgrade_Recover_Scan");
+                AppService.Messenger.Messenger.Default.Send<bool>(true, "RegisterLimitMessage");
+                return;
+            }
+            var isLimitMessage = new GoogleDataRecovery.Manager.IsLimitMessage() { Id = GoogleDataRecovery.Helper.TempInfoHelper.accountKey, IsLimit = false };
+            GoogleDataRecovery.Manager.Protocols.SendShowRegisterLimitDialogMessage(isLimitMessage);
+            if (isLimitMessage.IsLimit)
+            {
                 return;
             }
 
