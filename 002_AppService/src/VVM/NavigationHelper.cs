@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using AppService.Core;
 
 namespace AppService.VVM
 {
@@ -24,9 +25,12 @@ namespace AppService.VVM
         /// </summary>
         public static IView CurrentView { get; set; }
 
+        /// <summary>
+        /// Run on the UI thread: device event handlers call this and BrowseBack from their own threads.
+        /// </summary>
         public static void GoToPage(string uri, ContentControl frame)
         {
-            NavigationCommands.GoToPage.Execute(uri, frame);
+            Execute.OnUIThread(() => NavigationCommands.GoToPage.Execute(uri, frame));
         }
 
         /// <summary>
@@ -34,7 +38,7 @@ namespace AppService.VVM
         /// </summary>
         public static void BrowseBack(string uri, ContentControl frame)
         {
-            NavigationCommands.BrowseBack.Execute(uri, frame);
+            Execute.OnUIThread(() => NavigationCommands.BrowseBack.Execute(uri, frame));
         }
 
         /// <summary>

@@ -1,7 +1,8 @@
 // Stand-in for the outside UI library TS.UI: a content frame that navigates to XAML pages named by
 // pack URIs (NavigationCommands.GoToPage, with the URI as parameter) and back again
 // (NavigationCommands.BrowseBack: to the URI given, or to the previous page when it is null).
-// Source names the start page.
+// Source names the start page. A navigation is carried out on the dispatcher after the caller has
+// returned (the page that asked stays in the tree until then); the newest request wins.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -17,6 +18,8 @@ namespace TS.UI.Controls
         private readonly Stack<Uri> history = new Stack<Uri>();
         private Uri source;
         private Uri pendingSource;
+        private Uri requested;
+        private bool requestedIsNew;
 
         public ModernFrame()
         {
@@ -97,6 +100,21 @@ namespace TS.UI.Controls
         }
 
         private void Navigate(Uri uri, bool isNew)
+        {
+            bool queued = requested != null;
+            requested = uri;
+            requestedIsNew = isNew;
+            if (queued)
+                return;
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                Uri next = requested;
+                requested = null;
+                Load(next, requestedIsNew);
+            }));
+        }
+
+        private void Load(Uri uri, bool isNew)
         {
             NavigatingCancelEventArgs navigating = new NavigatingCancelEventArgs(uri);
             Navigating?.Invoke(this, navigating);
