@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows;
-using UltData_Android.Dialogs;
 using UltData_Android.Helper;
 using UltData_Android.Manager;
 
@@ -28,6 +27,7 @@ namespace UltData_Android
             flashBack.WriteExceptionLog = ex => logger.Error("FlashBack", ex);
             flashBack.StartProgram();
             LinkManager.Instance.AttachApplication(this);
+            IoC.Get<ILanguageService>().SetLanguageRegisterKey(UninstallerHelper.RegistryPath);
             IoC.Get<ILanguageService>().Init(null, Languages.Select(name => new Uri("/UltData_Android;component/Languages/" + name + ".xaml", UriKind.RelativeOrAbsolute)).ToList());
             IoC.Get<IGAManager>().Init(MenuCommands.GetCurrentPid().ToString(), appConfig.Name, GetType().Assembly.GetName().Version.ToString(), appConfig.Site);
 
@@ -70,9 +70,11 @@ namespace UltData_Android
             Shutdown();
         }
 
+        /// <summary>
+        /// No version holds a check of the program's files, so nothing is shown (as in 011's App).
+        /// </summary>
         public void OnCheckFilesBeModified()
         {
-            Execute.OnUIThread(() => new CheckFilesBeModified().ShowDialog());
         }
     }
 }
