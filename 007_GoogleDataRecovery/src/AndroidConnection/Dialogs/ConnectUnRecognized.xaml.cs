@@ -19,5 +19,10 @@ namespace AndroidConnection.Dialogs
             { }
             AppService.Component.WindowManager.SetWindow(this);
         }
+
+        private void Button_Ok_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
     }
 }

@@ -18,5 +18,10 @@ namespace AndroidConnection.Dialogs
         {
             this.InitializeComponent();
         }
+
+        private void Button_Ok_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
     }
 }
