@@ -9,6 +9,18 @@ namespace NSAndroidWhatsAppBackupAndRestore
 
         public int RedisplayBackup() => NoDevice;
         public int RetryAfterFailed() => NoDevice;
+
+        /// <summary>
+        /// Raised while Backup runs, with the step it reaches: 1 backs the data up and uninstalls
+        /// WhatsApp, 2 installs the WhatsApp that allows a backup, 3 backs its data up, 4 reinstalls
+        /// the original WhatsApp, 5 decodes the backup; -1 waits for the user to allow the backup on
+        /// the phone (RedisplayBackup shows it again), -2 waits for the user to allow the install
+        /// (RetryAfterFailed tries again). After a wait the step is reported again. No phone: never raised.
+        /// </summary>
+        public event System.Action<int> BackupProgress;
+
+        /// <summary>Backs WhatsApp up from the phone into backupFolder (apps/com.whatsapp/db and f); 0 when done.</summary>
+        public int Backup(string serial, string backupFolder) => NoDevice;
     }
 
     public class AndroidWechatAppBackupAndRestore

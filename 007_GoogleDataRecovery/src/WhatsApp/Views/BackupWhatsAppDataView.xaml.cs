@@ -1,5 +1,8 @@
 namespace WhatsApp.Views
 {
+    /// <summary>
+    /// Downgrade backup page (BackupWhatsAppDataViewModel).
+    /// </summary>
     public partial class BackupWhatsAppDataView : BaseView
     {
         public BackupWhatsAppDataView()
