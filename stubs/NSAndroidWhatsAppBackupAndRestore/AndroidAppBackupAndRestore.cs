@@ -15,6 +15,9 @@ namespace NSAndroidWhatsAppBackupAndRestore
     {
         public int RedisplayBackup() => AndroidWhatsAppBackupAndRestore.NoDevice;
 
+        /// <summary>Installs the older WeChat that allows the backup; the phone asks the user to allow it.</summary>
+        public int InstallApk(string serial) => AndroidWhatsAppBackupAndRestore.NoDevice;
+
         /// <summary>Backs WeChat up from the phone into backupFolder (apps/com.tencent.mm/...).</summary>
         public int Backup(string serial, string backupFolder) => AndroidWhatsAppBackupAndRestore.NoDevice;
     }

@@ -37,6 +37,21 @@ namespace Tests.WeChat
                 Assert.Equal(expected, typeof(WeChatStartViewModel).GetField("wechatProgrammeType", Any).GetValue(vm));
         }
 
+        // The downgrade page's decrypt flag: the phone's major Android version is 10 or higher, as
+        // in the vanilla flow; a failed version query gives false.
+        [Theory]
+        [InlineData("11.0.1", 0, true)]
+        [InlineData("10", 0, true)]
+        [InlineData("9", 0, false)]
+        [InlineData("12", 1, false)]
+        public void DowngradeDecryptFlagFollowsAndroidVersion(string version, int versionResult, bool expected)
+        {
+            object result = typeof(DowngradeWechatBackupViewModel).GetMethod("IsAndroidTenOrAbove", Any)
+                .Invoke(new DowngradeWechatBackupViewModel(), new object[] { version, versionResult });
+
+            Assert.Equal(expected, (bool)result);
+        }
+
         // The red-packet bubble of the messages' HTML export (text and location bubbles carry WPF
         // brushes and do not run here).
         [Fact]
