@@ -21,10 +21,9 @@ namespace WhatsApp.Views
 
         private void Hyperlink_Click_Device_Unrecognized(object sender, RoutedEventArgs e)
         {
-            // With a null target, GoToPage is routed from the element that has keyboard focus, so
-            // that element's command handler decides where the page opens.
-            string pageUrl = @"/UltData_Android;component/Functions/WhatsApp/Views/BackupWhatsAppDataView.xaml";
-            NavigationCommands.GoToPage.Execute(pageUrl, null);
+            // The connection help, as AndroidDeviceNotDetectedDialog's link: the backup page is
+            // reached only through StartBackupCommand, behind its licence check.
+            AppService.Component.WindowManager.ShowDialog<AndroidConnection.Dialogs.ConnectUnRecognized>();
         }
     }
 }
