@@ -2,7 +2,9 @@
 // its key file into a plain database (WhatsappAuthKey.WhatsappAuthKeyAPI). No decryption is done
 // here: a missing backup or key answers FileMissing, any other input answers CannotRead, and no
 // output file is written. Fetching a key from the backup password needs the server: with no network
-// it answers NetError and writes no key.
+// it answers NetError and writes no key. The phone-number verification that gets the key of an
+// older backup (send a code, check it, fetch the key) needs WhatsApp's verification server: with no
+// network each step answers NetError, no code is sent and no key is written.
 using System.IO;
 
 namespace WhatsappAuthKey
@@ -24,6 +26,20 @@ namespace WhatsappAuthKey
             waitTime = 0;
             return NetError;
         }
+
+        /// <summary>Has the server send a code to the number by method "sms" or "voice"; answers the send
+        /// status, and the seconds to wait before each way may send again.</summary>
+        public static int SendVerifyCode(string countryCode, string phoneNumber, string method, out int smsWait, out int voiceWait)
+        {
+            smsWait = voiceWait = 0;
+            return NetError;
+        }
+
+        /// <summary>Checks the code that the number received; answers the verify status.</summary>
+        public static int VerifyCode(string countryCode, string phoneNumber, string code) => NetError;
+
+        /// <summary>Writes the backup key of the verified number to keyFile; answers the key status.</summary>
+        public static int GetBackupKey(string countryCode, string phoneNumber, string keyFile) => NetError;
 
         private static int Refuse(string cryptFile, string keyFile) =>
             File.Exists(cryptFile) && File.Exists(keyFile) ? CannotRead : FileMissing;

@@ -8,6 +8,7 @@ using AppService.VVM;
 using GoogleDataRecovery.Dialogs;
 using GoogleDataRecovery.Models;
 using TS.UI.Presentations;
+using UltData_Android.Functions.GoogleDataRecovery.Helper;
 using WhatsappAuthKey;
 
 namespace GoogleDataRecovery.ViewModels
@@ -15,7 +16,8 @@ namespace GoogleDataRecovery.ViewModels
     /// <summary>
     /// Downloads the WhatsApp backup chosen on the backup page, checks its message database, has
     /// it decrypted (with the stored key of this number and date, the 64-digit key or the backup
-    /// password), records it in the download history and opens the data page.
+    /// password, or for an older backup the key that the number's verification gets), records
+    /// it in the download history and opens the data page.
     /// </summary>
     public class WhatsAppDataDownloadViewModel : ViewModelBase
     {
@@ -26,6 +28,14 @@ namespace GoogleDataRecovery.ViewModels
             base.OnViewLoaded(view);
             _backup = WhatsappHelp.GetNeedRecoveryBackupData();
             Tel = _backup.Tel;
+            Verification = new PhoneVerification(Tel, () => DecryptKeyFilesManager.Instance().CreateKeyFilePath(Tel, _backup.BackupDate), async keyFile =>
+            {
+                if (!await DecryptAsync(keyFile))
+                {
+                    DecryptKeyFilesManager.Instance().DeleteKeyFile(keyFile);
+                    Status = BackupStatus.DecryptFailed;
+                }
+            });
             DownloadAsync();
         }
 
@@ -44,22 +54,30 @@ namespace GoogleDataRecovery.ViewModels
                 Status = BackupStatus.DownLoadFailed;
                 return;
             }
-            if (WhatsAppDataCacheHelper.IsCrptyDb15())
-            {
-                Status = BackupStatus.Decrypt15WithKey;
-                return;
-            }
-            string keyFile = DecryptKeyFilesManager.Instance().GetDecryptFile(Tel, _backup.BackupDate);
-            if (string.IsNullOrEmpty(keyFile))
-            {
-                Status = BackupStatus.VerifyWithoutHistory;
-                return;
-            }
-            Status = BackupStatus.VerifyWithHistory;
-            if (!await DecryptAsync(keyFile))
+            string keyFile = SavedKeyFile(cryptDb);
+            if (Status == BackupStatus.VerifyWithHistory && !await DecryptAsync(keyFile))
             {
                 Status = BackupStatus.DecryptFailed;
             }
+        }
+
+        /// <summary>
+        /// A key saved for this number and backup date (crypt15 or older) is used at once
+        /// (VerifyWithHistory); without one, a crypt15 backup asks for its key or password, an
+        /// older one for the number's verification.
+        /// </summary>
+        private string SavedKeyFile(string cryptDb)
+        {
+            string keyFile = DecryptKeyFilesManager.Instance().GetDecryptFile(Tel, _backup.BackupDate);
+            if (string.IsNullOrEmpty(keyFile))
+            {
+                Status = cryptDb.EndsWith("crypt15") ? BackupStatus.Decrypt15WithKey : BackupStatus.VerifyWithoutHistory;
+            }
+            else
+            {
+                Status = BackupStatus.VerifyWithHistory;
+            }
+            return keyFile;
         }
 
         /// <summary>
@@ -173,6 +191,20 @@ namespace GoogleDataRecovery.ViewModels
             {
                 _status = value;
                 NotifyOfPropertyChange("Status");
+            }
+        }
+
+        /// <summary>
+        /// The number's verification that gets the key of an older backup (VerifyWithoutHistory).
+        /// </summary>
+        private PhoneVerification _verification;
+        public PhoneVerification Verification
+        {
+            get { return _verification; }
+            set
+            {
+                _verification = value;
+                NotifyOfPropertyChange("Verification");
             }
         }
 
