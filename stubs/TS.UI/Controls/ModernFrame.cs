@@ -2,7 +2,8 @@
 // pack URIs (NavigationCommands.GoToPage, with the URI as parameter) and back again
 // (NavigationCommands.BrowseBack: to the URI given, or to the previous page when it is null).
 // Source names the start page. A navigation is carried out on the dispatcher after the caller has
-// returned (the page that asked stays in the tree until then); the newest request wins.
+// returned (the page that asked stays in the tree until then); the newest request wins, and a back
+// move it replaces still applies to the history. Navigating to the page already shown does nothing.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -101,7 +102,16 @@ namespace TS.UI.Controls
 
         private void Navigate(Uri uri, bool isNew)
         {
+            if (requested == null && source != null && SameUri(source, uri))
+                return;
             bool queued = requested != null;
+            if (queued && !requestedIsNew)
+            {
+                while (history.Count > 0 && !SameUri(history.Pop(), requested))
+                {
+                }
+                source = requested;
+            }
             requested = uri;
             requestedIsNew = isNew;
             if (queued)
