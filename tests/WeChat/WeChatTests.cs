@@ -1,6 +1,5 @@
 using System.Reflection;
 using AndroidProc;
-using WeChatDataRecover.Enum;
 using WeChatDataRecover.Helper.ChatSessionSerializer;
 using WeChatDataRecover.ViewModels;
 using Xunit;
@@ -14,16 +13,16 @@ namespace Tests.WeChat
         // The start page's choice of backup approach by maker, model and Android version (false:
         // refused); the device stand-in answers no HarmonyOS and no MIUI region.
         [Theory]
-        [InlineData("samsung", "SM-S901", "12", 0, false, Enum.WechatProgrammeType.Notsupport)]
-        [InlineData("samsung", "SM-G973", "11.0", 0, true, Enum.WechatProgrammeType.Downgrade)]
-        [InlineData("samsung", "SM-G973", "1", 1, true, Enum.WechatProgrammeType.Notsupport)]
-        [InlineData("OPPO", "OPPO R11", "9", 0, false, Enum.WechatProgrammeType.Notsupport)]
-        [InlineData("HUAWEI", "P30", "10", 0, true, Enum.WechatProgrammeType.Old)]
-        [InlineData("HUAWEI", "P40", "11", 0, true, Enum.WechatProgrammeType.Downgrade)]
-        [InlineData("Xiaomi", "Mi 11", "12", 0, true, Enum.WechatProgrammeType.Notsupport)]
-        [InlineData("vivo", "X60", "11", 0, true, Enum.WechatProgrammeType.Downgrade)]
+        [InlineData("samsung", "SM-S901", "12", 0, false, "Notsupport")]
+        [InlineData("samsung", "SM-G973", "11.0", 0, true, "Downgrade")]
+        [InlineData("samsung", "SM-G973", "1", 1, true, "Notsupport")]
+        [InlineData("OPPO", "OPPO R11", "9", 0, false, "Notsupport")]
+        [InlineData("HUAWEI", "P30", "10", 0, true, "Old")]
+        [InlineData("HUAWEI", "P40", "11", 0, true, "Downgrade")]
+        [InlineData("Xiaomi", "Mi 11", "12", 0, true, "Notsupport")]
+        [InlineData("vivo", "X60", "11", 0, true, "Downgrade")]
         public void StartScanPicksTheApproachByMakerAndOs(string maker, string model, string version, int versionResult,
-            bool supported, Enum.WechatProgrammeType expected)
+            bool supported, string expected)
         {
             var vm = new WeChatStartViewModel();
             var device = new DeviceBaseInfo { Manufacture = maker, Model = model, Serial = "S1" };
@@ -34,7 +33,7 @@ namespace Tests.WeChat
 
             Assert.Equal(supported, (bool)result);
             if (supported)
-                Assert.Equal(expected, typeof(WeChatStartViewModel).GetField("wechatProgrammeType", Any).GetValue(vm));
+                Assert.Equal(expected, typeof(WeChatStartViewModel).GetField("wechatProgrammeType", Any).GetValue(vm).ToString());
         }
 
         // The downgrade page's decrypt flag: the phone's major Android version is 10 or higher, as
