@@ -24,7 +24,7 @@ using UltData_Android.Helper;
 
 namespace WeChatDataRecover.Views.WeChatContent
 {
-    public partial class WeChatContent : UserControl
+    public partial class WeChatContent : UserControl, INotifyPropertyChanged
     {
         private BaseView _baseView;
         private AppService.Component.IGAManager _gAManager;
@@ -43,6 +43,41 @@ namespace WeChatDataRecover.Views.WeChatContent
         protected void OnNotifyPropertyChanged(string property)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(property));
+        }
+        public TS.UI.Presentations.RelayCommand StopRecoveryCommand
+        {
+            get
+            {
+                return new TS.UI.Presentations.RelayCommand(p =>
+                {
+                    if (ExportValue < 99.5)
+                    {
+                        var result = YesNoMessageDialogCustom.ShowMessage(_baseView.GetRDString("imagecacherecover_scan_export_cancel"), "",
+                            _baseView.GetRDString("btn_yes"), _baseView.GetRDString("btn_no"), MessageBoxImage.Question, Application.Current.MainWindow);
+                        if (result == TS.UI.Controls.MessageBoxResult.Yes)
+                        {
+                            stopExport = true;
+                            _adbService.AdbCommandStop();
+                            return;
+                        }
+                        if (ExportValue != 100)
+                        {
+                            dialogNo = new ImageExportDialog();
+                            dialogNo.DataContext = this;
+                            dialogNo.SetBinding(ImageExportDialog.ProgressValueProperty, "ExportValue");
+                            dialogNo.SetBinding(ImageExportDialog.StopCommandProperty, "StopRecoveryCommand");
+                            dialogNo.SetBinding(ImageExportDialog.ExportValueProperty, "DialogExportCount");
+                            dialogNo.Owner = Application.Current.MainWindow;
+                            dialogNo.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+                            AppService.Component.WindowManager.ShowDialog(dialogNo);
+                        }
+                    }
+                    else
+                    {
+                        logger.Info("Export file count " + DialogExportCount);
+                    }
+                });
+            }
         }
         // 已删除信息标识
         public static readonly DependencyProperty IsDeletedProperty = DependencyProperty.Register("IsDeleted", typeof(string), typeof(WeChatContent),
@@ -372,6 +407,7 @@ namespace WeChatDataRecover.Views.WeChatContent
         ImageExportDialog dialogNo = null;
         ImageExportDialog dialog = null;
         private int dialogExportCount = 0;
+        private bool stopExport = false;
         private double exportValue = 0;
         private static readonly ILog logger = log4net.LogManager.GetLogger("WeChatContent");
 
@@ -407,7 +443,7 @@ namespace WeChatDataRecover.Views.WeChatContent
                 OkMessageDialogCustom.ShowMessage(_baseView.GetRDString("sacn_export_undevice_tips"), "", _baseView.GetRDString("btn_ok"), MessageBoxImage.Warning, Application.Current.MainWindow);
                 return;
             }
-            if (_deviceManager.CurrentDevice.Status != AndroidProc.DeviceStatus.Recovery)
+            if (_deviceManager.CurrentDevice.Status != AndroidProc.DeviceStatus.Online)
             {
                 OkMessageDialogCustom.ShowMessage(_baseView.GetRDString("sacn_export_undevice_tips"), "", _baseView.GetRDString("btn_ok"), MessageBoxImage.Warning, Application.Current.MainWindow);
                 return;
@@ -528,6 +564,7 @@ namespace WeChatDataRecover.Views.WeChatContent
             dialog.Owner = Application.Current.MainWindow;
             dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
+            stopExport = false;
             Task t = ExportTaskNew(savePath, dataSource, selecteMessage);
             t.ContinueWith(e =>
             {
@@ -686,7 +723,7 @@ namespace WeChatDataRecover.Views.WeChatContent
                     byte[] buffe = new byte[12 * 1024 * 1024];
                     int r = fsread.Read(buffe, 0, buffe.Length);
                     double before = 0;
-                    while (r > 0)
+                    while (r > 0 && !stopExport)
                     {
                         fswirte.Write(buffe, 0, r);
                         double valueNew = fswirte.Position - before;
