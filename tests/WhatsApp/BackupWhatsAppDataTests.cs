@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using AndroidProc;
 using AppService.Core;
+using WhatsApp.Helper;
+using WhatsApp.Helper.BackupFileInfoSerializer;
 using WhatsApp.Manager;
+using WhatsApp.Models;
 using Xunit;
 
 namespace Tests.WhatsApp
@@ -66,6 +71,28 @@ namespace Tests.WhatsApp
             Assert.False(isNeedReBackup());
             File.Delete(wa);
             Assert.True(isNeedReBackup());
+        }
+
+        [Fact]
+        public void TheBackupFolderIsListedOnceForDeletion()
+        {
+            // Shared by the downgrade page and the own-backup page (both need WPF to construct).
+            BackupManager.BackupDbFolder = root;
+            var records = (WhatsAppSerializerToJson)BackupFileInfoSerializerServer.GetWhatsAppSerializerToJsonInstance();
+            string jsonPath = records.JsonPath;
+            records.JsonPath = Write("records.json", "");
+            try
+            {
+                BackupManager.RecordBackupFolder();
+                BackupManager.RecordBackupFolder();
+                var infos = new List<BackupFileInfo>();
+                records.LoadBackupFileInfos(ref infos);
+                Assert.Equal(new[] { root }, infos.Select(i => i.Path));
+            }
+            finally
+            {
+                records.JsonPath = jsonPath;
+            }
         }
     }
 }

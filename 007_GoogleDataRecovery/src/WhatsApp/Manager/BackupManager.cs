@@ -1,8 +1,12 @@
 using AndroidProc;
 using AppService.Component;
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using WhatsApp.Helper;
+using WhatsApp.Helper.BackupFileInfoSerializer;
+using WhatsApp.Models;
 
 namespace WhatsApp.Manager
 {
@@ -66,6 +70,21 @@ namespace WhatsApp.Manager
             {
                 LogManager.GetLog4logger("").Error("BackupManager.IsHaveValidDbFiles", ex);
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// Lists BackupDbFolder among the backups that MainWindow deletes when WhatsApp is opened
+        /// again; the downgrade page and the own-backup page both keep their device folder in it.
+        /// </summary>
+        public static void RecordBackupFolder()
+        {
+            IWhatsAppSerializerToJson records = BackupFileInfoSerializerServer.GetWhatsAppSerializerToJsonInstance();
+            List<BackupFileInfo> infos = new List<BackupFileInfo>();
+            records.LoadBackupFileInfos(ref infos);
+            if (!infos.Any(info => info.Path == BackupDbFolder))
+            {
+                records.WriteBackupFileInfo(new BackupFileInfo { Path = BackupDbFolder, Date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
             }
         }
 

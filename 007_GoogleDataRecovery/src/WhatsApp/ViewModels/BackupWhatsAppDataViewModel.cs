@@ -123,7 +123,7 @@ namespace WhatsApp.ViewModels
                 }
                 string backupFolder = Path.Combine(BackupManager.BackupDbFolder, _device.Serial);
                 Directory.CreateDirectory(backupFolder);
-                RecordBackupFolder();
+                BackupManager.RecordBackupFolder();
                 // WhatsApp on the phone is downgraded now, so the scan offers the reinstall again.
                 BackupManager.RestallWhatsAppSucceed = false;
 
@@ -234,21 +234,6 @@ namespace WhatsApp.ViewModels
             dialog.Owner = Application.Current.MainWindow;
             dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             WindowManager.ShowDialog(dialog);
-        }
-
-        /// <summary>
-        /// Lists BackupDbFolder among the backups that MainWindow deletes when WhatsApp is opened
-        /// again.
-        /// </summary>
-        private static void RecordBackupFolder()
-        {
-            IWhatsAppSerializerToJson records = BackupFileInfoSerializerServer.GetWhatsAppSerializerToJsonInstance();
-            List<BackupFileInfo> infos = new List<BackupFileInfo>();
-            records.LoadBackupFileInfos(ref infos);
-            if (!infos.Any(info => info.Path == BackupManager.BackupDbFolder))
-            {
-                records.WriteBackupFileInfo(new BackupFileInfo { Path = BackupManager.BackupDbFolder, Date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
-            }
         }
 
         private void SetStage(BackupingStages stage, BackupingStageStatus status)

@@ -66,6 +66,7 @@ namespace WhatsApp.ViewModels
 			}
 			_cacheDir = Path.Combine(BackupManager.BackupDbFolder, info.Serial);
 			_files.SetCacheDir(_cacheDir);
+			BackupManager.RecordBackupFolder();
 			LoadBackupFail fail = await Task.Run(() => PullBackup());
 			if (Step != OpreateStep.LoadingBackup)
 			{
