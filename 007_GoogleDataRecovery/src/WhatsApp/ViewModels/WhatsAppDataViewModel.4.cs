@@ -629,19 +629,19 @@ namespace WhatsApp.ViewModels
                 {
                     foreach (SessionInfo item in SessionInfos)
                     {
-                        // Each session's Data is added or removed whatever its previous state, so
-                        // a repeated select-all adds it to selectedChatsessions again.
+                        // Only sessions whose state actually changes touch selectedChatsessions,
+                        // which keeps a session from being added twice.
                         if (item.IsChecked != (p as bool?))
                         {
                             item.IsChecked = p as bool?;
-                        }
-                        if ((p as bool?) == true)
-                        {
-                            selectedChatsessions.Add(item.Data);
-                        }
-                        else
-                        {
-                            selectedChatsessions.Remove(item.Data);
+                            if ((p as bool?) == true)
+                            {
+                                selectedChatsessions.Add(item.Data);
+                            }
+                            else
+                            {
+                                selectedChatsessions.Remove(item.Data);
+                            }
                         }
                     }
                     ChangeAllCheck();
