@@ -28,8 +28,17 @@ namespace WhatsApp.Views
 
         public object GetSearchData() { return searchData; }
 
+        /// <summary>
+        /// Opens the double-clicked folder: its files show in place of the folder list and Back
+        /// leads back to the list (PART_Back_Click).
+        /// </summary>
         private void AttachementItem_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
+            AttachmentInfo info = this.GetItemByMousePoint(sender as System.Windows.Controls.ItemsControl, e.GetPosition(sender as System.Windows.Controls.ItemsControl)) as AttachmentInfo;
+            if (info == null || !info.IsFolder) return;
+            this.PART_Attachements.Visibility = Visibility.Collapsed;
+            this.PART_AttachmentDetail.Visibility = Visibility.Visible;
+            this.PART_Back.IsEnabled = true;
         }
 
         /// <summary>
