@@ -153,9 +153,7 @@ namespace DeleteDataRecover.ViewModels
                             }
                             else
                             {
-                                // This block reads the message classification, yet it fills
-                                // MessageFileInfoFiles and sorts by title in descending order.
-                                list = MessageClassification.AllDataFileInfos.ToList();
+                                list = MessageFileClassification.AllDataFileInfos.ToList();
                             }
                             MessageFileInfoFiles = new AsyncObservableCollection<MoreDataFileInfo>(from m in list
                                                                                                    orderby m.Title descending

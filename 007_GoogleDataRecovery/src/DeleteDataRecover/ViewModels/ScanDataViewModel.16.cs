@@ -205,6 +205,10 @@ namespace DeleteDataRecover.ViewModels
             {
                 return new RelayCommand(p =>
                 {
+                    // SearchClassification is refilled afresh from the current tab's own category.
+                    SearchClassification.AllDataFileInfos.Clear();
+                    SearchClassification.DeletedDataFileInfos.Clear();
+                    SearchClassification.ExistDataFileInfos.Clear();
                     if (CurrentTbSelectedInfoType == 1)
                     {
                         MessageInfoFiles = new AsyncObservableCollection<MoreDataFileInfo>(MessageClassification.AllDataFileInfos.OrderByDescending(m => m.MessageData));
@@ -225,8 +229,6 @@ namespace DeleteDataRecover.ViewModels
                         ContactsInfoFiles =
                           new AsyncObservableCollection<MoreDataFileInfo>(ContactsClassification.AllDataFileInfos.OrderByDescending(m => m.IsDeleted).ThenBy(q => q.ContactsNameNumber).ThenBy(k => k.ContactsName));
 
-                        // Items are appended to SearchClassification and nothing is cleared first,
-                        // so running this again for the same tab adds the same items once more.
                         foreach (var item in ContactsClassification.AllDataFileInfos)
                         {
                             SearchClassification.AllDataFileInfos.Add(item);
@@ -247,9 +249,7 @@ namespace DeleteDataRecover.ViewModels
                         // SearchDataCommand, so both paths list pictures in the same order.
                         PictureInfoFiles = new AsyncObservableCollection<MoreDataFileInfo>(PictureClassification.AllDataFileInfos.OrderByDescending(m => m.IsCacheFile).ThenByDescending(q => q.IsDeleted).ThenByDescending(k => k.CreateTime));
 
-                        // This branch sorts pictures but copies the video category into
-                        // SearchClassification.
-                        foreach (var item in VideoClassification.AllDataFileInfos)
+                        foreach (var item in PictureClassification.AllDataFileInfos)
                         {
                             SearchClassification.AllDataFileInfos.Add(item);
                             if (item.IsDeleted)
@@ -284,9 +284,7 @@ namespace DeleteDataRecover.ViewModels
                     {
                         AudioInfoFiles =
                            new AsyncObservableCollection<MoreDataFileInfo>(AudioClassification.AllDataFileInfos.OrderByDescending(m => m.IsDeleted).ThenByDescending(q => q.Size));
-                        // This branch sorts audio but copies the video category into
-                        // SearchClassification.
-                        foreach (var item in VideoClassification.AllDataFileInfos)
+                        foreach (var item in AudioClassification.AllDataFileInfos)
                         {
                             SearchClassification.AllDataFileInfos.Add(item);
                             if (item.IsDeleted)
@@ -333,9 +331,8 @@ namespace DeleteDataRecover.ViewModels
                     {
                         SelectedMessageInfo = null;
                     }
-                    // oldTrimKeyWord is set to the last typed keyword even though the lists here
-                    // are unfiltered.
-                    oldTrimKeyWord = trimKeyWord;
+                    // The lists here are unfiltered, so no keyword counts as applied.
+                    oldTrimKeyWord = string.Empty;
                     ShowBoxCount();
                     ChangeShowDataSelected();
                 });

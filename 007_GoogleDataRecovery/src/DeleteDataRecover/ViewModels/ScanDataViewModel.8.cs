@@ -580,12 +580,12 @@ namespace DeleteDataRecover.ViewModels
                 if (aaz.CurrentDevice != null)
                 {
                     logger.Info("Start NotifyDeviceAppEx _reConnectSDK");
-                    // The data-changed handler is attached only when registration succeeds. Each
-                    // successful call adds one more subscription, so repeated restarts deliver
-                    // every event more than once.
+                    // The data-changed handler is attached only when registration succeeds; the
+                    // earlier subscription is removed first, so each event is delivered once.
                     _reConnectSDK = _serverSDK.NotifyDeviceAppEx(aaz.CurrentDevice.Serial);
                     if (_reConnectSDK == 0)
                     {
+                        _serverSDK.DataInfoChangedEvent -= DataInfoChangedHandler;
                         _serverSDK.DataInfoChangedEvent += new DataInfoChangedEventHandler(DataInfoChangedHandler);
                     }
                     logger.Info("End NotifyDeviceAppEx _reConnectSDK ===>" + _reConnectSDK);

@@ -7,6 +7,7 @@ using DeleteDataRecover.EnhanceImage;
 using DeleteDataRecover.Helper;
 using DeleteDataRecover.Models;
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using thumbnaildecoder;
@@ -567,10 +568,29 @@ namespace DeleteDataRecover.ViewModels
             set
             {
                 selectedContactsInfo = value;
+                // The detail pane shows the contact's numbers, e-mails and addresses.
+                ContactsDetail = value == null ? string.Empty : string.Join("; ", new[]
+                {
+                    value.ContactsMobileNumber, value.ContactsHomeNumber, value.ContactsCompanyNumber, value.ContactsWorkFaxNumber,
+                    value.ContactsHomeFaxNumber, value.ContactsPagerNumber, value.ContactsCallBackNumber, value.ContactsOtherNumber,
+                    value.ContactsHomeEmail, value.ContactsCompanyEmail, value.ContactsOtherEmail,
+                    value.ContactsHomeAddress, value.ContactsCompanyAddress, value.ContactsOtherAddress
+                }.Where(list => list != null).SelectMany(list => list));
                 NotifyOfPropertyChange("SelectedContactsInfo");
             }
         }
         private MoreDataFileInfo selectedContactsInfo;
+
+        public string ContactsDetail
+        {
+            get { return contactsDetail; }
+            set
+            {
+                contactsDetail = value;
+                NotifyOfPropertyChange("ContactsDetail");
+            }
+        }
+        private string contactsDetail;
 
         public AsyncObservableCollection<MoreDataFileInfo> MessageInfoFiles
         {
