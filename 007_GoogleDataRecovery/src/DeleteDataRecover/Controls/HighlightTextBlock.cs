@@ -61,6 +61,8 @@ namespace DeleteDataRecover.Controls
             {
                 return value;
             }
+            // An empty text clears the one shown before (the highlight keeps it otherwise).
+            if (text.Length == 0) tb.Text = text;
             tb.CreateHighLightText(tb, text);
             return value;
         }
