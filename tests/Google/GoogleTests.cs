@@ -2,9 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Windows.Input;
+using AppService.Core;
 using GoogleDataRecovery.Helper;
 using GoogleDataRecovery.Models;
 using GoogleDataRecovery.ViewModels;
+using GoogleDataRecovery.Models.WhatsApp;
 using Xunit;
 
 namespace Tests.Google
@@ -125,6 +129,24 @@ namespace Tests.Google
             Assert.Equal(CheckCrptyDbResult.Whole, Call("CheckCrptyDbWhole", db, 10L));
             Assert.Equal(CheckCrptyDbResult.NotWhole, Call("CheckCrptyDbWhole", db, 11L));
             Assert.False((bool)Call("CheckMsgstoreDbExist"));
+        }
+
+        [Fact]
+        public void WhatsAppTypeBoxOnScreenFollowsTheRowsTickedOneByOne()
+        {
+            var page = typeof(WhatsAppDataDownloadViewModel).Assembly.GetType("GoogleDataRecovery.ViewModels.WhatsAppDataShowViewModel");
+            object vm = FormatterServices.GetUninitializedObject(page);
+            var rows = new[] { new CommData("a.jpg", ".jpg", 1, "a.jpg", DateTime.Now), new CommData("b.jpg", ".jpg", 1, "b.jpg", DateTime.Now) };
+            var images = new BaseFunctionDataType("Images", (int)GoogleDriveWhatsAppDataType.Image, 0) { Datas = new AsyncObservableCollection<IBaseData>(rows) };
+            page.GetProperty("WhatsAppDataTypes").SetValue(vm, new AsyncObservableCollection<BaseFunctionDataType>(new[] { images }));
+            page.GetProperty("SelectedDataType").SetValue(vm, images);
+            page.GetProperty("IsCanOperate").SetValue(vm, true);
+            var tick = (ICommand)page.GetProperty("SelectCurrentSingleDataCommand").GetValue(vm);
+
+            tick.Execute(rows[0]);
+            Assert.Null(page.GetProperty("SelectAllChild").GetValue(vm));
+            tick.Execute(rows[1]);
+            Assert.Equal(true, page.GetProperty("SelectAllChild").GetValue(vm));
         }
     }
 }

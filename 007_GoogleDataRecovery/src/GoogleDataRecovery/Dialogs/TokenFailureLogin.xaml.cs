@@ -27,6 +27,7 @@ namespace GoogleDataRecovery.Dialogs
 
         private string email = string.Empty;
         private string pass = string.Empty;
+        private bool isSignedIn = false;
 
         public TokenFailureLogin()
         {
@@ -86,12 +87,16 @@ namespace GoogleDataRecovery.Dialogs
         }
 
         /// <summary>
-        /// Every close, including one from code, asks first. The window closes only when the user
-        /// answers Yes.
+        /// Every close but the one after a successful sign-in asks first. The window closes only
+        /// when the user answers Yes.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
         {
-            string msg = "您是否要终止验证并登陆账号，仅查看已下载成功的数据？";
+            if (isSignedIn)
+            {
+                return;
+            }
+            string msg = Components.LanSer.GetString("google_token_stop_verify", this);
             var result = YesNoMessageDialogCustom.ShowMessage(msg, "", Components.LanSer.GetString("btn_ok", this), Components.LanSer.GetString("btn_cancel", this), System.Windows.MessageBoxImage.Exclamation, Application.Current.MainWindow);
             if (result == TS.UI.Controls.MessageBoxResult.Yes)
             {
@@ -112,7 +117,7 @@ namespace GoogleDataRecovery.Dialogs
             IsLoadingShow = true;
             string pwd = string.Empty;
             // The check box collapses the PasswordBox and shows the plain text box instead. The
-            // two boxes hold separate text, so only the one currently visible is used.
+            // two boxes carry the same text; the one currently visible is read.
             if (tb_password.Visibility == Visibility.Visible)
             {
                 pwd = tb_password.Password;
@@ -229,7 +234,10 @@ namespace GoogleDataRecovery.Dialogs
                         GoogleDataRecovery.Helper.TempInfoHelper.WriteTxtToAccount(email);
                         Execute.OnUIThread(() =>
                         {
-                            // The button stays disabled because the frame leaves this page.
+                            // The button stays disabled because the frame leaves this page; the
+                            // window closes itself first.
+                            isSignedIn = true;
+                            Close();
                             NavigationHelper.GoToPage("/UltData_Android;component/Functions/GoogleDataRecovery/Views/SelectFunctionView.xaml", _view.NavigationFrame);
                         });
                     }
@@ -297,6 +305,8 @@ namespace GoogleDataRecovery.Dialogs
                                 GoogleDataRecovery.Helper.TempInfoHelper.WriteTxtToAccount(email);
                                 Execute.OnUIThread(() =>
                                 {
+                                    isSignedIn = true;
+                                    Close();
                                     NavigationHelper.GoToPage("/UltData_Android;component/Functions/GoogleDataRecovery/Views/SelectFunctionView.xaml", _view.NavigationFrame);
                                 });
                             }
@@ -367,6 +377,16 @@ namespace GoogleDataRecovery.Dialogs
         /// <param name="e"></param>
         private void tb_Password_TextChanged(object sender, RoutedEventArgs e)
         {
+            // The password box and the clear-text box carry the same text, as on the sign-in page.
+            if (sender == tb_password && tb_ClearText.Text != tb_password.Password)
+            {
+                tb_ClearText.Text = tb_password.Password;
+                tb_ClearText.CaretIndex = tb_ClearText.Text.Length;
+            }
+            else if (sender == tb_ClearText && tb_password.Password != tb_ClearText.Text)
+            {
+                tb_password.Password = tb_ClearText.Text;
+            }
         }
     }
 }

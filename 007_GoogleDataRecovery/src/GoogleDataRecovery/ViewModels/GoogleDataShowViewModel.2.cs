@@ -74,7 +74,7 @@ namespace GoogleDataRecovery.ViewModels
                         CheckGoogleTokenResult = _googleClass.CheckGoogleToken();
                         try
                         {
-                            if (!CheckNetStatus())
+                            if (!CheckNetStatus() || !CheckTokenStatus(CheckGoogleTokenResult))
                             {
                                 // Losing the network ends the whole loop, not just this type. The
                                 // remaining types are skipped, but the completion steps below
@@ -124,7 +124,7 @@ namespace GoogleDataRecovery.ViewModels
                         CheckGoogleTokenResult = _googleClass.CheckGoogleToken();
                         try
                         {
-                            if (!CheckNetStatus())
+                            if (!CheckNetStatus() || !CheckTokenStatus(CheckGoogleTokenResult))
                             {
                                 break;
                             }
@@ -163,7 +163,7 @@ namespace GoogleDataRecovery.ViewModels
                         CheckGoogleTokenResult = _googleClass.CheckGoogleToken();
                         try
                         {
-                            if (!CheckNetStatus())
+                            if (!CheckNetStatus() || !CheckTokenStatus(CheckGoogleTokenResult))
                             {
                                 break;
                             }
@@ -214,7 +214,7 @@ namespace GoogleDataRecovery.ViewModels
                         CheckGoogleTokenResult = _googleClass.CheckGoogleToken();
                         try
                         {
-                            if (!CheckNetStatus())
+                            if (!CheckNetStatus() || !CheckTokenStatus(CheckGoogleTokenResult))
                             {
                                 break;
                             }
@@ -263,7 +263,7 @@ namespace GoogleDataRecovery.ViewModels
                         CheckGoogleTokenResult = _googleClass.CheckGoogleToken();
                         try
                         {
-                            if (!CheckNetStatus())
+                            if (!CheckNetStatus() || !CheckTokenStatus(CheckGoogleTokenResult))
                             {
                                 break;
                             }
@@ -301,7 +301,7 @@ namespace GoogleDataRecovery.ViewModels
                         CheckGoogleTokenResult = _googleClass.CheckGoogleToken();
                         try
                         {
-                            if (!CheckNetStatus())
+                            if (!CheckNetStatus() || !CheckTokenStatus(CheckGoogleTokenResult))
                             {
                                 break;
                             }

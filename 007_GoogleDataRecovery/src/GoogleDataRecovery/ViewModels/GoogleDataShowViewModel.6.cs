@@ -735,6 +735,30 @@ namespace GoogleDataRecovery.ViewModels
             return isCheckStatus;
         }
 
+        /// <summary>
+        /// A failed token check (the network being up) stops the download and opens the re-login
+        /// dialog, modal; it returns false then, and the caller stops its work as after
+        /// CheckNetStatus. Closing the dialog leaves the data downloaded so far on this page; a
+        /// sign-in in it goes on to SelectFunctionView.
+        /// </summary>
+        private bool CheckTokenStatus(int checkGoogleTokenResult)
+        {
+            if (checkGoogleTokenResult == 0)
+            {
+                return true;
+            }
+            logger.Error("CheckGoogleToken failed===>" + checkGoogleTokenResult);
+            isCancelDownload = true;
+            IsScaningComplete = true;
+            Execute.OnUIThread(() =>
+            {
+                TokenFailureLogin tokenFailureLogin = new TokenFailureLogin();
+                tokenFailureLogin.Owner = Application.Current.MainWindow;
+                WindowManager.ShowDialog(tokenFailureLogin);
+            });
+            return false;
+        }
+
         private void CheckRegisterStatus()
         {
             // Every call adds another handler to the static action. Each registration change then

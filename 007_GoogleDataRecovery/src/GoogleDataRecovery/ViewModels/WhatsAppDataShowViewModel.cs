@@ -156,8 +156,10 @@ namespace GoogleDataRecovery.ViewModels
             IsShowProcess = true;
             CurrentUIView = ShowUIViewState.AnalysisingNoData;
             WhatsAppDataTypes = _googleDriveWhatsApp.FunctionDataTypeList;
+            NotifyOfPropertyChange(() => WhatsAppDataTypes);
             SelectedDataType = WhatsAppDataTypes.FirstOrDefault(x => x.DataType == (int)GoogleDriveWhatsAppDataType.Message);
             IsShowMessage = SelectedDataType != null;
+            Datas = SelectedDataType.Datas;
             SetCurrentTypeSelect(WhatsAppDataTypes.FirstOrDefault());
             await AnalysisWhatsAppDataAsync();
             SetScanFinishedView(SelectedDataType);
@@ -689,6 +691,7 @@ namespace GoogleDataRecovery.ViewModels
                     {
                         allItem.IsChecked = null;
                     }
+                    SelectAllChild = allItem.IsChecked;
 
                     SetSelectedState();
                 });
@@ -1023,6 +1026,7 @@ namespace GoogleDataRecovery.ViewModels
                         {
                             baseTypeVM.IsChecked = null;
                         }
+                        SelectAllChild = baseTypeVM.IsChecked;
                         SetSelectedState();
                     }
 

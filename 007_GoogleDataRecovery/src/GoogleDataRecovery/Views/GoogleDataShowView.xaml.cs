@@ -385,6 +385,15 @@ namespace GoogleDataRecovery.Views
         }
 
         /// <summary>
+        /// A row is ticked by the check box column, which runs OneDataSelectedCommand; a generated
+        /// IsChecked column would tick it past the tab boxes.
+        /// </summary>
+        private void DataGrid_AutoGeneratingColumn(object sender, DataGridAutoGeneratingColumnEventArgs e)
+        {
+            e.Cancel = e.PropertyName == "IsChecked";
+        }
+
+        /// <summary>
         /// 打开网页
         /// </summary>
         /// <param name="sender"></param>

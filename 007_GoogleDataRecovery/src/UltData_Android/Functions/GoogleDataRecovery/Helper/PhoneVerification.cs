@@ -30,11 +30,12 @@ namespace UltData_Android.Functions.GoogleDataRecovery.Helper
             Tel = tel;
             _keyFile = keyFile;
             _decrypt = decrypt;
-            // The confirmation names the number that WhatsApp will call with the code.
+            // The confirmation names the number that WhatsApp will call with the code; the code by
+            // SMS (parameter "sms") goes without it.
             NextCommand = new RelayCommand(p =>
             {
-                if (!string.IsNullOrEmpty(PhoneNumber) && VersifyDialog.ShowVersifyDialog("+" + CountryCode + " " + PhoneNumber))
-                    SendAsync("voice");
+                if (!string.IsNullOrEmpty(PhoneNumber) && ("sms".Equals(p) || VersifyDialog.ShowVersifyDialog("+" + CountryCode + " " + PhoneNumber)))
+                    SendAsync(p as string ?? "voice");
             });
             SendCommand = new RelayCommand(p => SendAsync(p as string));
             VerifyCommand = new RelayCommand(p => VerifyAsync());
