@@ -941,7 +941,7 @@ namespace GoogleDataRecovery.ViewModels
             {
                 return new RelayCommand(p =>
                 {
-                    string keyword = SearchKeyword;
+                    string keyword = SearchKeyword ?? string.Empty;
                     Datas = _googleDriveWhatsApp.Search(keyword);
 
                 });
