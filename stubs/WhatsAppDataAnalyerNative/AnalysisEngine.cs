@@ -1,5 +1,5 @@
 // Stands in for the native WhatsApp-database analysis SDK that the mixed-mode WhatsAppDataAnalyer
-// wrappers call (SQLite record scan, chat data packaging, crypt12 decryption). It analyses nothing:
+// wrappers call (SQLite record scan, chat data packaging). It analyses nothing:
 // work on input that it can open ends with no records; input that it cannot read fails.
 using System;
 using System.Collections.Generic;
@@ -68,29 +68,6 @@ namespace WhatsAppDataAnalyerNative
                 files.AddRange(secondMsgFilePaths);
             if (files.Count == 0 || !files.All(File.Exists))
                 return EngineError.Param;
-            return EngineError.Success;
-        }
-    }
-
-    /// <summary>Decryption of the crypt12 backups of an Android WhatsApp package.</summary>
-    public static class AndroidPackageDataEngine
-    {
-        private static bool s_initialized;
-
-        public static int Init(string logsPath, string configPath)
-        {
-            s_initialized = !string.IsNullOrEmpty(logsPath) && !string.IsNullOrEmpty(configPath);
-            return s_initialized ? EngineError.Success : EngineError.Param;
-        }
-
-        /// <summary>The stand-in cannot decrypt: a folder holding crypt12 files fails, one without ends with none.</summary>
-        public static int DecryptCrypt12(string cryptFolder, string destFolder, string keyFolder, out List<string> decryptedFiles)
-        {
-            decryptedFiles = new List<string>();
-            if (!s_initialized)
-                return EngineError.NotInitialized;
-            if (Directory.Exists(cryptFolder) && Directory.GetFiles(cryptFolder, "*.crypt12").Length > 0)
-                return EngineError.CannotRead;
             return EngineError.Success;
         }
     }

@@ -140,6 +140,7 @@ namespace Tests.Google
             var images = new BaseFunctionDataType("Images", (int)GoogleDriveWhatsAppDataType.Image, 0) { Datas = new AsyncObservableCollection<IBaseData>(rows) };
             page.GetProperty("WhatsAppDataTypes").SetValue(vm, new AsyncObservableCollection<BaseFunctionDataType>(new[] { images }));
             page.GetProperty("SelectedDataType").SetValue(vm, images);
+            page.GetProperty("Datas").SetValue(vm, images.Datas);
             page.GetProperty("IsCanOperate").SetValue(vm, true);
             var tick = (ICommand)page.GetProperty("SelectCurrentSingleDataCommand").GetValue(vm);
 
@@ -147,6 +148,8 @@ namespace Tests.Google
             Assert.Null(page.GetProperty("SelectAllChild").GetValue(vm));
             tick.Execute(rows[1]);
             Assert.Equal(true, page.GetProperty("SelectAllChild").GetValue(vm));
+            ((ICommand)page.GetProperty("SelectCurrentAllDataCommand").GetValue(vm)).Execute(images);
+            Assert.Equal(false, page.GetProperty("SelectAllChild").GetValue(vm));
         }
     }
 }

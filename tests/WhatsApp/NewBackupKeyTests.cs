@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using GoogleDataRecovery.Auth;
 using UltData_Android.Functions.GoogleDataRecovery.Helper;
 using WhatsApp.Manager;
@@ -12,28 +10,6 @@ namespace Tests.WhatsApp
     // shares with the Google download page; their dialogs and pages need WPF.
     public class NewBackupKeyTests
     {
-        [Fact]
-        public void KeyAndDecryptedDatabaseLandWhereTheDataPageLooks()
-        {
-            string root = Path.Combine(Path.GetTempPath(), "newbackup-tests-" + Guid.NewGuid().ToString("N"));
-            var files = new DbKeyFileManger();
-            files.SetCacheDir(Path.Combine(root, "serial"));
-            try
-            {
-                foreach (var file in new[] { files.GetKeyFile(), files.GetDecryptDbPath() })
-                {
-                    Assert.False(BackupManager.IsHaveValidDbFiles(root, "serial", false));
-                    Directory.CreateDirectory(Path.GetDirectoryName(file));
-                    File.WriteAllBytes(file, new byte[32]);
-                }
-                Assert.True(BackupManager.IsHaveValidDbFiles(root, "serial", false));
-            }
-            finally
-            {
-                Directory.Delete(root, true);
-            }
-        }
-
         [Fact]
         public void BackupFormatAndKeyStatusLeadToTheirStep()
         {

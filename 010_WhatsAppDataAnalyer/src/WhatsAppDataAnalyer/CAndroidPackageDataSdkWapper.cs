@@ -1,7 +1,6 @@
 namespace WhatsAppDataAnalyer {
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
-    using WhatsAppDataAnalyerNative;
     
     
     public class CAndroidPackageDataSdkWapper {
@@ -24,25 +23,6 @@ namespace WhatsAppDataAnalyer {
         /// </summary>
         public int MessageProc(int iType) {
             return 0;
-        }
-
-        public int InitAndroidPackageData(ref string logsPath, ref string configPath) {
-            return AndroidPackageDataEngine.Init(logsPath, configPath);
-        }
-
-        /// <summary>
-        /// Decrypts the crypt12 backups of cryptFolder into destFolder (key under backupFolder); the
-        /// result goes to s_lstFileName and to the Decrypt events.
-        /// </summary>
-        public int DecryptingWhatsAppCrypt12(ref string cryptFolder, ref string destFolder, ref string backupFolder) {
-            List<string> decrypted;
-            int result = AndroidPackageDataEngine.DecryptCrypt12(cryptFolder, destFolder, backupFolder, out decrypted);
-            s_lstFileName = decrypted;
-            if (result == 0)
-                DecryptCompleteEvent?.Invoke(this, decrypted);
-            else
-                DecryptFailedEvent?.Invoke(this, result);
-            return result;
         }
     }
 }

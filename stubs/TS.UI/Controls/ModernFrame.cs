@@ -3,7 +3,8 @@
 // (NavigationCommands.BrowseBack: to the URI given, or to the previous page when it is null).
 // Source names the start page. A navigation is carried out on the dispatcher after the caller has
 // returned (the page that asked stays in the tree until then); the newest request wins, and a back
-// move it replaces still applies to the history. Navigating to the page already shown does nothing.
+// move it replaces still applies to the history. Navigating to the page already shown, or asking
+// again for the back move already pending, does nothing.
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -103,6 +104,8 @@ namespace TS.UI.Controls
         private void Navigate(Uri uri, bool isNew)
         {
             if (requested == null && source != null && SameUri(source, uri))
+                return;
+            if (requested != null && !requestedIsNew && !isNew && SameUri(requested, uri))
                 return;
             bool queued = requested != null;
             if (queued && !requestedIsNew)

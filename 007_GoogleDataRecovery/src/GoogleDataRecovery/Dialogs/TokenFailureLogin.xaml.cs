@@ -18,7 +18,7 @@ namespace GoogleDataRecovery.Dialogs
     /// <summary>
     /// TokenFailureLogin.xaml 的交互逻辑
     /// </summary>
-    public partial class TokenFailureLogin : ModernWindow
+    public partial class TokenFailureLogin : ModernWindow, INotifyPropertyChanged
     {
         protected static AndroidGoogleDataClass _googleClass;
         protected IView _view = NavigationHelper.CurrentView;

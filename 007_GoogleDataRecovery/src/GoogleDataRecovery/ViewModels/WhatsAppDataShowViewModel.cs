@@ -981,6 +981,7 @@ namespace GoogleDataRecovery.ViewModels
                     }
 
                     SetSelectedState();
+                    SelectAllChild = baseVM.IsChecked;
                 });
             }
         }

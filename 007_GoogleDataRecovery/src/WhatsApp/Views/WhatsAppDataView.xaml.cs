@@ -61,8 +61,8 @@ namespace WhatsApp.Views
         /// <summary>
         /// On each tab switch, points searchData at that tab's list, shows the search filter only
         /// on the Database tab, and sets CurrentSelectedInfoType: 0 for Database, 1 to 9 for the
-        /// attachment tabs in tab order. The Attachments tab sets no info type and only resets its
-        /// list and detail visibility.
+        /// attachment tabs in tab order, 10 for the Attachments tab, which also resets its list and
+        /// detail visibility.
         /// </summary>
         private void TabControl_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
@@ -96,6 +96,8 @@ namespace WhatsApp.Views
                         this.PART_Attachements.Visibility = Visibility.Visible;
                         this.PART_AttachmentDetail.Visibility = Visibility.Collapsed;
                         this.PART_Back.IsEnabled = true;
+
+                        model.CurrentSelectedInfoType = 10;
                         isExec = true;
                     }
                     else if (this.tab_item_wallpaper == info)
