@@ -12,8 +12,8 @@ namespace BusinessDataRecovery.Helper
     public static class DiskHelper
     {
         /// <summary>
-        /// Expects a drive name in DriveInfo.Name form, such as "C:\". The match is exact, and an
-        /// unknown name returns 0.
+        /// Expects a drive name in DriveInfo.Name form, such as "C:\". The match ignores case, and
+        /// an unknown name returns 0.
         /// </summary>
         public static long GetHardDiskFreeSpace(string str_HardDiskName)
         {
@@ -22,7 +22,7 @@ namespace BusinessDataRecovery.Helper
             DriveInfo[] drives = DriveInfo.GetDrives();
             foreach (DriveInfo item in drives)
             {
-                if (item.Name == str_HardDiskName)
+                if (string.Equals(item.Name, str_HardDiskName, StringComparison.OrdinalIgnoreCase))
                 {
                     totalFreeSpace = item.TotalFreeSpace;
                     break;
@@ -400,6 +400,7 @@ namespace BusinessDataRecovery.Helper
                 p.StartInfo.CreateNoWindow = true;//不显示程序窗口
                 p.StartInfo.Verb = "RunAs";
                 p.Start();//启动程序
+                p.BeginErrorReadLine();
 
                 //向cmd窗口写入命令---如果发送一系列指令给同一个进程(cmd.exe)
                 p.StandardInput.WriteLine(@cmd);
