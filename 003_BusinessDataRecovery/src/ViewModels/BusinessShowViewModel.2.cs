@@ -36,8 +36,8 @@ namespace BusinessDataRecovery.ViewModels
             // Starts a scan: it starts the progress timer, prepares the hidden cache folder, reads
             // the selected media folders from the device, and checks that the cache drive can hold
             // them. If it can, the folders are analysed on background tasks. Any exception that
-            // escapes is only logged. An index error on selectedDataList is logged together with
-            // the list's count, because the checks below read indexes 0 to 3.
+            // escapes is logged and stops the scan. An index error on selectedDataList is logged
+            // together with the list's count, because the checks below read indexes 0 to 3.
             try
             {
                 // Detaching before attaching keeps exactly one subscription, even when this method
@@ -279,10 +279,10 @@ namespace BusinessDataRecovery.ViewModels
                         }
                     }
 
-                    // The warning fires only when the selection exceeds free space by more than 5
-                    // MiB (5,242,880 bytes). For example, with 100 MiB free, 104 MiB proceeds and
-                    // 106 MiB warns.
-                    if (availableSpace + 5*1024*1024 < totalFileSize)
+                    // The warning fires when the selection does not fit in free space less a 5
+                    // MiB (5,242,880 bytes) reserve. For example, with 100 MiB free, 94 MiB proceeds
+                    // and 96 MiB warns.
+                    if (availableSpace - 5*1024*1024 < totalFileSize)
                     {
                         if (scanProgressTimer.Enabled)
                         {
@@ -465,6 +465,8 @@ namespace BusinessDataRecovery.ViewModels
             {
                 logger.Error("ChangeProgress out exception===>" + ex.ToString());
                 logger.Error("ChangeProgress out count===>" + CheckDataListHelper.selectedDataList.Count.ToString());
+                isClickStop = true;
+                IsCanClickStop = false;
             }
         }
 
