@@ -376,9 +376,9 @@ namespace BusinessDataRecovery.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        // An exception is only logged. The reports and navigation below still run,
-                        // using gaDataType as it was last set.
+                        // An exception is logged and the user stays on this page.
                         logger.Error("UltData_Business Exception===>" + ex.ToString());
+                        return;
                     }
                     _gAManager.AsynSendGAReport("WABFunctionUse", "ScanDataType", gaDataType);
                     _gAManager.AsynSendGAReport("WAB", "ScanWAB", "");
