@@ -472,9 +472,11 @@ namespace DeleteDataRecover.EnhanceImage
                 }
                 else
                 {
-                    System.Drawing.Image img = System.Drawing.Image.FromFile(imagePath);
-                    width = img.Width;
-                    height = img.Height;
+                    using (System.Drawing.Image img = System.Drawing.Image.FromFile(imagePath))
+                    {
+                        width = img.Width;
+                        height = img.Height;
+                    }
                 }
 
 
@@ -492,6 +494,7 @@ namespace DeleteDataRecover.EnhanceImage
             {
 
                 logger.Warn($"Enhangce image The file does not have a valid image format.filename:{imagePath}", ex);
+                return false;
             }
             return true;
         }
