@@ -45,11 +45,15 @@ namespace DeleteDataRecover.Helper
         /// suffixes keep rising across sessions.
         /// </summary>
         private static int moreNameCount = 0;
+        /// <summary>
+        /// Set when a page of the current session could not be generated or written.
+        /// </summary>
+        private static bool sessionFailed = false;
 
         /// <summary>
         /// Sessions of up to 50000 messages go to one file; longer ones are split into chat1.html,
-        /// chat2.html and so on, inside a folder named after the session. Each session that
-        /// finishes without an exception is removed from failedList. A missing directory is
+        /// chat2.html and so on, inside a folder named after the session. Each session whose
+        /// pages were all written is removed from failedList. A missing directory is
         /// rethrown; any other exception is logged and ends the loop.
         /// </summary>
         public static void ItemSessionToHtml(string targetFolder, List<MoreDataFileInfo> data, ref List<MoreDataFileInfo> failedList, String title, ref Boolean stop, Func<String, String> Localization, object objView, Action<double> ProgressAction = null,Action<int> ProgressCountAction=null)
@@ -84,6 +88,11 @@ namespace DeleteDataRecover.Helper
                 {
                     foreach (MoreDataFileInfo item in data)
                     {
+                        if (stop)
+                        {
+                            break;
+                        }
+                        sessionFailed = false;
                       
                         if (item.ChatMessageDetail.Count <= maxCount)
                         {
@@ -125,7 +134,10 @@ namespace DeleteDataRecover.Helper
                             newItem.ChatMessageDetail = chatSessionsMessagesData2;
                             ItemSessionLessThan5w(TargetFolder, newItem, title, ref stop, Localization, Path.Combine(TargetFolder, "chat" + i + ".html"), ProgressAction, ProgressCountAction);
                         }
-                        failedList.Remove(item);
+                        if (!sessionFailed)
+                        {
+                            failedList.Remove(item);
+                        }
                     }
                 }              
                 catch (DirectoryNotFoundException)
@@ -201,6 +213,7 @@ namespace DeleteDataRecover.Helper
                             // so a page with the messages so far is still written.
                             if (isbreak)
                             {
+                                sessionFailed = true;
                                 return;
                             }
                             if (stop)
@@ -285,13 +298,17 @@ namespace DeleteDataRecover.Helper
                         tag = tag.Substring(0, 20);
                         fileName = Path.Combine(PathExtension.TSGetDirectoryName(fileName), tag + ".html");
                     }
-                    // Only one suffix is tried; a name that already carries that suffix is
-                    // overwritten.
+                    // Suffixes are tried until a name that does not exist yet is found.
                     if (File.Exists(fileName))
                     {
-                        String name = Path.GetFileNameWithoutExtension(fileName) + "_" + moreNameCount.ToString();
-                        fileName = Path.Combine(PathExtension.TSGetDirectoryName(fileName), name + ".html");
-                        moreNameCount++;
+                        String baseName = Path.GetFileNameWithoutExtension(fileName);
+                        String dir = PathExtension.TSGetDirectoryName(fileName);
+                        do
+                        {
+                            String name = baseName + "_" + moreNameCount.ToString();
+                            fileName = Path.Combine(dir, name + ".html");
+                            moreNameCount++;
+                        } while (File.Exists(fileName));
                     }
                 }
                 try
@@ -302,6 +319,7 @@ namespace DeleteDataRecover.Helper
                     {
                         if (isbreak)
                         {
+                            sessionFailed = true;
                             return;
                         }
                         byte[] buffer = UTF8Encoding.UTF8.GetBytes(document.ToString());
@@ -312,16 +330,19 @@ namespace DeleteDataRecover.Helper
                 catch (DirectoryNotFoundException e)
                 {
                     isbreak = true;
+                    sessionFailed = true;
                     logger.Error("Message DirectoryNotFoundException1====>" + e.ToString());
                 }
             }
             catch (DirectoryNotFoundException e)
             {
                 isbreak = true;
+                sessionFailed = true;
                 logger.Error("Message DirectoryNotFoundException2====>" + e.ToString());
             }
             catch (Exception e)
             {
+                sessionFailed = true;
                 logger.Error("Message ItemSessionToHtml Generate html failed===>", e);
             }
 
