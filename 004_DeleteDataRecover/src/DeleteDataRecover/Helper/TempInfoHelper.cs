@@ -170,6 +170,7 @@ namespace DeleteDataRecover.Helper
                 process.StartInfo.CreateNoWindow = true;//不显示程序窗口
                 process.StartInfo.Verb = "RunAs";
                 process.Start();//启动程序
+                process.BeginErrorReadLine();
                 // The command is sent on standard input, not in Arguments.
                 process.StandardInput.WriteLine(cmd);
                 process.StandardInput.AutoFlush = true;
