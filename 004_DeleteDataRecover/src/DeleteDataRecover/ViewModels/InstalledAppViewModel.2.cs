@@ -82,6 +82,8 @@ namespace DeleteDataRecover.ViewModels
             isGoNextPage = false;
             isFirstLoad = true;
             isGotoDisconnected = false;
+            isInstallCanceled = false;
+            BoolEnableValue = true;
             // 120 one-second ticks bring the bar to 99.99 if nothing finishes sooner.
             countTimes = 120;
             DeviceProgress = 0;
@@ -184,6 +186,7 @@ namespace DeleteDataRecover.ViewModels
             TimerProgress.Start();
         }
         private bool isFirstLoad = true;
+        private bool isInstallCanceled = false;
         private bool isBoolAuthorized = true;
         private bool isBoolOppoXiaoMi = true;
         public override void OnViewLoaded(IView view)
@@ -289,9 +292,12 @@ namespace DeleteDataRecover.ViewModels
                                  || resultInstallApp == (int)ADB_INSTALL_APK.ADB_INSTALL_APK_KILL_PROCESS_FAIL)
                             {
                                 //未开安装权限
-                                isClickShowAgain = true;
-                                logger.Info("xiaomi oppo app package failed===>" + resultInstallApp);
-                                return;
+                                if (_deviceManager.CurrentDevice != null && (_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("oppo") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("vivo")))
+                                {
+                                    isClickShowAgain = true;
+                                    logger.Info("xiaomi oppo app package failed===>" + resultInstallApp);
+                                    return;
+                                }
                             }
                             else if (resultInstallApp == (int)ADB_INSTALL_APK.ADB_INSTALL_APK_PERMISSION_FAIL)
                             {
@@ -423,9 +429,12 @@ namespace DeleteDataRecover.ViewModels
                                  || resultInstallApp == (int)ADB_INSTALL_APK.ADB_INSTALL_APK_KILL_PROCESS_FAIL)
                                 {
                                     //未开安装权限
-                                    isClickShowAgain = true;
-                                    logger.Info("xiaomi oppo version updata app package failed===>" + resultInstallApp);
-                                    return;
+                                    if (_deviceManager.CurrentDevice != null && (_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("oppo") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("vivo")))
+                                    {
+                                        isClickShowAgain = true;
+                                        logger.Info("xiaomi oppo version updata app package failed===>" + resultInstallApp);
+                                        return;
+                                    }
                                 }
                                 else if (resultInstallApp == (int)ADB_INSTALL_APK.ADB_INSTALL_APK_PERMISSION_FAIL)
                                 {
@@ -496,6 +505,10 @@ namespace DeleteDataRecover.ViewModels
         /// </summary>
         private void IsNeedAuthorize()
         {
+            if (isInstallCanceled)
+            {
+                return;
+            }
             try
             {
                 string logPath = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "logs");
@@ -578,7 +591,10 @@ namespace DeleteDataRecover.ViewModels
             catch (Exception ex)
             {
                 logger.Error("IsNeedAuthorize Exception===>" + ex.ToString());
-                System.Windows.Input.NavigationCommands.GoToPage.Execute("/DeleteDataRecover;component/Views/InstalledFailedView.xaml", this._view.NavigationFrame);
+                Execute.UIThreadBeginInvoke(() =>
+                {
+                    System.Windows.Input.NavigationCommands.GoToPage.Execute("/DeleteDataRecover;component/Views/InstalledFailedView.xaml", this._view.NavigationFrame);
+                });
             }
         }
         /// <summary>
@@ -864,6 +880,7 @@ namespace DeleteDataRecover.ViewModels
                     var sureExistValue = YesNoMessageDialogCustom.ShowMessage(_view.GetRDString("scan_export_cancel"), "", _view.GetRDString("btn_yes"), _view.GetRDString("btn_cancel"), System.Windows.MessageBoxImage.Question, System.Windows.Application.Current.MainWindow);
                     if (sureExistValue == TS.UI.Controls.MessageBoxResult.Yes)
                     {
+                        isInstallCanceled = true;
                         if (TimerProgress != null)
                         {
                             TimerProgress.Stop();
@@ -925,7 +942,7 @@ namespace DeleteDataRecover.ViewModels
                         }
                         isClickShowAgain = false;
                         // Disables the guide button through its binding during the install. It is
-                        // enabled again only on the blocked-install path.
+                        // enabled again on the blocked-install and permission paths.
                         BoolEnableValue = false;
                         var apkPath = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "app-release.apk");
                         var resultInstallApp = (int)_adbService.AdbInstallAppFromPC(apkPath);
@@ -969,6 +986,7 @@ namespace DeleteDataRecover.ViewModels
                             if (_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("oppo") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("vivo"))
                             {
                                 isClickShowAgain = true;
+                                BoolEnableValue = true;
                                 logger.Info("xiaomi oppo app package failed===>" + resultInstallApp);
                                 return;
                             }
