@@ -181,6 +181,11 @@ namespace DeleteDataRecover.ViewModels
         /// </summary>
         private bool isClickShowAgain = false;
         private bool isGotoDisconnected = false;
+        /// <summary>
+        /// Set when the user confirms the cancel in the guide dialog; IsNeedAuthorize then does
+        /// nothing. OnActivate clears it.
+        /// </summary>
+        private bool isInstallCanceled = false;
 
         /// <summary>
         /// 激活启动当前ViewModel
@@ -194,6 +199,8 @@ namespace DeleteDataRecover.ViewModels
             this.isGoNextPage = false;
             this.isFirstLoad = true;
             this.isGotoDisconnected = false;
+            this.isInstallCanceled = false;
+            this.BoolEnableValue = true;
             // All state is reset on each activation. A leftover isGoNextPage or a negative
             // countTimes would let the timer navigate straight to scanning.
             this.countTimes = 120;
@@ -391,7 +398,7 @@ namespace DeleteDataRecover.ViewModels
                                 _gAManager.AsynSendGAReport("DeviceRecovery", "AppInstall", "InstallSuccess");
                                 this.IsNeedAuthorize();
                             }
-                            else if (installResult == 33 || installResult == 38 || installResult == 39)
+                            else if ((installResult == 33 || installResult == 38 || installResult == 39) && _deviceManager.CurrentDevice != null && (_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("oppo") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("vivo")))
                             {
                                 this.isClickShowAgain = true;
                                 logger.Error("xiaomi oppo app package failed,result:" + installResult.ToString());
@@ -535,7 +542,7 @@ namespace DeleteDataRecover.ViewModels
 
                                         this.IsNeedAuthorize();
                                     }
-                                    else if (installResult == 33 || installResult == 38 || installResult == 39)
+                                    else if ((installResult == 33 || installResult == 38 || installResult == 39) && _deviceManager.CurrentDevice != null && (_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("oppo") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("vivo")))
                                     {
                                         this.isClickShowAgain = true;
                                         logger.Error("xiaomi oppo version updata app package failed,result:" + installResult.ToString());
@@ -620,6 +627,10 @@ namespace DeleteDataRecover.ViewModels
         /// </summary>
         private void IsNeedAuthorize()
         {
+            if (this.isInstallCanceled)
+            {
+                return;
+            }
             try
             {
                 string logDir = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs");
@@ -712,7 +723,10 @@ namespace DeleteDataRecover.ViewModels
             catch (Exception ex)
             {
                 logger.Error("IsNeedAuthorize Exception===>" + ex);
-                NavigationCommands.GoToPage.Execute("/DeleteDataRecover;component/Views/InstalledFailedView.xaml", _view.NavigationFrame);
+                Execute.UIThreadBeginInvoke(() =>
+                {
+                    NavigationCommands.GoToPage.Execute("/DeleteDataRecover;component/Views/InstalledFailedView.xaml", _view.NavigationFrame);
+                });
             }
         }
 
@@ -1181,6 +1195,7 @@ namespace DeleteDataRecover.ViewModels
                         {
                             if (YesNoMessageDialogCustom.ShowMessage(this._view.GetRDString("deletedatarecover_scan_export_cancel"), "", this._view.GetRDString("btn_yes"), this._view.GetRDString("btn_cancel"), MessageBoxImage.Question, Application.Current.MainWindow) == TS.UI.Controls.MessageBoxResult.Yes)
                             {
+                                this.isInstallCanceled = true;
                                 if (this.TimerProgress != null)
                                 {
                                     this.TimerProgress.Stop();
@@ -1294,6 +1309,7 @@ namespace DeleteDataRecover.ViewModels
                                     if (_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("oppo") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") || _deviceManager.CurrentDevice.Manufacture.ToLower().Contains("vivo"))
                                     {
                                         this.isClickShowAgain = true;
+                                        this.BoolEnableValue = true;
                                         logger.Info("xiaomi oppo app package failed===>" + installResult);
                                         return;
                                     }
