@@ -198,7 +198,7 @@ namespace DeleteDataRecover.ViewModels
                         // DeletedDataFileInfos or ExistDataFileInfos, chosen by IsDeleted. Nothing
                         // here clears SearchClassification first, so each run appends the entries
                         // again.
-                        foreach (MoreDataFileInfo info in VideoClassification.AllDataFileInfos)
+                        foreach (MoreDataFileInfo info in PictureClassification.AllDataFileInfos)
                         {
                             SearchClassification.AllDataFileInfos.Add(info);
                             if (info.IsDeleted)
@@ -231,7 +231,7 @@ namespace DeleteDataRecover.ViewModels
                     {
                         AudioInfoFiles = new AsyncObservableCollection<MoreDataFileInfo>(AudioClassification.AllDataFileInfos.OrderByDescending(m => m.IsDeleted).ThenByDescending(q => q.Size));
 
-                        foreach (MoreDataFileInfo info in VideoClassification.AllDataFileInfos)
+                        foreach (MoreDataFileInfo info in AudioClassification.AllDataFileInfos)
                         {
                             SearchClassification.AllDataFileInfos.Add(info);
                             if (info.IsDeleted)
