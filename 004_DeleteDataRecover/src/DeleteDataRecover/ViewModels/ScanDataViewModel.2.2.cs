@@ -131,6 +131,7 @@ namespace DeleteDataRecover.ViewModels
 
                     // The handler is subscribed before any request is sent, so a reply that comes
                     // back at once is not lost. OnDeactivate removes it again.
+                    _serverSDK.DataInfoChangedEvent -= new DataInfoChangedEventHandler(DataInfoChangedHandler);
                     _serverSDK.DataInfoChangedEvent += new DataInfoChangedEventHandler(DataInfoChangedHandler);
 
                     // The saveCheckList indexes follow a fixed order: 0 contacts, 1 messages, 2
@@ -249,6 +250,7 @@ namespace DeleteDataRecover.ViewModels
                     // earlier visit does not stop this run.
                     analysisDataCts = new System.Threading.CancellationTokenSource();
                     analysisDataToken = analysisDataCts.Token;
+                    System.Threading.CancellationToken scanToken = analysisDataToken;
                     analysisDataToken.Register(() => { logger.Info("analysisDataTask===>analysisDataTask is Cancelled."); });
                     // Audio and document collection run on a long-running background task, so they
                     // do not hold up the requests above.
@@ -285,7 +287,7 @@ namespace DeleteDataRecover.ViewModels
                         // This waits for every collection task before anything is marked complete.
                         // On cancellation it returns early and leaves taskIsComplete unset.
                         Task.WaitAll(listTasks.ToArray());
-                        if (analysisDataToken.IsCancellationRequested)
+                        if (scanToken.IsCancellationRequested)
                         {
                             return;
                         }
@@ -353,6 +355,10 @@ namespace DeleteDataRecover.ViewModels
 
             // Lists are cleared and counters reset so that the next visit starts with no state
             // from this scan.
+            if (analysisDataCts != null)
+            {
+                analysisDataCts.Cancel();
+            }
             listTasks.Clear();
             localSavePaths.Clear();
             availablePaths.Clear();
