@@ -128,6 +128,7 @@ namespace DeleteDataRecover.ViewModels
                     GetDeviceSdcardPath();
 
                     // Subscribed before any request is sent; OnDeactivate removes it.
+                    _serverSDK.DataInfoChangedEvent -= DataInfoChangedHandler;
                     _serverSDK.DataInfoChangedEvent += DataInfoChangedHandler;
 
                     // Each selected type gets a list entry even when the device serial is null;
@@ -241,6 +242,7 @@ namespace DeleteDataRecover.ViewModels
                     // A new source is created on each call; the registered callback only logs.
                     analysisDataCts = new CancellationTokenSource();
                     analysisDataToken = analysisDataCts.Token;
+                    CancellationToken scanToken = analysisDataToken;
                     analysisDataToken.Register(() =>
                     {
                         logger.Info("analysisDataTask is Cancelled.");
@@ -299,7 +301,7 @@ namespace DeleteDataRecover.ViewModels
 
                         // On cancellation the flags and taskIsComplete keep their current values,
                         // so the scan is never reported as complete for this run.
-                        if (analysisDataToken.IsCancellationRequested)
+                        if (scanToken.IsCancellationRequested)
                         {
                             return;
                         }
@@ -357,6 +359,10 @@ namespace DeleteDataRecover.ViewModels
                 _serverSDK.UninitDeviceNetServerApp();
             }
 
+            if (analysisDataCts != null)
+            {
+                analysisDataCts.Cancel();
+            }
             listTasks.Clear();
             localSavePaths.Clear();
             availablePaths.Clear();
