@@ -273,9 +273,8 @@ namespace DeleteDataRecover.ViewModels
                                                         }
                                                         // Dashes are removed from the stored numbers only.
                                                         // The fallback name above keeps the raw value with
-                                                        // its dashes. A null "value" throws on Replace and
-                                                        // abandons the rest of the file.
-                                                        folderContactsFileInfo.ContactsMobileNumber.Add(((string)itemPhoneNumberInfo["value"]).Replace("-", ""));
+                                                        // its dashes. A null "value" is stored as null.
+                                                        folderContactsFileInfo.ContactsMobileNumber.Add(((string)itemPhoneNumberInfo["value"])?.Replace("-", ""));
                                                     }
                                                     else if (!string.IsNullOrEmpty((string)itemPhoneNumberInfo["label"]) && (string)itemPhoneNumberInfo["label"] == "home")
                                                     {
@@ -284,7 +283,7 @@ namespace DeleteDataRecover.ViewModels
                                                             folderContactsFileInfo.ContactsHomeNumber = new List<string>();
                                                             contactsNameCopy = (string)itemPhoneNumberInfo["value"];
                                                         }
-                                                        folderContactsFileInfo.ContactsHomeNumber.Add(((string)itemPhoneNumberInfo["value"]).Replace("-", ""));
+                                                        folderContactsFileInfo.ContactsHomeNumber.Add(((string)itemPhoneNumberInfo["value"])?.Replace("-", ""));
                                                     }
                                                     else if (!string.IsNullOrEmpty((string)itemPhoneNumberInfo["label"]) && (string)itemPhoneNumberInfo["label"] == "company")
                                                     {
@@ -293,7 +292,7 @@ namespace DeleteDataRecover.ViewModels
                                                             folderContactsFileInfo.ContactsCompanyNumber = new List<string>();
                                                             contactsNameCopy = (string)itemPhoneNumberInfo["value"];
                                                         }
-                                                        folderContactsFileInfo.ContactsCompanyNumber.Add(((string)itemPhoneNumberInfo["value"]).Replace("-", ""));
+                                                        folderContactsFileInfo.ContactsCompanyNumber.Add(((string)itemPhoneNumberInfo["value"])?.Replace("-", ""));
                                                     }
                                                     else if (!string.IsNullOrEmpty((string)itemPhoneNumberInfo["label"]) && (string)itemPhoneNumberInfo["label"] == "company_fax")
                                                     {
@@ -302,7 +301,7 @@ namespace DeleteDataRecover.ViewModels
                                                             folderContactsFileInfo.ContactsWorkFaxNumber = new List<string>();
                                                             contactsNameCopy = (string)itemPhoneNumberInfo["value"];
                                                         }
-                                                        folderContactsFileInfo.ContactsWorkFaxNumber.Add(((string)itemPhoneNumberInfo["value"]).Replace("-", ""));
+                                                        folderContactsFileInfo.ContactsWorkFaxNumber.Add(((string)itemPhoneNumberInfo["value"])?.Replace("-", ""));
                                                     }
                                                     else if (!string.IsNullOrEmpty((string)itemPhoneNumberInfo["label"]) && (string)itemPhoneNumberInfo["label"] == "home_fax")
                                                     {
@@ -311,7 +310,7 @@ namespace DeleteDataRecover.ViewModels
                                                             folderContactsFileInfo.ContactsHomeFaxNumber = new List<string>();
                                                             contactsNameCopy = (string)itemPhoneNumberInfo["value"];
                                                         }
-                                                        folderContactsFileInfo.ContactsHomeFaxNumber.Add(((string)itemPhoneNumberInfo["value"]).Replace("-", ""));
+                                                        folderContactsFileInfo.ContactsHomeFaxNumber.Add(((string)itemPhoneNumberInfo["value"])?.Replace("-", ""));
                                                     }
                                                     else if (!string.IsNullOrEmpty((string)itemPhoneNumberInfo["label"]) && (string)itemPhoneNumberInfo["label"] == "pager")
                                                     {
@@ -320,7 +319,7 @@ namespace DeleteDataRecover.ViewModels
                                                             folderContactsFileInfo.ContactsPagerNumber = new List<string>();
                                                             contactsNameCopy = (string)itemPhoneNumberInfo["value"];
                                                         }
-                                                        folderContactsFileInfo.ContactsPagerNumber.Add(((string)itemPhoneNumberInfo["value"]).Replace("-", ""));
+                                                        folderContactsFileInfo.ContactsPagerNumber.Add(((string)itemPhoneNumberInfo["value"])?.Replace("-", ""));
                                                     }
                                                     else if (!string.IsNullOrEmpty((string)itemPhoneNumberInfo["label"]) && (string)itemPhoneNumberInfo["label"] == "callback")
                                                     {
@@ -329,7 +328,7 @@ namespace DeleteDataRecover.ViewModels
                                                             folderContactsFileInfo.ContactsCallBackNumber = new List<string>();
                                                             contactsNameCopy = (string)itemPhoneNumberInfo["value"];
                                                         }
-                                                        folderContactsFileInfo.ContactsCallBackNumber.Add(((string)itemPhoneNumberInfo["value"]).Replace("-", ""));
+                                                        folderContactsFileInfo.ContactsCallBackNumber.Add(((string)itemPhoneNumberInfo["value"])?.Replace("-", ""));
                                                     }
                                                     else if (!string.IsNullOrEmpty((string)itemPhoneNumberInfo["label"]))
                                                     {
@@ -342,7 +341,7 @@ namespace DeleteDataRecover.ViewModels
                                                             folderContactsFileInfo.ContactsOtherNumber = new List<string>();
                                                             contactsNameCopy = (string)itemPhoneNumberInfo["value"];
                                                         }
-                                                        folderContactsFileInfo.ContactsOtherNumber.Add(((string)itemPhoneNumberInfo["value"]).Replace("-", ""));
+                                                        folderContactsFileInfo.ContactsOtherNumber.Add(((string)itemPhoneNumberInfo["value"])?.Replace("-", ""));
                                                     }
                                                 }
                                             }
@@ -932,7 +931,7 @@ namespace DeleteDataRecover.ViewModels
 
                                                     }
 
-                                                    if (folderMessageFileInfo.MessageName.Count > 0 && folderMessageFileInfo.MessageNumber.Count > 0)
+                                                    if (folderMessageFileInfo.MessageName?.Count > 0 && folderMessageFileInfo.MessageNumber?.Count > 0)
                                                     {
                                                         string messagemembers = string.Empty;
                                                         string messagemembers1 = string.Empty;
@@ -968,11 +967,11 @@ namespace DeleteDataRecover.ViewModels
 
                                                     // It is a group message only when there are at least
                                                     // two names and two numbers.
-                                                    if (folderMessageFileInfo.MessageName.Count > 1 && folderMessageFileInfo.MessageNumber.Count > 1)
+                                                    if (folderMessageFileInfo.MessageName?.Count > 1 && folderMessageFileInfo.MessageNumber?.Count > 1)
                                                     {
                                                         folderMessageFileInfo.IsGroupMessage = true;
                                                     }
-                                                    if (folderMessageFileInfo.ChatMessageDetail.Count > 0)
+                                                    if (folderMessageFileInfo.ChatMessageDetail?.Count > 0)
                                                     {
                                                         // The last detail line gives the list date and
                                                         // preview. This assumes the agent writes messages
