@@ -169,7 +169,7 @@ namespace DeleteDataRecover.ViewModels
                                         }
                                         // Dashes are removed from every stored number, so
                                         // "555-0100" is stored as "5550100".
-                                        info.ContactsMobileNumber.Add(((string)phoneNumberItem["value"]).Replace("-", ""));
+                                        info.ContactsMobileNumber.Add(((string)phoneNumberItem["value"])?.Replace("-", ""));
                                     }
                                     else if (!string.IsNullOrEmpty((string)phoneNumberItem["label"]) && (string)phoneNumberItem["label"] == "home")
                                     {
@@ -178,7 +178,7 @@ namespace DeleteDataRecover.ViewModels
                                             info.ContactsHomeNumber = new List<string>();
                                             telephonyName = (string)phoneNumberItem["value"];
                                         }
-                                        info.ContactsHomeNumber.Add(((string)phoneNumberItem["value"]).Replace("-", ""));
+                                        info.ContactsHomeNumber.Add(((string)phoneNumberItem["value"])?.Replace("-", ""));
                                     }
                                     else if (!string.IsNullOrEmpty((string)phoneNumberItem["label"]) && (string)phoneNumberItem["label"] == "company")
                                     {
@@ -187,7 +187,7 @@ namespace DeleteDataRecover.ViewModels
                                             info.ContactsCompanyNumber = new List<string>();
                                             telephonyName = (string)phoneNumberItem["value"];
                                         }
-                                        info.ContactsCompanyNumber.Add(((string)phoneNumberItem["value"]).Replace("-", ""));
+                                        info.ContactsCompanyNumber.Add(((string)phoneNumberItem["value"])?.Replace("-", ""));
                                     }
                                     else if (!string.IsNullOrEmpty((string)phoneNumberItem["label"]) && (string)phoneNumberItem["label"] == "company_fax")
                                     {
@@ -196,7 +196,7 @@ namespace DeleteDataRecover.ViewModels
                                             info.ContactsWorkFaxNumber = new List<string>();
                                             telephonyName = (string)phoneNumberItem["value"];
                                         }
-                                        info.ContactsWorkFaxNumber.Add(((string)phoneNumberItem["value"]).Replace("-", ""));
+                                        info.ContactsWorkFaxNumber.Add(((string)phoneNumberItem["value"])?.Replace("-", ""));
                                     }
                                     else if (!string.IsNullOrEmpty((string)phoneNumberItem["label"]) && (string)phoneNumberItem["label"] == "home_fax")
                                     {
@@ -205,7 +205,7 @@ namespace DeleteDataRecover.ViewModels
                                             info.ContactsHomeFaxNumber = new List<string>();
                                             telephonyName = (string)phoneNumberItem["value"];
                                         }
-                                        info.ContactsHomeFaxNumber.Add(((string)phoneNumberItem["value"]).Replace("-", ""));
+                                        info.ContactsHomeFaxNumber.Add(((string)phoneNumberItem["value"])?.Replace("-", ""));
                                     }
                                     else if (!string.IsNullOrEmpty((string)phoneNumberItem["label"]) && (string)phoneNumberItem["label"] == "pager")
                                     {
@@ -214,7 +214,7 @@ namespace DeleteDataRecover.ViewModels
                                             info.ContactsPagerNumber = new List<string>();
                                             telephonyName = (string)phoneNumberItem["value"];
                                         }
-                                        info.ContactsPagerNumber.Add(((string)phoneNumberItem["value"]).Replace("-", ""));
+                                        info.ContactsPagerNumber.Add(((string)phoneNumberItem["value"])?.Replace("-", ""));
                                     }
                                     else if (!string.IsNullOrEmpty((string)phoneNumberItem["label"]) && (string)phoneNumberItem["label"] == "callback")
                                     {
@@ -223,7 +223,7 @@ namespace DeleteDataRecover.ViewModels
                                             info.ContactsCallBackNumber = new List<string>();
                                             telephonyName = (string)phoneNumberItem["value"];
                                         }
-                                        info.ContactsCallBackNumber.Add(((string)phoneNumberItem["value"]).Replace("-", ""));
+                                        info.ContactsCallBackNumber.Add(((string)phoneNumberItem["value"])?.Replace("-", ""));
                                     }
                                     else if (!string.IsNullOrEmpty((string)phoneNumberItem["label"]))
                                     {
@@ -232,7 +232,7 @@ namespace DeleteDataRecover.ViewModels
                                             info.ContactsOtherNumber = new List<string>();
                                             telephonyName = (string)phoneNumberItem["value"];
                                         }
-                                        info.ContactsOtherNumber.Add(((string)phoneNumberItem["value"]).Replace("-", ""));
+                                        info.ContactsOtherNumber.Add(((string)phoneNumberItem["value"])?.Replace("-", ""));
                                     }
 
                                 }
