@@ -81,8 +81,8 @@ namespace DeleteDataRecover.ViewModels
                                 {
                                     if (!string.IsNullOrEmpty((string)item["address"]) || !string.IsNullOrEmpty((string)item["person"]))
                                     {
-                                        string messageNumber = ((string)item["address"]).Replace("-", "");
-                                        string messageName = ((string)item["person"]).Replace("-", "");
+                                        string messageNumber = ((string)item["address"] ?? string.Empty).Replace("-", "");
+                                        string messageName = ((string)item["person"] ?? string.Empty).Replace("-", "");
                                         // A participant with no person name is listed under its
                                         // address, so MessageName holds either a name or a number
                                         // for each participant.
@@ -149,7 +149,7 @@ namespace DeleteDataRecover.ViewModels
 
                                 mfile.ChatMessageDetail.Add(selecteMessageDetail);
                             }
-                            if (mfile.MessageName.Count > 0 && mfile.MessageNumber.Count > 0)
+                            if (mfile.MessageName?.Count > 0 && mfile.MessageNumber?.Count > 0)
                             {
                                 string userName = string.Empty;
                                 string userNameNoNumber = string.Empty;
@@ -184,14 +184,14 @@ namespace DeleteDataRecover.ViewModels
                                 mfile.MessageMember = _view.GetRDString("scan_data_message_draft");
                                 mfile.MessageMemberNoNumber = _view.GetRDString("scan_data_message_draft");
                             }
-                            if (mfile.MessageName.Count > 1 && mfile.MessageNumber.Count > 1)
+                            if (mfile.MessageName?.Count > 1 && mfile.MessageNumber?.Count > 1)
                             {
                                 mfile.IsGroupMessage = true;
                             }
                             // The last entry in file order sets the date and preview text. Its
                             // time is reparsed with en-US rules to "yyyy/MM/dd", and "0000/00/00"
                             // is used when parsing fails.
-                            if (mfile.ChatMessageDetail.Count > 0)
+                            if (mfile.ChatMessageDetail?.Count > 0)
                             {
                                 string tempDataTime = mfile.ChatMessageDetail[mfile.ChatMessageDetail.Count - 1].MessageTime;
                                 DateTime d = DateTime.Now;
