@@ -290,13 +290,12 @@ namespace DeleteDataRecover.ViewModels
                                     if (!System.IO.Directory.Exists(tempPath))
                                     {
                                         System.IO.Directory.CreateDirectory(tempPath);
-                                        // The folder is added to localSavePaths only when it is
-                                        // newly created, while availablePaths always gets the
-                                        // entry. The pull and decode loops below read both lists
-                                        // by the same index, so they pair up only when every
-                                        // folder was new.
-                                        localSavePaths.Add(tempPath);
                                     }
+                                    // The folder is added to localSavePaths whether or not it
+                                    // already existed, alongside the availablePaths entry. The
+                                    // pull and decode loops below read both lists by the same
+                                    // index.
+                                    localSavePaths.Add(tempPath);
                                 }
                             }
                         }
@@ -384,9 +383,9 @@ namespace DeleteDataRecover.ViewModels
                 {
                     if (!System.IO.File.Exists(System.IO.Path.Combine(localSavePaths[i], "out.json")))
                     {
-                        // Returns at the first folder that has no out.json, so the folders after
-                        // it are never read and their thumbnails are not counted.
-                        return;
+                        // A folder that has no out.json is skipped, and the folders after it are
+                        // still read.
+                        continue;
                     }
 
                     using (FileStream fs = new FileStream(System.IO.Path.Combine(localSavePaths[i], "out.json"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
