@@ -305,11 +305,12 @@ namespace DeleteDataRecover.ViewModels
                         try
                         {
 
-                            if (File.Exists(targetFile))
-                            {
-                                string tempName = Path.GetFileNameWithoutExtension(targetFile);
+                            string tempName = Path.GetFileNameWithoutExtension(targetFile);
 
-                                string extension = Path.GetExtension(targetFile);
+                            string extension = Path.GetExtension(targetFile);
+                            // Each renamed path is tested again until a free name is found.
+                            while (File.Exists(targetFile))
+                            {
                                 // On a name clash the file becomes name_N_1234567890.ext. N is
                                 // countStr, which is shared across all files in this run. For
                                 // example, the second clash gives "photo_2_1234567890.jpg".
@@ -476,10 +477,15 @@ namespace DeleteDataRecover.ViewModels
                                 else if (exportDataFile[i].TitleParent == "Messages attachments")
                                 {
                                     // Attachments are saved under their Title rather than the
-                                    // local file name. An existing file of that name is
-                                    // overwritten.
+                                    // local file name. An existing file of that name gets its own
+                                    // numbered suffix.
                                     var directory = Path.GetDirectoryName(targetFile);
-                                    targetFile = Path.Combine(directory, exportDataFile[i].Title);
+                                    targetFile = Path.Combine(directory, Path.GetFileName(exportDataFile[i].Title));
+                                    while (File.Exists(targetFile))
+                                    {
+                                        targetFile = Path.Combine(directory, Path.GetFileNameWithoutExtension(exportDataFile[i].Title) + "_" + countStr.ToString() + "_1234567890" + Path.GetExtension(exportDataFile[i].Title));
+                                        countStr++;
+                                    }
                                     File.Copy(exportDataFile[i].LocalPath,targetFile,true);
                                     if (!File.Exists(targetFile))
                                     {
