@@ -396,8 +396,7 @@ namespace DeleteDataRecover.ViewModels
                 return new RelayCommand((p) =>
                 {
                     // Each early return below skips the reports and the navigation. An exception
-                    // inside this block is logged, and the reports and navigation that follow
-                    // still run.
+                    // inside this block is logged and also ends the command.
                     try
                     {
                         // False means no kind is checked. A "Null" start report is sent and the
@@ -419,6 +418,7 @@ namespace DeleteDataRecover.ViewModels
                     catch (Exception ce)
                     {
                         logger.Error("start command Exception", ce);
+                        return;
                     }
 
                     // Reports "All" when every kind is checked, otherwise the joined list from
@@ -466,7 +466,7 @@ namespace DeleteDataRecover.ViewModels
 
         /// <summary>
         /// Shows the low-OS dialog and returns true only when the phone reports a parsable version
-        /// below 5.0.0.0. A missing or unreadable version returns false, so the scan is not
+        /// whose major number is below 5. A missing or unreadable version returns false, so the scan is not
         /// blocked.
         /// </summary>
         private bool ShowLowAndroidOSFive()
@@ -507,7 +507,7 @@ namespace DeleteDataRecover.ViewModels
 
             // Example: "4.4.2" parses to 4.4.2, which is below the limit, so the dialog is shown
             // and the scan is blocked.
-            if (version != null && version < new Version(5, 0, 0, 0))
+            if (version != null && version.Major < 5)
             {
                 OkMessageDialogCustom.ShowMessage(_view.GetRDString("scan_low_android_OS_tip"), "", _view.GetRDString("btn_ok"), MessageBoxImage.Asterisk, Application.Current.MainWindow);
                 return true;
