@@ -74,7 +74,7 @@ namespace NewUninstaller.Helper
             CurrencySymbol = "$",
             CurrencyLetter = "USD",
             SymboPosition = CurrencyPosType.Before,
-            SplitStr = ".",
+            SplitStr = ",",
             DecimalDigit = 2,
         };
 
