@@ -101,6 +101,7 @@ namespace NewUninstaller.Helper
                                 // image be used from other threads.
                                 var iconStream = new MemoryStream();
                                 bitmap.Save(iconStream, System.Drawing.Imaging.ImageFormat.Png);
+                                iconStream.Position = 0;
 
                                 var bitmapImage = new System.Windows.Media.Imaging.BitmapImage();
                                 bitmapImage.BeginInit();
