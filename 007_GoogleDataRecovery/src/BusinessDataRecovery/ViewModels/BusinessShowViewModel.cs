@@ -1281,10 +1281,10 @@ namespace BusinessDataRecovery.ViewModels
             string diskPartitionPath = TempInfoHelper.TempSavePath;
             long leftSpaceSize = DiskHelper.GetSpecifyDirectoryFreeSpace(diskPartitionPath);
             logger.Info(string.Format("check disk free space. dataTotleSize:{0} spaceSize：{1}", dataTotleSize, leftSpaceSize));
-            // 5242880 bytes is 5 MB kept in reserve. Example: with 100 MB selected and 96 MB free,
-            // 96 + 5 = 101 MB is not below 100 MB, so the check passes. With 94 MB free, 99 MB is
+            // 5242880 bytes is 5 MB kept in reserve. Example: with 100 MB selected and 106 MB free,
+            // 106 - 5 = 101 MB is not below 100 MB, so the check passes. With 104 MB free, 99 MB is
             // below 100 MB, so it fails.
-            if (leftSpaceSize + 5242880L < dataTotleSize) //剩余5M内存保留
+            if (leftSpaceSize - 5242880L < dataTotleSize) //剩余5M内存保留
             {
                 // On a shortfall the scan is stopped before the warning is shown. The stop button
                 // is disabled because the stop has already been issued.
