@@ -380,6 +380,7 @@ namespace BusinessDataRecovery.ViewModels
                     catch (Exception ex)
                     {
                         logger.Error("UltData_Business Exception===>" + ex.ToString());
+                        return;
                     }
                     #endregion
 
