@@ -578,12 +578,16 @@ namespace BusinessDataRecovery.ViewModels
                     // file is requested from the device.
                     if (!IsCanClickStop)
                         break;
-                    // The local name keeps only the file name, so two device files with the same
-                    // name in different folders land on one local path and the later pull
-                    // overwrites the earlier one.
+                    // The local name keeps only the file name; when that local path is already
+                    // taken, a numeric suffix is added so each pull gets its own local file.
                     var localFilefileName = Path.GetFileName(childFile.Name);
                     var extension = Path.GetExtension(childFile.Name);
                     var localFileName = Path.Combine(localRoot, localFilefileName);
+                    var nameIndex = 0;
+                    while (File.Exists(localFileName))
+                    {
+                        localFileName = Path.Combine(localRoot, $"{Path.GetFileNameWithoutExtension(childFile.Name)}_{nameIndex++}{extension}");
+                    }
                     // Each file gets up to 180000 ms (three minutes) to pull before the call gives
                     // up and returns a non-zero code.
                     var res = (int)_adbService.AdbPullFileWithTimeOut(childFile.Name, localFileName, 180000);
@@ -668,6 +672,11 @@ namespace BusinessDataRecovery.ViewModels
                     var localFilefileName = Path.GetFileName(childFile.Name);
                     var extension = Path.GetExtension(childFile.Name);
                     var localFileName = Path.Combine(localRoot, localFilefileName);
+                    var nameIndex = 0;
+                    while (File.Exists(localFileName))
+                    {
+                        localFileName = Path.Combine(localRoot, $"{Path.GetFileNameWithoutExtension(childFile.Name)}_{nameIndex++}{extension}");
+                    }
                     // Each file gets up to three minutes to pull.
                     var res = (int)_adbService.AdbPullFileWithTimeOut(childFile.Name, localFileName, 180000);
                     if (res == 0)
@@ -738,6 +747,11 @@ namespace BusinessDataRecovery.ViewModels
                     var localFilefileName = Path.GetFileName(childFile.Name);
                     var extension = Path.GetExtension(childFile.Name);
                     var localFileName = Path.Combine(localRoot, localFilefileName);
+                    var nameIndex = 0;
+                    while (File.Exists(localFileName))
+                    {
+                        localFileName = Path.Combine(localRoot, $"{Path.GetFileNameWithoutExtension(childFile.Name)}_{nameIndex++}{extension}");
+                    }
                     // Each file gets up to three minutes to pull.
                     var res = (int)_adbService.AdbPullFileWithTimeOut(childFile.Name, localFileName, 180000);
                     if (res == 0)
@@ -810,6 +824,11 @@ namespace BusinessDataRecovery.ViewModels
                     // The bare name without extension is used to build the thumbnail file name.
                     var localFilefileNameTrim = Path.GetFileNameWithoutExtension(childFile.Name);
                     var localFileName = Path.Combine(localRoot, localFilefileName);
+                    var nameIndex = 0;
+                    while (File.Exists(localFileName))
+                    {
+                        localFileName = Path.Combine(localRoot, $"{Path.GetFileNameWithoutExtension(childFile.Name)}_{nameIndex++}{extension}");
+                    }
                     // Each file gets up to three minutes to pull.
                     var res = (int)_adbService.AdbPullFileWithTimeOut(childFile.Name, localFileName, 180000);
                     if (res == 0)
@@ -905,9 +924,14 @@ namespace BusinessDataRecovery.ViewModels
                         break;
                     var localFilefileName = Path.GetFileName(childFile.Name);
                     var extension = Path.GetExtension(childFile.Name);
-                    // Documents with the same file name from different folders overwrite one
-                    // another at this path.
+                    // When a document of the same file name from another folder already holds
+                    // this path, a numeric suffix is added so each pull gets its own local file.
                     var localFilePath = Path.Combine(localRoot, localFilefileName);
+                    var nameIndex = 0;
+                    while (File.Exists(localFilePath))
+                    {
+                        localFilePath = Path.Combine(localRoot, $"{Path.GetFileNameWithoutExtension(childFile.Name)}_{nameIndex++}{extension}");
+                    }
                     // Each file gets up to three minutes to pull.
                     var res = (int)_adbService.AdbPullFileWithTimeOut(childFile.Name, localFilePath, 180000);
                     if (res == 0)
