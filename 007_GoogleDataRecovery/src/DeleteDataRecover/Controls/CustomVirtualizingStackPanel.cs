@@ -75,8 +75,9 @@ namespace DeleteDataRecover.Controls
             // The page grid is rebuilt on each count change, so heights recorded for the old pages
             // are lost.
             panel.childs = new UIElement[panel._pageCount, panel.PageSize];
-            // ExtentHeight is cleared before SetVerticalOffset, which returns early while it is
-            // zero, so this call leaves the offset unchanged.
+            // The offset is reset here because SetVerticalOffset returns early while ExtentHeight
+            // is zero, so the call below leaves the offset unchanged.
+            panel.VerticalOffset = 0;
             panel.ExtentHeight = 0;
             panel.SetVerticalOffset(0);
         }
@@ -119,6 +120,7 @@ namespace DeleteDataRecover.Controls
                     }
                     else
                     {
+                        childs[_pageIndex, childIndex % PageSize] = child;
                         // A recycled container in the wrong slot is removed so the children stay
                         // in item order.
                         if (childIndex < children.Count && children[childIndex] != child)
