@@ -17,6 +17,7 @@ namespace DeleteDataRecover.Dialogs
             // event fires for several instances.
             LookBuyDialogHelper.CloseDevDialogEvent -= GetCloseStatu;
             LookBuyDialogHelper.CloseDevDialogEvent += GetCloseStatu;
+            Closed += (s, a) => LookBuyDialogHelper.CloseDevDialogEvent -= GetCloseStatu;
         }
 
         /// <summary>
