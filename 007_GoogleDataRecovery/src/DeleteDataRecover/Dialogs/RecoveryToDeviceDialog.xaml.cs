@@ -31,6 +31,7 @@ namespace DeleteDataRecover.Dialogs
             // Unsubscribing first stops the handler from being attached twice on the static event.
             LookBuyDialogHelper.CloseDevDialogEvent -= GetCloseStatu;
             LookBuyDialogHelper.CloseDevDialogEvent += GetCloseStatu;
+            this.Closed += (s, args) => LookBuyDialogHelper.CloseDevDialogEvent -= GetCloseStatu;
         }
 
         private void ModernWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
