@@ -397,6 +397,7 @@ namespace DeleteDataRecover.EnhanceImage
             catch (OutOfMemoryException ex)
             {
                 logger.Warn("Enhangce image The file does not have a valid image format.filename:" + imagePath, ex);
+                return false;
             }
             return true;
         }
