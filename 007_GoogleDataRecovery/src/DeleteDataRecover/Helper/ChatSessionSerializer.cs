@@ -23,6 +23,7 @@ namespace DeleteDataRecover.Helper
         public static string MyJid = string.Empty;
         static bool isbreak = false;
         static int exportCount = 0;
+        static bool pageFailed = false;
 
         /// <summary>
         /// Exports each conversation. One with more than 50000 messages becomes a folder of
@@ -63,6 +64,11 @@ namespace DeleteDataRecover.Helper
                 {
                     foreach (var item in data)
                     {
+                        if (stop)
+                        {
+                            break;
+                        }
+                        pageFailed = false;
                         if (item.ChatMessageDetail.Count <= count)
                         {
                             ItemSessionLessThan5w(targetFolder, item, title, ref stop, Localization, string.Empty, ProgressAction, ProgressCountAction);
@@ -107,8 +113,9 @@ namespace DeleteDataRecover.Helper
                                 }
                             }
                         }
-                        // Reached only when the item produced no propagated exception.
-                        failedList.Remove(item);
+                        // Skipped when any page of the item failed or was aborted.
+                        if (!pageFailed)
+                            failedList.Remove(item);
                     }
                 }
                 catch (DirectoryNotFoundException ex)
@@ -193,6 +200,7 @@ namespace DeleteDataRecover.Helper
                             // loop, so the messages collected so far are still written.
                             if (isbreak == true)
                             {
+                                pageFailed = true;
                                 return;
                             }
                             if (stop)
@@ -274,14 +282,18 @@ namespace DeleteDataRecover.Helper
                         fileName = Path.Combine(PathExtension.TSGetDirectoryName(fileName), _fileName + ".html");
                     }
                     // A name collision gets the suffix _N from a counter shared across the whole
-                    // export. The suffixed name itself is not checked again for existence.
+                    // export; suffixes are tried until a name that does not exist yet is found.
                     if (File.Exists(fileName))
                     {
                         var _fileName = Path.GetFileNameWithoutExtension(fileName);
 
-                        var name = _fileName + "_" + moreNameCount;
-                        fileName = Path.Combine(PathExtension.TSGetDirectoryName(fileName), name + ".html");
-                        moreNameCount += 1;
+                        var _directory = PathExtension.TSGetDirectoryName(fileName);
+                        do
+                        {
+                            var name = _fileName + "_" + moreNameCount;
+                            fileName = Path.Combine(_directory, name + ".html");
+                            moreNameCount += 1;
+                        } while (File.Exists(fileName));
                     }
                 }
                 try
@@ -292,6 +304,7 @@ namespace DeleteDataRecover.Helper
                         // an aborted export can leave an empty file behind.
                         if (isbreak == true)
                         {
+                            pageFailed = true;
                             return;
                         }
                         var values = Encoding.UTF8.GetBytes(document.ToString());
@@ -302,16 +315,19 @@ namespace DeleteDataRecover.Helper
                 catch (DirectoryNotFoundException ex)
                 {
                     isbreak = true;
+                    pageFailed = true;
                     logger.Error("Message DirectoryNotFoundException1====>" + ex.ToString());
                 }
             }
             catch (DirectoryNotFoundException ex)
             {
                 isbreak = true;
+                pageFailed = true;
                 logger.Error("Message DirectoryNotFoundException2====>" + ex.ToString());
             }
             catch (Exception ex)
             {
+                pageFailed = true;
                 logger.Error("Message ItemSessionToHtml Generate html failed===>", ex);
             }
         }
