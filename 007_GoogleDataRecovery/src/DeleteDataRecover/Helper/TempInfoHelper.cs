@@ -170,6 +170,7 @@ namespace DeleteDataRecover.Helper
                 p.StartInfo.CreateNoWindow = true;          //不创建窗口
                 p.StartInfo.Verb = "RunAs";             //指定启动进程是调用的方法
                 p.Start();//启动程序
+                p.BeginErrorReadLine();
                 //向cmd窗口写入命令
                 p.StandardInput.WriteLine(cmd);
                 p.StandardInput.AutoFlush = true;
