@@ -109,6 +109,7 @@ namespace DeleteDataRecover.ViewModels
 		private bool isBoolAuthorized = true;
 		private bool isBoolOppoXiaoMi = true;
 		private bool isGotoDisconnected = false;
+		private bool isInstallCanceled = false;
 		/// <summary>
 		/// This resets the per-visit flags and progress, because the same view model is reused when
 		/// the page is activated again. A device missing at this point leaves _adbService
@@ -124,6 +125,8 @@ namespace DeleteDataRecover.ViewModels
 			isGoNextPage = false;
 			isFirstLoad = true;
 			isGotoDisconnected = false;
+			isInstallCanceled = false;
+			BoolEnableValue = true;
 
 			IsAuthorStatus_1 = false;
 			IsAuthorStatus_2 = false;
@@ -341,10 +344,13 @@ namespace DeleteDataRecover.ViewModels
 						}
 						else
 						{
-							// These results keep the guide open and arm isClickShowAgain, so the
+							// On the guided brands these results keep the guide open and arm isClickShowAgain, so the
 							// user can retry through ShowAgainGuideCommand instead of being sent
 							// to the failure page.
-							if (result == AndroidProc.InstallPakcageResult.InstallationFailed_InsufficientStorage || result == AndroidProc.InstallPakcageResult.Failed_UserInputTimeOut || result == AndroidProc.InstallPakcageResult.InstallationFailed_UserInputTimeOut)
+							var guided = aaz.CurrentDevice != null && (aaz.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
+							aaz.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
+							aaz.CurrentDevice.Manufacture.ToLower().Contains("vivo"));
+							if ((result == AndroidProc.InstallPakcageResult.InstallationFailed_InsufficientStorage || result == AndroidProc.InstallPakcageResult.Failed_UserInputTimeOut || result == AndroidProc.InstallPakcageResult.InstallationFailed_UserInputTimeOut) && guided)
 							{
 								isClickShowAgain = true;
 								logger.Error("xiaomi oppo app package failed,result:" + (int)result);
@@ -461,9 +467,12 @@ namespace DeleteDataRecover.ViewModels
 								else
 								{
 									#region 升级vivo报错
-									if (result == AndroidProc.InstallPakcageResult.InstallationFailed_InsufficientStorage
+									var guided = aaz.CurrentDevice != null && (aaz.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
+									aaz.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
+									aaz.CurrentDevice.Manufacture.ToLower().Contains("vivo"));
+									if ((result == AndroidProc.InstallPakcageResult.InstallationFailed_InsufficientStorage
 									 || result == AndroidProc.InstallPakcageResult.Failed_UserInputTimeOut 
-									 || result == AndroidProc.InstallPakcageResult.InstallationFailed_UserInputTimeOut)
+									 || result == AndroidProc.InstallPakcageResult.InstallationFailed_UserInputTimeOut) && guided)
 									{
 										isClickShowAgain = true;
 										logger.Error("xiaomi oppo version updata app package failed,result:" + (int)result);
@@ -599,6 +608,10 @@ namespace DeleteDataRecover.ViewModels
 		/// </summary>
 		private void IsNeedAuthorize()
 		{
+			if (isInstallCanceled)
+			{
+				return;
+			}
 			try
 			{
 				string aLog = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "logs");
@@ -1238,6 +1251,7 @@ namespace DeleteDataRecover.ViewModels
 				, _view.GetRDString("btn_yes"), _view.GetRDString("btn_cancel"), MessageBoxImage.Question, Application.Current.MainWindow);
 					if (result == TS.UI.Controls.MessageBoxResult.Yes)
 					{
+						isInstallCanceled = true;
 						if (TimerProgress != null)
 						{
 							TimerProgress.Stop();
@@ -1340,8 +1354,7 @@ namespace DeleteDataRecover.ViewModels
 								 || result == AndroidProc.InstallPakcageResult.InstallationFailed_UserInputTimeOut)
 							{
 								isClickShowAgain = true;
-								// Only this failure branch turns the button back on. The rejected
-								// branch leaves it disabled.
+								// The retryable failure branches turn the button back on.
 								BoolEnableValue = true;
 								logger.Info("Show Again oppo xiaomi error===>" + (int)result);
 								SendInstallApErrorGa((int)result);
@@ -1354,6 +1367,7 @@ namespace DeleteDataRecover.ViewModels
 								aaz.CurrentDevice.Manufacture.ToLower().Contains("vivo"))
 								{
 									isClickShowAgain = true;
+									BoolEnableValue = true;
 									logger.Info("xiaomi oppo app package failed===>" + (int)result);
 									return;
 								}
