@@ -165,12 +165,11 @@ namespace DeleteDataRecover.ViewModels
                         int MaxNameLength = PathExtension.TSGetFileName(targetFile).Length;
                         try
                         {
-                            // Only the first collision is checked; the renamed path is not tested
-                            // again before the file is written.
-                            if (File.Exists(targetFile))
+                            // Each renamed path is tested again until a free name is found.
+                            string myFileName = Path.GetFileNameWithoutExtension(targetFile);
+                            string myFileExte = Path.GetExtension(targetFile);
+                            while (File.Exists(targetFile))
                             {
-                                string myFileName = Path.GetFileNameWithoutExtension(targetFile);
-                                string myFileExte = Path.GetExtension(targetFile);
                                 // A name collision gets "_N_1234567890" added before the
                                 // extension. For example, with countStr at 3, "a.jpg" becomes
                                 // "a_3_1234567890.jpg". countStr counts renames across the whole
@@ -386,8 +385,13 @@ namespace DeleteDataRecover.ViewModels
                                         attachmentName = attachmentName.Replace(".", "_");
                                     }
                                     targetFile = Path.Combine(parentPath, attachmentName);
-                                    // Attachments overwrite any existing target, because the
-                                    // title-based name replaces the rename done earlier.
+                                    // The title-based name replaces the rename done earlier, so an
+                                    // existing target gets its own numbered suffix here.
+                                    while (File.Exists(targetFile))
+                                    {
+                                        targetFile = Path.Combine(parentPath, Path.GetFileNameWithoutExtension(attachmentName) + "_" + countStr.ToString() + "_1234567890" + Path.GetExtension(attachmentName));
+                                        countStr++;
+                                    }
                                     File.Copy(exportDataFile[i].LocalPath, targetFile, true);
 
                                     if (!File.Exists(targetFile))
