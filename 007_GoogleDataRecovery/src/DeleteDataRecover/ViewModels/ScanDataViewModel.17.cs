@@ -253,11 +253,11 @@ namespace DeleteDataRecover.ViewModels
                             }
                             else if (arry[2] == "other")
                             {
-                                if (!string.IsNullOrEmpty(info.CreateTime))
+                                System.DateTime StartTime;
+                                if (!string.IsNullOrEmpty(info.CreateTime) && System.DateTime.TryParse(info.CreateTime, out StartTime))
                                 {
-                                    // This parse has no try block, so an unparsable creation time
-                                    // here throws out of the whole search.
-                                    System.DateTime StartTime = Convert.ToDateTime(info.CreateTime);
+                                    // An unparsable creation time leaves the item out of this
+                                    // age range.
                                     System.TimeSpan ts = currentDateTime.Subtract(StartTime).Duration();
                                     var Day = ts.Days;
                                     //90天以上 的数据
@@ -903,10 +903,10 @@ namespace DeleteDataRecover.ViewModels
                     isUndevice = false;
                     return;
                 }
-                // The flag is set before StopScan, so StopScan takes its toggle branch and only
-                // clears the flag; the full stop steps above have already run here.
-                isUndevice = true;
+                // StopScan runs its full stop branch and sets the flag; the flag is then kept set
+                // so a later disconnect handler call is recognised.
                 StopScan();
+                isUndevice = true;
                 if (!IsScaningComplete)
                 {
                     tips = _view.GetRDString("inst_app_undevice_tips");
