@@ -114,6 +114,7 @@ namespace DeleteDataRecover.ViewModels
                     this.GetDeviceSdcardPath();
                     if (ViewModelBase._serverSDK != null)
                     {
+                        ViewModelBase._serverSDK.DataInfoChangedEvent -= DataInfoChangedHandler;
                         ViewModelBase._serverSDK.DataInfoChangedEvent += DataInfoChangedHandler;
                         if (CheckListHelper.Contains(RecoverDeviceDataType.Contact))
                         {
@@ -247,6 +248,7 @@ namespace DeleteDataRecover.ViewModels
                     // token, which only stops it from starting if it is cancelled first.
                     this.analysisDataCts = new System.Threading.CancellationTokenSource();
                     this.analysisDataToken = this.analysisDataCts.Token;
+                    CancellationToken scanToken = this.analysisDataToken;
                     this.analysisDataToken.Register(() =>
                     {
                         logger.Info("analysisDataTask is Cancelled.");
@@ -306,7 +308,7 @@ namespace DeleteDataRecover.ViewModels
                         Task.WaitAll(listTasks.ToArray());
                         // On cancellation the flags stay false, so nothing downstream treats the
                         // scan as finished.
-                        if (analysisDataToken.IsCancellationRequested)
+                        if (scanToken.IsCancellationRequested)
                         {
                         }
                         else
@@ -353,24 +355,23 @@ namespace DeleteDataRecover.ViewModels
         /// </summary>
         public override void OnDeactivate()
         {
-            Task.Factory.StartNew(() =>
+            var serverSDK = ViewModelBase._serverSDK;
+            // The flag guards against uninitialising twice; the task works on the handle taken
+            // here, so clearing _serverSDK below does not affect it.
+            if (!isUninitDeviceNetServerApp)
             {
-                // The flag guards against uninitialising twice, but the code below sets _serverSDK
-                // to null straight away, so the task may find it already null and skip the uninit
-                // call.
-                if (!isUninitDeviceNetServerApp)
+                isUninitDeviceNetServerApp = true;
+                isOverCall = false;
+                Task.Factory.StartNew(() =>
                 {
-                    if (ViewModelBase._serverSDK != null)
+                    if (serverSDK != null)
                     {
-                        int uninitCode = ViewModelBase._serverSDK.UninitDeviceNetServerApp();
+                        int uninitCode = serverSDK.UninitDeviceNetServerApp();
                         logger.Info("Close end uninit device net server result:" + uninitCode);
-                        ViewModelBase._serverSDK.DataInfoChangedEvent -= DataInfoChangedHandler;
+                        serverSDK.DataInfoChangedEvent -= DataInfoChangedHandler;
                     }
-                    isUninitDeviceNetServerApp = true;
-                    isOverCall = false;
-                    ViewModelBase._serverSDK = null;
-                }
-            });
+                });
+            }
             if (this.scanProgressTimer.Enabled)
             {
                 this.scanProgressTimer.Enabled = false;
@@ -382,6 +383,10 @@ namespace DeleteDataRecover.ViewModels
                 ViewModelBase._serverSDK.DataInfoChangedEvent -= DataInfoChangedHandler;
             }
             ViewModelBase._serverSDK = null;
+            if (this.analysisDataCts != null)
+            {
+                this.analysisDataCts.Cancel();
+            }
             this.listTasks.Clear();
             this.localSavePaths.Clear();
             this.availablePaths.Clear();
@@ -418,8 +423,7 @@ namespace DeleteDataRecover.ViewModels
             videoPathKeys.Clear();
             mmsPathKeys.Clear();
             contactPathKeys.Clear();
-            // Put back to false so the next visit can uninitialise again, although the background
-            // task above may set it true after this line.
+            // Put back to false so the next visit can uninitialise again.
             isUninitDeviceNetServerApp = false;
             // The "over" flags go back to true, their idle state; ChangeProgress clears them only
             // for the types it asks for.
