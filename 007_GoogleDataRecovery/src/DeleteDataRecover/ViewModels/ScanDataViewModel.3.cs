@@ -186,9 +186,9 @@ namespace DeleteDataRecover.ViewModels
                                             // check further down then turns it into "No Name".
                                             phone = (string)tempJObject["value"];
                                         }
-                                        // A null value throws here on Replace, and the catch below
-                                        // ends the whole pass.
-                                        fileInfo.ContactsMobileNumber.Add(((string)tempJObject["value"]).Replace("-", ""));
+                                        // A null value is added as null, like the other labelled
+                                        // arrays.
+                                        fileInfo.ContactsMobileNumber.Add(((string)tempJObject["value"])?.Replace("-", ""));
                                     }
                                     else if ((!string.IsNullOrEmpty((string)tempJObject["label"])) && (string)tempJObject["label"] == "home")
                                     {
@@ -197,7 +197,7 @@ namespace DeleteDataRecover.ViewModels
                                             fileInfo.ContactsHomeNumber = new List<string>();
                                             phone = (string)tempJObject["value"];
                                         }
-                                        fileInfo.ContactsHomeNumber.Add(((string)tempJObject["value"]).Replace("-", ""));
+                                        fileInfo.ContactsHomeNumber.Add(((string)tempJObject["value"])?.Replace("-", ""));
                                     }
                                     else if ((!string.IsNullOrEmpty((string)tempJObject["label"])) && (string)tempJObject["label"] == "company")
                                     {
@@ -206,7 +206,7 @@ namespace DeleteDataRecover.ViewModels
                                             fileInfo.ContactsCompanyNumber = new List<string>();
                                             phone = (string)tempJObject["value"];
                                         }
-                                        fileInfo.ContactsCompanyNumber.Add(((string)tempJObject["value"]).Replace("-", ""));
+                                        fileInfo.ContactsCompanyNumber.Add(((string)tempJObject["value"])?.Replace("-", ""));
                                     }
                                     else if ((!string.IsNullOrEmpty((string)tempJObject["label"])) && (string)tempJObject["label"] == "company_fax")
                                     {
@@ -215,7 +215,7 @@ namespace DeleteDataRecover.ViewModels
                                             fileInfo.ContactsWorkFaxNumber = new List<string>();
                                             phone = (string)tempJObject["value"];
                                         }
-                                        fileInfo.ContactsWorkFaxNumber.Add(((string)tempJObject["value"]).Replace("-", ""));
+                                        fileInfo.ContactsWorkFaxNumber.Add(((string)tempJObject["value"])?.Replace("-", ""));
                                     }
                                     else if ((!string.IsNullOrEmpty((string)tempJObject["label"])) && (string)tempJObject["label"] == "home_fax")
                                     {
@@ -224,7 +224,7 @@ namespace DeleteDataRecover.ViewModels
                                             fileInfo.ContactsHomeFaxNumber = new List<string>();
                                             phone = (string)tempJObject["value"];
                                         }
-                                        fileInfo.ContactsHomeFaxNumber.Add(((string)tempJObject["value"]).Replace("-", ""));
+                                        fileInfo.ContactsHomeFaxNumber.Add(((string)tempJObject["value"])?.Replace("-", ""));
                                     }
                                     else if ((!string.IsNullOrEmpty((string)tempJObject["label"])) && (string)tempJObject["label"] == "pager")
                                     {
@@ -233,7 +233,7 @@ namespace DeleteDataRecover.ViewModels
                                             fileInfo.ContactsPagerNumber = new List<string>();
                                             phone = (string)tempJObject["value"];
                                         }
-                                        fileInfo.ContactsPagerNumber.Add(((string)tempJObject["value"]).Replace("-", ""));
+                                        fileInfo.ContactsPagerNumber.Add(((string)tempJObject["value"])?.Replace("-", ""));
                                     }
                                     else if ((!string.IsNullOrEmpty((string)tempJObject["label"])) && (string)tempJObject["label"] == "callback")
                                     {
@@ -242,7 +242,7 @@ namespace DeleteDataRecover.ViewModels
                                             fileInfo.ContactsCallBackNumber = new List<string>();
                                             phone = (string)tempJObject["value"];
                                         }
-                                        fileInfo.ContactsCallBackNumber.Add(((string)tempJObject["value"]).Replace("-", ""));
+                                        fileInfo.ContactsCallBackNumber.Add(((string)tempJObject["value"])?.Replace("-", ""));
                                     }
                                     else if ((!string.IsNullOrEmpty((string)tempJObject["label"])))
                                     {
@@ -253,7 +253,7 @@ namespace DeleteDataRecover.ViewModels
                                             fileInfo.ContactsOtherNumber = new List<string>();
                                             phone = (string)tempJObject["value"];
                                         }
-                                        fileInfo.ContactsOtherNumber.Add(((string)tempJObject["value"]).Replace("-", ""));
+                                        fileInfo.ContactsOtherNumber.Add(((string)tempJObject["value"])?.Replace("-", ""));
                                     }
                                 }
                             }
