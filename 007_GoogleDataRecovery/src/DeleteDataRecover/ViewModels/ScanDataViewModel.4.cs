@@ -50,13 +50,14 @@ namespace DeleteDataRecover.ViewModels
                             _isOverVideo = ((bool)statusArry == true) ? true : false;
                         }
 
-                        // A message with only a status field ends this call, including any batches
-                        // still waiting in result.
+                        // A message with only a status field adds no paths. The batches still
+                        // waiting in result are read as well.
                         if (fileNameArry == null)
                         {
                             logger.Info(string.Format("_isOverVideo status is {0}!!!", _isOverVideo));
-                            return;
+                            continue;
                         }
+                        int countBefore = tmpList.Count;
 
                         foreach (JObject fileObj in fileNameArry)
                         {
@@ -73,9 +74,9 @@ namespace DeleteDataRecover.ViewModels
                             videoPathKey.KeySize = (string)fileObj["size"];
                             videoPathKeys.Add(videoPathKey);
                         }
-                        // tmpList is declared outside this loop, so it still holds the paths of
-                        // earlier batches in the same call.
-                        totleFilesCount += tmpList.Count;
+                        // tmpList is declared outside this loop, so only the paths added by this
+                        // batch are counted.
+                        totleFilesCount += tmpList.Count - countBefore;
                     }
 
                     string filenames = JsonConvert.SerializeObject(tmpList.ToArray(), Newtonsoft.Json.Formatting.Indented);
@@ -120,9 +121,8 @@ namespace DeleteDataRecover.ViewModels
             dynamic jsonObj = JsonConvert.DeserializeObject(json);
             JToken photoNameArry = jsonObj["pic"];
             JToken statusArry = jsonObj["status"];
-            // A missing status field makes this cast throw, because the code never checks for it.
-            // Callers see that exception.
-            bool over = (bool)statusArry;
+            // A missing status field is read as a list that is not yet complete.
+            bool over = statusArry != null && (bool)statusArry;
             // An empty list that is not yet complete is polled again after one second instead of
             // being queued. The sleep blocks the calling thread.
             if (photoNameArry == null&&!over)
@@ -189,8 +189,9 @@ namespace DeleteDataRecover.ViewModels
                         if (fileNameArry == null)
                         {
                             logger.Warn(string.Format("_isOverPhoto jsonObj is {0}!!!", _isOverPhoto));
-                            return;
+                            continue;
                         }
+                        int countBefore = tmpList.Count;
                         foreach (JObject fileObj in fileNameArry)
                         {
                             if (isClickStop)
@@ -206,7 +207,7 @@ namespace DeleteDataRecover.ViewModels
                             photoPathKey.KeyTime = (string)fileObj["update"];
                             picturePathKeys.Add(photoPathKey);
                         }
-                        totleFilesCount += tmpList.Count;
+                        totleFilesCount += tmpList.Count - countBefore;
                         callPicVideoBack = true;
                     }
 
