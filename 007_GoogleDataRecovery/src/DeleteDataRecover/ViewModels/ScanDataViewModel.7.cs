@@ -445,8 +445,8 @@ namespace DeleteDataRecover.ViewModels
                                     if (!Directory.Exists(localpath))
                                     {
                                         Directory.CreateDirectory(localpath);
-                                        localSavePaths.Add(localpath);
                                     }
+                                    localSavePaths.Add(localpath);
                                 }
                                 else
                                 {
@@ -528,13 +528,12 @@ namespace DeleteDataRecover.ViewModels
             //读取所有out.json文件获取缩略图信息并转换成MoreDataFileInfo，显示到UI界面上
             try
             {
-                // Reading stops at the first folder with no out.json, and later folders are not
-                // read.
+                // A folder with no out.json is skipped, and later folders are still read.
                 for (int i = 0; i < localSavePaths.Count; i++)
                 {
                     if (!File.Exists(Path.Combine(localSavePaths[i], "out.json")))
                     {
-                        return;
+                        continue;
                     }
                     var jsonObj = ReadFromJsonFile(Path.Combine(localSavePaths[i], "out.json"));
                     int total = 0;
