@@ -635,6 +635,8 @@ namespace DeleteDataRecover.ViewModels
                 return;
             }
             sema.WaitOne();
+            try
+            {
             finishCount = false;
             LookBuyDialogHelper.isGetBackCallFlag = false;
             recoverySounts++;
@@ -654,7 +656,11 @@ namespace DeleteDataRecover.ViewModels
             {
                 isFinishToDevice = true;
             }
-            sema.Release();
+            }
+            finally
+            {
+                sema.Release();
+            }
 
         }
         /// <summary>
