@@ -118,13 +118,11 @@ namespace DeleteDataRecover.ViewModels
                                         if ((string)smsDatail["type"] != "3")
                                         {
                                             // At least one of address or person is present here.
-                                            // If the other is missing, the cast gives null and
-                                            // Replace throws, which is caught by the outer handler
-                                            // and ends the batch.
+                                            // If the other is missing, it stays null.
                                             if (!string.IsNullOrEmpty((string)smsDatail["address"]) || !string.IsNullOrEmpty((string)smsDatail["person"]))
                                             {
-                                                string address = ((string)smsDatail["address"]).Replace("-", "");
-                                                string personId = ((string)smsDatail["person"]).Replace("-", "");
+                                                string address = ((string)smsDatail["address"])?.Replace("-", "");
+                                                string personId = ((string)smsDatail["person"])?.Replace("-", "");
 
                                                 // Names prefer the person id and fall back to the
                                                 // address. Dashes are stripped so "555-1234" and
@@ -216,7 +214,7 @@ namespace DeleteDataRecover.ViewModels
                                     // names [Ann, 555] and numbers [111, 555] give "Ann(111),555".
                                     // The trailing comma is cut off by Substring, which is safe
                                     // because the count is above zero.
-                                    if (info.MessageName.Count > 0 && info.MessageNumber.Count > 0)
+                                    if (info.MessageName?.Count > 0 && info.MessageNumber?.Count > 0)
                                     {
                                         string content = string.Empty;
                                         string content2 = string.Empty;
@@ -251,12 +249,12 @@ namespace DeleteDataRecover.ViewModels
                                     }
 
 
-                                    if (info.MessageName.Count > 1 && info.MessageNumber.Count > 1)
+                                    if (info.MessageName?.Count > 1 && info.MessageNumber?.Count > 1)
                                     {
                                         info.IsGroupMessage = true;
                                     }
 
-                                    if (info.ChatMessageDetail.Count > 0)
+                                    if (info.ChatMessageDetail?.Count > 0)
                                     {
                                         // The list date and preview come from the last message as
                                         // the phone sent it. The time is reparsed with en-US rules
