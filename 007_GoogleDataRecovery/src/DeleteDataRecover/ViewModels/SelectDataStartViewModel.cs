@@ -391,9 +391,10 @@ namespace DeleteDataRecover.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        // After an exception is logged, execution still goes on to the report and
+                        // After an exception is logged, the command ends without the report or
                         // navigation below.
                         logger.Error("start command Exception", ex);
+                        return;
                     }
                     //GA统计数据
                     _gAManager.AsynSendGAReport("DeviceRecovery", "StartDR", IsAllModelCheck == true ? "All" : gaDataType);
