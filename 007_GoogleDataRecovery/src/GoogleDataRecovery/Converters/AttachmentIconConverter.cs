@@ -16,7 +16,7 @@ namespace GoogleDataRecovery.Converters
 			if (value != null)
 			{
 				var vm = value as WhatsAppDataShowViewModel;
-				if (vm != null)
+				if (vm != null && vm.SelectedDataType is GoogleDriveWhatsAppFunctionDataType)
 				{
 					var type = vm.SelectedDataType as GoogleDriveWhatsAppFunctionDataType;
 					// The codes map as follows: 2 and 8 give the video icon, 3 music, 4 and 7
