@@ -505,8 +505,9 @@ namespace GoogleDataRecovery.Converters
         }
 
         /// <summary>
-        /// Rebuilds the real text position by position. A '*' is always dropped. A mask character
-        /// takes the real character at the same index, and any other character is kept as typed.
+        /// Rebuilds the real text position by position. A '*' is dropped unless it is the mask
+        /// character. Each mask character takes the next real character in order, and any other
+        /// character is kept as typed.
         /// For example, with real text "abc" and mask '#', the input "##x" gives "abx".
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
@@ -515,16 +516,16 @@ namespace GoogleDataRecovery.Converters
             if (value != null)
             {
                 var _value = value.ToString();
+                int realIndex = 0;
                 for (int i = 0; i < _value.Length; i++)
                 {
-                    if (_value.ElementAt(i) != '*')
+                    if (_value.ElementAt(i) != '*' || replaceChar == '*')
                     {
-                        if (_value.ElementAt(i) == replaceChar)
+                        if (_value.ElementAt(i) == replaceChar && realIndex < realWord.Length)
                         {
-                            // This indexes the stored text by the position in the edited text, so
-                            // it needs the edited text to be no longer than the stored text
-                            // wherever a mask character appears.
-                            returnWord += realWord.ElementAt(i).ToString();
+                            // Mask characters consume the stored text in order, so characters
+                            // typed between them do not shift the stored characters.
+                            returnWord += realWord.ElementAt(realIndex++).ToString();
                         }
                         else
                         {
