@@ -180,6 +180,8 @@ namespace GoogleDataRecovery.Export
                     }
                     // The parsed name and first phone number fill the card's two text rows.
                     var contactInfo = GetContactInfo(message.Content);
+                    if (contactInfo == null)
+                        return null;
                     return new VCardSessionEx(contactInfo.Name, contactInfo.Description, vCardAlign, contactInfo.TypeString);
                 case ChatMsgType.CardList:
                     var mulitVCardAlign = "left";
@@ -188,9 +190,11 @@ namespace GoogleDataRecovery.Export
                         mulitVCardAlign = "right";
                     }
                     // Several cards appear as one bubble: the first contact's name plus a count of
-                    // the rest. For example, three cards give the first name and 2. At least one
-                    // card must parse, or indexing [0] throws.
+                    // the rest. For example, three cards give the first name and 2. If no card
+                    // parses, no element is built.
                     var contactInfos = GetContactInfos(message.Content);
+                    if (contactInfos.Count == 0)
+                        return null;
                     var content = string.Format(_getLanguageFunc("whatapp_notice_mulit_card"), contactInfos[0].Name, contactInfos.Count - 1);
                     return new VCardSessionEx(content, "", mulitVCardAlign, "");
                 case ChatMsgType.Video_call:
