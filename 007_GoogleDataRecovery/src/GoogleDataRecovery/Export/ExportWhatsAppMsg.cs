@@ -740,9 +740,9 @@ namespace GoogleDataRecovery.Export
                 }
                 else
                 {
-                    // A Jid without "@" makes Substring throw here, and nothing in this method
-                    // catches it.
-                    string nameString = chatsession.Jid.Substring(0, chatsession.Jid.IndexOf("@"));
+                    // A Jid without "@" is used whole.
+                    int index = chatsession.Jid.IndexOf("@");
+                    string nameString = index >= 0 ? chatsession.Jid.Substring(0, index) : chatsession.Jid;
                     result.Add(nameString);
                 }
                  
@@ -810,6 +810,8 @@ namespace GoogleDataRecovery.Export
                             if (!string.IsNullOrEmpty(data.Jid))
                             {
                                 string memberName = GetMemberName(data);
+                                foreach (char c in System.IO.Path.GetInvalidFileNameChars())
+                                    memberName = memberName.Replace(c.ToString(), "_");
                                 file = GenerateFileName(targetFolder, memberName, 0);
                             }
                             else
@@ -833,9 +835,8 @@ namespace GoogleDataRecovery.Export
                     file = System.IO.Path.Combine(targetFolder, title + ".html");
                 }
 
-                // Subject-based names get only one "(1)" added. If that name also exists, the file
-                // is overwritten on save.
-                if (System.IO.File.Exists(file))
+                // Subject-based names get "(1)" added until the name is free.
+                while (System.IO.File.Exists(file))
                 {
                     string altFileName = System.IO.Path.GetFileNameWithoutExtension(file) + "(1)" + System.IO.Path.GetExtension(file);
                     file = System.IO.Path.Combine(targetFolder, altFileName);
