@@ -143,10 +143,10 @@ namespace GoogleDataRecovery.Helper
                     div_sessions_item.AddElement(div_SessionsTitle);
                     if (item.ChatMessages != null)
                     {
-                        // Sorts on DateTime.Parse with the current culture. A Send_date that does
+                        // Sorts on DateTime.Parse with en-US rules. A Send_date that does
                         // not parse throws here, outside any per-message catch, and aborts the
                         // whole export.
-                        foreach (var msgItem in item.ChatMessages.OrderBy(p => DateTime.Parse(p.Send_date)))
+                        foreach (var msgItem in item.ChatMessages.OrderBy(p => DateTime.Parse(p.Send_date, CultureInfo.CreateSpecificCulture("en-US"))))
                         {
                             if (stop)
                                 break;
@@ -1362,9 +1362,14 @@ namespace GoogleDataRecovery.Helper
                 {
                     if (!string.IsNullOrEmpty(data.Jid))
                     {
-                        // The name from ChatUserManager is used as it comes back. Characters in it
-                        // are not replaced here.
-                        fileName = ChatSessionSerializer.GenerateFileName(targetFolder, ChatUserManager.GetInstance().GetUser(data.Jid), 1);
+                        // Characters of the name from ChatUserManager that are invalid in file
+                        // names are replaced with "_".
+                        string userName = ChatUserManager.GetInstance().GetUser(data.Jid) ?? string.Empty;
+                        foreach (var c in Path.GetInvalidFileNameChars())
+                        {
+                            userName = userName.Replace(c.ToString(), "_");
+                        }
+                        fileName = ChatSessionSerializer.GenerateFileName(targetFolder, userName, 1);
                     }
                     else
                     {
@@ -1387,10 +1392,17 @@ namespace GoogleDataRecovery.Helper
             // Keeps only the file-name part and puts it back under targetFolder, so a name
             // containing path separators cannot point to another folder.
             fileName = Path.Combine(targetFolder, fileName.TSGetFileName());
-            // Adds "(1)" only once. If "name(1).html" also exists, that file is overwritten later.
-            if (File.Exists(fileName))
+            // Adds "(1)", "(2)" and so on, until the name is not taken yet.
+            if (File.Exists(fileName) || Directory.Exists(fileName))
             {
-                string tempFileName = Path.GetFileNameWithoutExtension(fileName) + "(1)" + Path.GetExtension(fileName);
+                string baseName = Path.GetFileNameWithoutExtension(fileName);
+                string extension = Path.GetExtension(fileName);
+                int copyIndex = 1;
+                while (File.Exists(Path.Combine(targetFolder, baseName + "(" + copyIndex + ")" + extension)) || Directory.Exists(Path.Combine(targetFolder, baseName + "(" + copyIndex + ")" + extension)))
+                {
+                    copyIndex++;
+                }
+                string tempFileName = baseName + "(" + copyIndex + ")" + extension;
                 fileName = Path.Combine(targetFolder, tempFileName);
             }
             return fileName;
@@ -1398,13 +1410,13 @@ namespace GoogleDataRecovery.Helper
 
         /// <summary>
         /// Returns the first free name in the series defaultName1.html, defaultName2.html and so
-        /// on, by recursing until a file does not exist. For example, with Group1.html present it
-        /// returns Group2.html.
+        /// on, by recursing until no file or folder has the name. For example, with Group1.html
+        /// present it returns Group2.html.
         /// </summary>
         public static string GenerateFileName(string folder, string defaultName, int index)
         {
             string fileNameDefault = Path.Combine(folder, defaultName + index + ".html");
-            if (File.Exists(fileNameDefault))
+            if (File.Exists(fileNameDefault) || Directory.Exists(fileNameDefault))
             {
                 fileNameDefault = GenerateFileName(folder, defaultName, index = index + 1);
             }
