@@ -188,9 +188,11 @@ namespace GoogleDataRecovery.Helper.Network
                 bool check1 = false;
                 bool check2 = false;
                 bool check3 = false;
+                int done = 0;
                 Task.Factory.StartNew(() =>
                 {
                     check1 = NetworkPing("www.google.com");
+                    Interlocked.Increment(ref done);
                     AutoReset.Set();
                 },
                     CancellationToken.None,
@@ -199,6 +201,7 @@ namespace GoogleDataRecovery.Helper.Network
                 Task.Factory.StartNew(() =>
                 {
                     check2 = CheckNetworkWithApi();
+                    Interlocked.Increment(ref done);
                     AutoReset.Set();
                 },
                     CancellationToken.None,
@@ -207,17 +210,19 @@ namespace GoogleDataRecovery.Helper.Network
                 Task.Factory.StartNew(() =>
                 {
                     check3 = CheckNetworkWithWebClint();
+                    Interlocked.Increment(ref done);
                     AutoReset.Set();
                 },
                     CancellationToken.None,
                     TaskCreationOptions.DenyChildAttach,
                     TaskScheduler.Default);
-                // WaitOne returns after the first probe finishes, so the result holds only what
-                // has completed by then. A quick failing probe can make the result false while a
-                // slower one would have succeeded.
-                AutoReset.WaitOne();
-                // The flags are read without waiting for the other tasks. Tasks still running
-                // write their results later, and those writes are ignored.
+                // Wait until one probe succeeds or all three have finished.
+                while (!(check1 || check2 || check3) && Interlocked.CompareExchange(ref done, 0, 0) < 3)
+                {
+                    AutoReset.WaitOne();
+                }
+                // Tasks still running after a success write their results later, and those
+                // writes are ignored.
                 isAvailable = check1 || check2 || check3;
             }
             return isAvailable;
