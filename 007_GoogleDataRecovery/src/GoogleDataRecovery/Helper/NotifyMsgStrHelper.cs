@@ -13,12 +13,12 @@ namespace GoogleDataRecovery.Helper
 	{
 		public NotifyMsgStrHelper()
 		{
-			// The logger is static but is only assigned here, so a static call made before any
-			// instance exists will reach the catch blocks with a null logger.
+			// The logger is static and is also assigned at its declaration, so a static call made
+			// before any instance exists still has a logger in the catch blocks.
 			NotifyMsgStrHelper._logger = LogManager.GetLogger("NotifyMsgStrHelper");
 		}
 
-		private static log4net.ILog _logger;
+		private static log4net.ILog _logger = LogManager.GetLogger("NotifyMsgStrHelper");
         /// <summary>
         /// Cached lazily on the first non-null message, so every later call reuses the same manager
         /// instance.
@@ -80,17 +80,15 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder.Append(",");
 							}
 							// Trims the trailing comma. An empty but non-null array leaves the
-							// builder empty, and Remove(-1, 1) throws, so the method returns an
-							// empty string through the catch.
-							stringBuilder.Remove(stringBuilder.Length - 1, 1);
+							// builder empty, with nothing to trim.
+							if (stringBuilder.Length > 0) stringBuilder.Remove(stringBuilder.Length - 1, 1);
 							result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_added_group", view), stringBuilder.ToString());
 						}
 						else
 						{
-							// Calling ToString on a null Sys_Info throws before the send id
-							// fallback is reached. That fallback is therefore used only for a
-							// non-null value whose text is empty.
-							bool flag5 = !string.IsNullOrEmpty(data.Sys_Info.ToString());
+							// A null Sys_Info, or one whose text is empty, falls back to the
+							// send id.
+							bool flag5 = data.Sys_Info != null && !string.IsNullOrEmpty(data.Sys_Info.ToString());
 							if (flag5)
 							{
 								text = NotifyMsgStrHelper.chatUserManager.GetUser(data.Sys_Info);
@@ -164,7 +162,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder2.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.System_Info[j]));
 								stringBuilder2.Append(",");
 							}
-							stringBuilder2.Remove(stringBuilder2.Length - 1, 1);
+							if (stringBuilder2.Length > 0) stringBuilder2.Remove(stringBuilder2.Length - 1, 1);
 						}
 						string user5 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						// Template arguments are {0} for the acting user and {1} for the
@@ -184,7 +182,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder3.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.System_Info[k]));
 								stringBuilder3.Append(",");
 							}
-							stringBuilder3.Remove(stringBuilder3.Length - 1, 1);
+							if (stringBuilder3.Length > 0) stringBuilder3.Remove(stringBuilder3.Length - 1, 1);
 						}
 						string user6 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_group_notice_change_telephone_number", view), user6, stringBuilder3.ToString());
@@ -201,7 +199,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder4.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.System_Info[l]));
 								stringBuilder4.Append(",");
 							}
-							stringBuilder4.Remove(stringBuilder4.Length - 1, 1);
+							if (stringBuilder4.Length > 0) stringBuilder4.Remove(stringBuilder4.Length - 1, 1);
 						}
 						// Without a sender, the single-argument "left" template receives the
 						// joined list, so one notice covers several departures. The other overload
@@ -243,7 +241,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder5.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.System_Info[m]));
 								stringBuilder5.Append(",");
 							}
-							stringBuilder5.Remove(stringBuilder5.Length - 1, 1);
+							if (stringBuilder5.Length > 0) stringBuilder5.Remove(stringBuilder5.Length - 1, 1);
 						}
 						string user9 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_change_telephone_number", view), user9, stringBuilder5.ToString());
@@ -260,7 +258,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder6.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.System_Info[n]));
 								stringBuilder6.Append(",");
 							}
-							stringBuilder6.Remove(stringBuilder6.Length - 1, 1);
+							if (stringBuilder6.Length > 0) stringBuilder6.Remove(stringBuilder6.Length - 1, 1);
 						}
 						string user10 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_facebook_notice", view), user10, stringBuilder6.ToString());
@@ -279,7 +277,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder7.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.Subgroup_subject[num]));
 								stringBuilder7.Append(",");
 							}
-							stringBuilder7.Remove(stringBuilder7.Length - 1, 1);
+							if (stringBuilder7.Length > 0) stringBuilder7.Remove(stringBuilder7.Length - 1, 1);
 						}
 						string user11 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_add_group", view), user11, stringBuilder7.ToString());
@@ -334,7 +332,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder8.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.Subgroup_subject[num2]));
 								stringBuilder8.Append(",");
 							}
-							stringBuilder8.Remove(stringBuilder8.Length - 1, 1);
+							if (stringBuilder8.Length > 0) stringBuilder8.Remove(stringBuilder8.Length - 1, 1);
 						}
 						string user16 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_xxx_remove_group", view), user16, stringBuilder8.ToString());
@@ -403,12 +401,12 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.System_Info[i]));
 								stringBuilder.Append(",");
 							}
-							stringBuilder.Remove(stringBuilder.Length - 1, 1);
+							if (stringBuilder.Length > 0) stringBuilder.Remove(stringBuilder.Length - 1, 1);
 							result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_added_group", view), stringBuilder.ToString());
 						}
 						else
 						{
-							bool flag5 = !string.IsNullOrEmpty(data.Sys_Info.ToString());
+							bool flag5 = data.Sys_Info != null && !string.IsNullOrEmpty(data.Sys_Info.ToString());
 							if (flag5)
 							{
 								text = NotifyMsgStrHelper.chatUserManager.GetUser(data.Sys_Info);
@@ -479,7 +477,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder2.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.System_Info[j]));
 								stringBuilder2.Append(",");
 							}
-							stringBuilder2.Remove(stringBuilder2.Length - 1, 1);
+							if (stringBuilder2.Length > 0) stringBuilder2.Remove(stringBuilder2.Length - 1, 1);
 						}
 						string user5 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_removed", view), user5, stringBuilder2.ToString());
@@ -496,7 +494,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder3.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.System_Info[k]));
 								stringBuilder3.Append(",");
 							}
-							stringBuilder3.Remove(stringBuilder3.Length - 1, 1);
+							if (stringBuilder3.Length > 0) stringBuilder3.Remove(stringBuilder3.Length - 1, 1);
 						}
 						string user6 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_group_notice_change_telephone_number", view), user6, stringBuilder3.ToString());
@@ -513,7 +511,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder4.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.System_Info[l]));
 								stringBuilder4.Append(",");
 							}
-							stringBuilder4.Remove(stringBuilder4.Length - 1, 1);
+							if (stringBuilder4.Length > 0) stringBuilder4.Remove(stringBuilder4.Length - 1, 1);
 						}
 						string user7 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_group_notice_xxx_and_xxx_leave", view), user7, stringBuilder4.ToString());
@@ -544,7 +542,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder5.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.System_Info[m]));
 								stringBuilder5.Append(",");
 							}
-							stringBuilder5.Remove(stringBuilder5.Length - 1, 1);
+							if (stringBuilder5.Length > 0) stringBuilder5.Remove(stringBuilder5.Length - 1, 1);
 						}
 						string user9 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_change_telephone_number", view), user9, stringBuilder5.ToString());
@@ -561,7 +559,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder6.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.System_Info[n]));
 								stringBuilder6.Append(",");
 							}
-							stringBuilder6.Remove(stringBuilder6.Length - 1, 1);
+							if (stringBuilder6.Length > 0) stringBuilder6.Remove(stringBuilder6.Length - 1, 1);
 						}
 						string user10 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_facebook_notice", view), user10, stringBuilder6.ToString());
@@ -578,7 +576,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder7.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.Subgroup_subject[num]));
 								stringBuilder7.Append(",");
 							}
-							stringBuilder7.Remove(stringBuilder7.Length - 1, 1);
+							if (stringBuilder7.Length > 0) stringBuilder7.Remove(stringBuilder7.Length - 1, 1);
 						}
 						string user11 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_add_group", view), user11, stringBuilder7.ToString());
@@ -628,7 +626,7 @@ namespace GoogleDataRecovery.Helper
 								stringBuilder8.Append(NotifyMsgStrHelper.chatUserManager.GetUser(data.Subgroup_subject[num2]));
 								stringBuilder8.Append(",");
 							}
-							stringBuilder8.Remove(stringBuilder8.Length - 1, 1);
+							if (stringBuilder8.Length > 0) stringBuilder8.Remove(stringBuilder8.Length - 1, 1);
 						}
 						string user16 = NotifyMsgStrHelper.chatUserManager.GetUser(data.Send_id);
 						result = string.Format(NotifyMsgStrHelper.GetLanguageString("whatapp_notice_xxx_remove_group", view), user16, stringBuilder8.ToString());
