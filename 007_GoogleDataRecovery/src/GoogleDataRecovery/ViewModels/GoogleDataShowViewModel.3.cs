@@ -310,9 +310,9 @@ namespace GoogleDataRecovery.ViewModels
 
             Calendars calendarsDetail;
             List<CalendarsJson> list = TS.Common.Helper.ObjSerializer.GetJsonList<CalendarsJson>(fileName);
-            try
+            foreach (var calendars in list)
             {
-                foreach (var calendars in list)
+                try
                 {
                     calendarsDetail = new Calendars();
                     calendarsDetail.Account = calendars.Shared;
@@ -376,10 +376,10 @@ namespace GoogleDataRecovery.ViewModels
                     calendarsDetail.Url = calendars.HtmlLink;
                     calendarsInfoList.Add(calendarsDetail);
                 }
-            }
-            catch (Exception e)
-            {
-                logger.Error("GetCalendarsList Exception===>" + e);
+                catch (Exception e)
+                {
+                    logger.Error("GetCalendarsList Exception===>" + e);
+                }
             }
             return calendarsInfoList;
         }
@@ -558,12 +558,12 @@ namespace GoogleDataRecovery.ViewModels
             // than failing the contact.
             if (long.TryParse(str, out var ticks))
             {
-                // The epoch is moved to local time first, so the added seconds or milliseconds
-                // yield a local time formatted with the current culture.
-                DateTime converter = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+                // The epoch is taken in UTC, and the result is converted to local time and
+                // formatted with the current culture.
+                DateTime converter = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
                 // isSecond picks the unit: contact update stamps are read as seconds by default,
                 // and custom contact events pass false to read milliseconds.
-                return isSecond?converter.AddSeconds(ticks).ToString():converter.AddMilliseconds(ticks).ToString();
+                return isSecond?converter.AddSeconds(ticks).ToLocalTime().ToString():converter.AddMilliseconds(ticks).ToLocalTime().ToString();
             }
             else
             {
@@ -614,15 +614,14 @@ namespace GoogleDataRecovery.ViewModels
         private string ConvertMinutes(long duration)
         {
             // Reminder minutes become "hh:mm": 90 gives "01:30", 5 gives "00:05"; zero gives an
-            // empty string, as do whole multiples of a day, since only the hour and minute parts
-            // are read.
+            // empty string. Whole days count as hours, so 1440 (one day) gives "24:00".
             TimeSpan sp = new TimeSpan(0, Convert.ToInt32(duration),0);
             string str = "";
-            if (sp.Hours > 0)
+            if ((int)sp.TotalHours > 0)
             {
-                str = string.Format("{0:00}", sp.Hours) + ":" + string.Format("{0:00}", sp.Minutes);
+                str = string.Format("{0:00}", (int)sp.TotalHours) + ":" + string.Format("{0:00}", sp.Minutes);
             }
-            if (sp.Hours == 0 && sp.Minutes > 0)
+            if ((int)sp.TotalHours == 0 && sp.Minutes > 0)
             {
                 str = "00:" + string.Format("{0:00}", sp.Minutes);
             }
@@ -774,10 +773,11 @@ namespace GoogleDataRecovery.ViewModels
             //FREQ=DAILY;UNTIL=20190613T160000Z;WKST=SU
             if (time1.Contains("UNTIL"))
             {
-                // The indexes assume the order FREQ;UNTIL;WKST, as in
-                // "FREQ=DAILY;UNTIL=20190613T160000Z;WKST=SU": [5] is the UNTIL value and [7] the
-                // week start.
-                return ConvertFerq(time2[1]) + time2[7] + " UNTIL:" + ConvertUntilTime(time2[5]);
+                // The UNTIL value is found by its key. The value at index 7 is added when the rule
+                // has that many parts: "FREQ=WEEKLY;WKST=SU;UNTIL=20190613T160000Z;BYDAY=MO" adds
+                // "MO", while "FREQ=DAILY;UNTIL=20190613T160000Z;WKST=SU" adds nothing.
+                int untilIndex = Array.IndexOf(time2, "UNTIL");
+                return ConvertFerq(time2[1]) + (time2.Length > 7 ? time2[7] : "") + " UNTIL:" + ConvertUntilTime(time2[untilIndex + 1]);
             }
             //FREQ=DAILY;COUNT=20
             if (time1.Contains("COUNT"))
