@@ -265,6 +265,7 @@ namespace GoogleDataRecovery.ViewModels
                         var temp1 = selecteCheckListInfos.Where(c => c.DataName == "Calls").FirstOrDefault();
                         temp1.IsSelected = CallsCheckAll;
                     }
+                    ChangeAllDataSelected();
                 });
             }
         }
