@@ -643,9 +643,9 @@ namespace GoogleDataRecovery.ViewModels
                     // The inner loop stops at the first hit.
                     bool BothCarId = false;
                     // Only the message body text is compared, case-insensitively in the current
-                    // culture. Name only gates entry into the block and is not itself searched.
-                    // The ChatMessageDetail collection is enumerated directly inside this block.
-                    if (item.Name != null || item.ChatMessageDetail != null)
+                    // culture. Name is not searched. The block is entered only when the
+                    // ChatMessageDetail collection exists.
+                    if (item.ChatMessageDetail != null)
                     {
                         foreach (SelecteMessageDetail itemMsg in item.ChatMessageDetail)
                         {
