@@ -57,8 +57,8 @@ namespace GoogleDataRecovery.Views
             mDataTimer.Start();
         }
         /// <summary>
-        /// Runs every second until the runtime check succeeds. The timer is stopped only on
-        /// success, so polling continues indefinitely while the runtime stays absent.
+        /// Runs every second until the runtime check succeeds. The timer is stopped on success, or
+        /// when the user leaves through the web or local login button.
         /// </summary>
         private void TimeCheckCheckWebView2(object sender, EventArgs e)
         {
@@ -90,6 +90,7 @@ namespace GoogleDataRecovery.Views
         {
             logger.Info("click goto GoogleLoginBeginView");
             _gAManager.AsynSendGAReport("LoginGDNewOther", "LoginGDNewFail", "ClickAutomatic");
+            mDataTimer?.Stop();
 
             NavigationHelper.GoToPage("/UltData_Android;component/Functions/GoogleDataRecovery/Views/GoogleLoginBeginView.xaml", NavigationHelper.CurrentView.NavigationFrame);
         }
@@ -103,6 +104,7 @@ namespace GoogleDataRecovery.Views
             logger.Info("click goto GoogleDriveLoginView");
            
             _gAManager.AsynSendGAReport("LoginGDNewOther", "UserChoicePlan", "Local");
+            mDataTimer?.Stop();
             NavigationHelper.GoToPage("/UltData_Android;component/Functions/GoogleDataRecovery/Views/GoogleDriveLoginView.xaml", NavigationHelper.CurrentView.NavigationFrame);
         }
 
