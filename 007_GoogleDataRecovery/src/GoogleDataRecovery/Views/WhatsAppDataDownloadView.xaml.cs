@@ -59,6 +59,7 @@ namespace GoogleDataRecovery.Views
             if (tb == null) return;
 
             var index = tb.SelectionStart;
+            var digits = tb.Text.Substring(0, index).Replace(" ", "").Length;
             var str = tb.Text.Replace(" ", "");
             if (string.IsNullOrEmpty(str))
             {
@@ -86,14 +87,15 @@ namespace GoogleDataRecovery.Views
             tb.Text = rstr.Trim();
             _legalDecyptKey = tb.Text;
 
-            // The caret is moved one past its old index, to step over an inserted space. If that
-            // would land at or near the end, it goes to the end instead.
-            if (rstr.Length - index > 1)
+            // The caret is placed after the same number of key characters as before, stepping over
+            // any inserted space. If that would land past the end, it goes to the end instead.
+            var caret = digits + digits / 4;
+            if (caret < tb.Text.Length)
             {
-                tb.SelectionStart = index + 1;
+                tb.SelectionStart = caret;
                 return;
             }
-            tb.SelectionStart = rstr.Length;
+            tb.SelectionStart = tb.Text.Length;
         }
 
         private void TxtDecryptKey_PreviewTextInput(object sender, TextCompositionEventArgs e)
