@@ -63,7 +63,7 @@ namespace WeChatDataRecover.Controls
         #region 依赖属性
         /// <summary>
         /// Setting ChildCount recomputes the page count, jumps to the last page and resets the
-        /// extent.
+        /// extent unless items were added.
         /// </summary>
         public static readonly DependencyProperty ChildCountProperty =
             DependencyProperty.Register("ChildCount", typeof(int), typeof(CustomVirtualizingStackPanel), new UIPropertyMetadata(0, new PropertyChangedCallback(ChildCountPropertyChangedCallback)));
@@ -123,12 +123,30 @@ namespace WeChatDataRecover.Controls
             //_pageIndex始终指向最后一页
             customPanel._pageIndex = (customPanel._pageCount == 0) ? 0 : customPanel._pageCount - 1;
 
-            // The old cache is dropped, so extent heights rebuild from scratch after the change.
+            // When items are added to a list whose containers are still realized, the cached
+            // containers and the extent carry over; otherwise (a reset list has no children left)
+            // the cache is dropped and extent heights rebuild from scratch after the change.
+            UIElement[,] oldChilds = customPanel.childs;
+            double oldExtentHeight = customPanel.ExtentHeight;
+            double oldVerticalOffset = customPanel.VerticalOffset;
             customPanel.childs = new UIElement[customPanel._pageCount, customPanel.PageSize];
+            // The offset is reset here because SetVerticalOffset returns early while ExtentHeight
+            // is zero, so the call below leaves the offset unchanged.
+            customPanel.VerticalOffset = 0;
             customPanel.ExtentHeight = 0;
-            // ExtentHeight was just set to 0, so this call returns at once; it does not move the
-            // view.
             customPanel.SetVerticalOffset(0);
+            if (oldChilds != null && childCount > (int)e.OldValue && customPanel.VisualChildrenCount > 0)
+            {
+                for (int i = 0; i < oldChilds.GetLength(0) && i < customPanel._pageCount; i++)
+                {
+                    for (int j = 0; j < oldChilds.GetLength(1) && j < customPanel.PageSize; j++)
+                    {
+                        customPanel.childs[i, j] = oldChilds[i, j];
+                    }
+                }
+                customPanel.ExtentHeight = oldExtentHeight;
+                customPanel.VerticalOffset = oldVerticalOffset;
+            }
         }
 
 #endregion
