@@ -19,6 +19,8 @@ namespace WeChatDataRecover.Converters
             // values[0] must be the bool hover flag and values[1] a SelecteMessageDetail.
             bool mouseLayOver = (bool)values[0];
             Models.SelecteMessageDetail mcontact = values[1] as Models.SelecteMessageDetail;
+            if (mcontact == null)
+                return null;
             string mode = parameter as string;
             BitmapImage CheckedImage = null;
             #endregion
