@@ -75,6 +75,10 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
                 {
                     foreach (var item in data)
                     {
+                        if (stop)
+                        {
+                            break;
+                        }
                         if (item.ChatMessageDetail.Count <= max)
                         {
                             ItemSessionLessThan5w(targetFolder, item, title, ref stop, Localization, string.Empty, ProgressAction, ProgressCountAction);
@@ -575,13 +579,17 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
                         fileName = Path.Combine(PathExtension.TSGetDirectoryName(fileName), fileNameOtherGetFilename + ".html");
                     }
                     // Collisions get the suffix _N, where N is a counter shared across the whole
-                    // export. The renamed path itself is not checked again.
+                    // export; suffixes are tried until a name that does not exist yet is found.
                     if (File.Exists(fileName))
                     {
                         var fileNameCopy = Path.GetFileNameWithoutExtension(fileName);
-                        var fileNameNew = fileNameCopy + "_" + moreNameCount.ToString();
-                        fileName = Path.Combine(PathExtension.TSGetDirectoryName(fileName), fileNameNew + ".html");
-                        moreNameCount++;
+                        var directoryName = PathExtension.TSGetDirectoryName(fileName);
+                        do
+                        {
+                            var fileNameNew = fileNameCopy + "_" + moreNameCount.ToString();
+                            fileName = Path.Combine(directoryName, fileNameNew + ".html");
+                            moreNameCount++;
+                        } while (File.Exists(fileName));
                     }
                 }
                 try
@@ -658,6 +666,11 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
         private static string GetFileName(Models.WeChatFileInfo data, string targetFolder)
         {
             var filName = string.Empty;
+            var memberName = data.MessageMemberNoNumber ?? string.Empty;
+            foreach (var invalidChar in Path.GetInvalidFileNameChars())
+            {
+                memberName = memberName.Replace(invalidChar.ToString(), "_");
+            }
             if (string.IsNullOrEmpty(data.MessageMember))
             {
                 if (data.IsGroupMessage)
@@ -666,12 +679,12 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
                 }
                 else
                 {
-                    filName = GenerateFileName(targetFolder, data.MessageMemberNoNumber, 1);
+                    filName = GenerateFileName(targetFolder, memberName, 1);
                 }
             }
             else
             {
-                filName = Path.Combine(targetFolder, data.MessageMemberNoNumber + ".html");
+                filName = Path.Combine(targetFolder, memberName + ".html");
             }
 
             var fileNameOtherGetFilename = PathExtension.TSGetFileName(filName);
