@@ -33,13 +33,14 @@ namespace WeChatDataRecover.Helper
                 // the shell starts with the rights of the current process.
                 p.StartInfo.Verb = "RunAs";
                 p.Start();
+                p.BeginErrorReadLine();
                 // The command goes to the shell through standard input, not the argument list, so
                 // the path quoting in CmdDelDir is what keeps it a single argument.
                 p.StandardInput.WriteLine(cmd);
                 p.StandardInput.AutoFlush = true;
 
                 // Output is read fully before WaitForExit so a full output pipe cannot leave both
-                // processes waiting. Standard error is redirected but never read.
+                // processes waiting. Standard error is drained in the background and discarded.
                 output = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
                 p.Close();
