@@ -136,13 +136,14 @@ namespace WeChatDataRecover.Helper
                 p.StartInfo.CreateNoWindow = true;
                 p.StartInfo.Verb = "RunAs";
                 p.Start();
+                p.BeginErrorReadLine();
                 // The command reaches the shell through standard input, so the quoting in
                 // CmdDelDir keeps the path a single argument.
                 p.StandardInput.WriteLine(cmd);
                 p.StandardInput.AutoFlush = true;
 
                 // Output is read fully before WaitForExit so a full output pipe cannot stall
-                // either process. Standard error is redirected but never read.
+                // either process. Standard error is drained asynchronously and discarded.
                 output = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
                 p.Close();
