@@ -241,17 +241,16 @@ namespace WeChatDataRecover.ViewModels
                                                                     {
                                                                         string messageTextStr = (string)messageItem["text"];
                                                                         string textLastStart = string.Empty;
-                                                                        // The first piece and the last piece are kept whole.
-                                                                        // Each middle piece keeps only the part after its
-                                                                        // '>'. "a<a href=x>link</a>b" yields "a" + "link" +
-                                                                        // "/a>b".
+                                                                        // The first piece is kept whole. Each later piece
+                                                                        // keeps only the part after its '>'.
+                                                                        // "a<a href=x>link</a>b" yields "a" + "link" + "b".
                                                                         string[] messageTextSplit = messageTextStr.Split('<');
                                                                         for (int y = 0; y < messageTextSplit.Length; y++)
                                                                         {
-                                                                            // The last piece is never processed, so the text
-                                                                            // after the final '<', including its '>', is dropped
-                                                                            // from the result.
-                                                                            if (y > 0 && y < messageTextSplit.Length - 1)
+                                                                            // Every piece after the first, including the last,
+                                                                            // contributes the text after its '>'; a last piece
+                                                                            // with no '>' is left out.
+                                                                            if (y > 0 && (y < messageTextSplit.Length - 1 || messageTextSplit[y].IndexOf('>') >= 0))
                                                                             {
                                                                                 string[] messageTextSplit1 = messageTextSplit[y].Split('>');
                                                                                 textLastStart += messageTextSplit1[1];
@@ -585,6 +584,9 @@ namespace WeChatDataRecover.ViewModels
             {
                 System.IO.Directory.CreateDirectory(destimageFilePath);
             }
+            // Local paths given out in this scan. Files left in the folder by an earlier scan are
+            // overwritten as before.
+            HashSet<string> pulledFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             for (int i = 0; i < listCurrentData.Count; i++)
             {
                 if (cancellationToken.IsCancellationRequested)
@@ -615,6 +617,14 @@ namespace WeChatDataRecover.ViewModels
                         // three minutes.
                         if (!extensionName.ToLower().Contains(".jpg"))
                         {
+                            // The accounts' folders share this local folder, so a name already
+                            // given out in this scan gets a numeric suffix, and so does its
+                            // thumbnail.
+                            for (int n = 0; !pulledFiles.Add(destdeviceFile); n++)
+                            {
+                                nameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(name) + "_" + n;
+                                destdeviceFile = System.IO.Path.Combine(destimageFilePath, nameWithoutExtension + extensionName);
+                            }
                             int fileResult =
                                 (int)_adbService.AdbPullFileWithTimeOut(item.Name, destdeviceFile, 180000);
 
@@ -686,6 +696,9 @@ namespace WeChatDataRecover.ViewModels
             {
                 System.IO.Directory.CreateDirectory(destaudioFilePath);
             }
+            // Local paths given out in this scan. Files left in the folder by an earlier scan are
+            // overwritten as before.
+            HashSet<string> pulledFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             for (int i = 0; i < listCurrentData.Count; i++)
             {
                 if (cancellationToken.IsCancellationRequested)
@@ -708,6 +721,12 @@ namespace WeChatDataRecover.ViewModels
                         string name = System.IO.Path.GetFileName(item.Name);
                         string extensionName = System.IO.Path.GetExtension(item.Name);
                         string destdeviceFile = System.IO.Path.Combine(destaudioFilePath, name);
+                        // The accounts' folders share this local folder, so a name already given
+                        // out in this scan gets a numeric suffix.
+                        for (int n = 0; !pulledFiles.Add(destdeviceFile); n++)
+                        {
+                            destdeviceFile = System.IO.Path.Combine(destaudioFilePath, System.IO.Path.GetFileNameWithoutExtension(name) + "_" + n + extensionName);
+                        }
                         int fileResult =
                             (int)_adbService.AdbPullFileWithTimeOut(item.Name, destdeviceFile, 180000);
 
@@ -768,6 +787,9 @@ namespace WeChatDataRecover.ViewModels
             {
                 System.IO.Directory.CreateDirectory(destdocFilePath);
             }
+            // Local paths given out in this scan. Files left in the folder by an earlier scan are
+            // overwritten as before.
+            HashSet<string> pulledFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             // The loop runs one extra time, i == Count, to scan the shared Download folder after
             // all the per-account attachment folders. When the list is empty, only Download is
             // scanned.
@@ -804,9 +826,13 @@ namespace WeChatDataRecover.ViewModels
                         string name = System.IO.Path.GetFileName(item.Name);
                         string extensionName = System.IO.Path.GetExtension(item.Name);
                         // Files from all the attachment folders and the Download folder share one
-                        // local folder. A later file with the same name overwrites an earlier one,
-                        // and both are still listed.
+                        // local folder, so a name already given out in this scan gets a numeric
+                        // suffix.
                         string destdeviceFile = System.IO.Path.Combine(destdocFilePath, name);
+                        for (int n = 0; !pulledFiles.Add(destdeviceFile); n++)
+                        {
+                            destdeviceFile = System.IO.Path.Combine(destdocFilePath, System.IO.Path.GetFileNameWithoutExtension(name) + "_" + n + extensionName);
+                        }
                         int fileResult =
                             (int)_adbService.AdbPullFileWithTimeOut(item.Name, destdeviceFile, 180000);
 
