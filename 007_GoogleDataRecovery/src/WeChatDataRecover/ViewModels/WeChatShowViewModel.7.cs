@@ -303,10 +303,10 @@ namespace WeChatDataRecover.ViewModels
                             return;
                         }
                         // The search buckets are not cleared here first, so running this twice
-                        // adds each item twice. The contacts branch also leaves ContactsInfoFiles
-                        // unchanged.
+                        // adds each item twice. Each branch also rebuilds the list of its own tab.
                         if (CurrentTbSelectedInfoType == 0)
                         {
+                            ContactsInfoFiles = new AsyncObservableCollection<WeChatFileInfo>(ContactsClassification.AllDataFileInfos.OrderBy(n => n.IsDeleteStr).ThenBy(q => q.ContactsName));
 
                             foreach (var item in ContactsClassification.AllDataFileInfos)
                             {
@@ -437,7 +437,7 @@ namespace WeChatDataRecover.ViewModels
                         }
                         // Keeps the early-return check in the search command consistent with the
                         // lists shown now.
-                        oldTrimKeyWord = trimKeyWord;
+                        oldTrimKeyWord = null;
                         ChangeShowDataSelected();
                     });
                 });
