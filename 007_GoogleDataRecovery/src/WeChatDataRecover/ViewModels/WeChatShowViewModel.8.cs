@@ -251,6 +251,11 @@ namespace WeChatDataRecover.ViewModels
 								// and a third becomes 1234567_2_1234567890.jpg. The counter is
 								// shared by every folder in this export.
 								var newName = profile + "_" + countStr.ToString() + "_1234567890" + postfix;
+								while (File.Exists(Path.Combine(exportMediaPath, childrentFolderName, newName)))
+								{
+									countStr++;
+									newName = profile + "_" + countStr.ToString() + "_1234567890" + postfix;
+								}
 								targetFile = Path.Combine(exportMediaPath, childrentFolderName, newName);
 								countStr++;
 							}
@@ -619,6 +624,18 @@ namespace WeChatDataRecover.ViewModels
 			return value;
 		}
 
+		private void CopyContactFile(string sourceFile, string targetFile)
+		{
+			try
+			{
+				System.IO.File.Copy(sourceFile, targetFile);
+			}
+			catch (Exception ex)
+			{
+				logger.Error("ExportContacts copy " + sourceFile + " failed===>" + ex.ToString());
+			}
+		}
+
 		/// <summary>
 		/// 导出Html文件到指定路径
 		/// </summary>
@@ -675,7 +692,7 @@ namespace WeChatDataRecover.ViewModels
 							// contact that points to them.
 							if (!System.IO.File.Exists(headfileName))
 							{
-								System.IO.File.Copy(item.ContactsHeadPic, headfileName);
+								CopyContactFile(item.ContactsHeadPic, headfileName);
 							}
 						}
 						else
@@ -683,7 +700,7 @@ namespace WeChatDataRecover.ViewModels
 							headfileName = System.IO.Path.Combine(headPath, @"User_Normal@2x.png");
 							if (!System.IO.File.Exists(headfileName))
 							{
-								System.IO.File.Copy(headdefaultPath, headfileName);
+								CopyContactFile(headdefaultPath, headfileName);
 							}
 						}
 						datas.Add(headfileName);
@@ -770,7 +787,7 @@ namespace WeChatDataRecover.ViewModels
 						var picFile = System.IO.Path.Combine(photoPath, System.IO.Path.GetFileName(item.ContactsDescribePicPath));
 						if (!System.IO.File.Exists(picFile))
 						{
-							System.IO.File.Copy(item.ContactsDescribePicPath, picFile);
+							CopyContactFile(item.ContactsDescribePicPath, picFile);
 						}
 						datas.Add("描述图片");
 						datas.Add(picFile);
@@ -785,7 +802,7 @@ namespace WeChatDataRecover.ViewModels
 						var qrCodeFile = System.IO.Path.Combine(qrcodePath, System.IO.Path.GetFileName(item.ContactsQRcodePath));
 						if (!System.IO.File.Exists(qrCodeFile))
 						{
-							System.IO.File.Copy(item.ContactsQRcodePath, qrCodeFile);
+							CopyContactFile(item.ContactsQRcodePath, qrCodeFile);
 						}
 						datas.Add("二维码");
 						datas.Add(qrCodeFile);
