@@ -460,7 +460,7 @@ namespace WeChatDataRecover.Views
         {
             // Arrow and Backspace keys are blocked for the whole view. Backspace is let through
             // again only for the search box.
-            if (e.Key == Key.Up || e.Key == Key.Down || e.Key == Key.Left || e.Key == Key.Right || e.Key == Key.Back)
+            if (e.Key == Key.Up || e.Key == Key.Down || e.Key == Key.Left || e.Key == Key.Right || (e.Key == Key.Back && !tb_searchKey.IsKeyboardFocusWithin))
             {
                 e.Handled = true;
             }
