@@ -21,9 +21,9 @@ namespace WhatsApp.Converters
             if (values[0] == System.Windows.DependencyProperty.UnsetValue)
                 return "";
 
-            string text = values[0] as string;  //姓名
+            string text = values[0] as string ?? "";  //姓名
 
-            // A value that is not a string makes text null, and this line then throws.
+            // A value that is not a string is treated as empty text.
             if (text.Length > 0)    
             {
                 FontFamily family = values[1] as FontFamily;
