@@ -32,13 +32,15 @@ namespace WhatsApp.Converters
             // default Collapsed.
             if (values.Count() > 1)
             {
-                // A direct cast, so values[0] must be a boxed bool; an unset binding value here
-                // throws.
-                bool isSelected = (bool)values[0];
+                // Anything other than a boxed bool in values[0], such as an unset binding value,
+                // counts as not selected.
+                bool isSelected = values[0] is bool && (bool)values[0];
 
                 if (isSelected)
                 {
                     ChatMessage chatMsg = values[1] as ChatMessage;
+                    if (chatMsg == null)
+                        return visibiliy;
 
                     // These automatic system-message types have nothing to export and are always
                     // hidden, even when selected.
