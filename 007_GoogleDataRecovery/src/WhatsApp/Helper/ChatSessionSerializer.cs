@@ -82,7 +82,8 @@ namespace WhatsApp.Helper
                             });
                             // This drops the trailing ", " after the last member. For members A
                             // and B, it turns "A, B, " into "A, B".
-                            sb.Remove(sb.Length - 2, 2);
+                            if (sb.Length >= 2)
+                                sb.Remove(sb.Length - 2, 2);
                         }
                     }
                     else
@@ -106,11 +107,11 @@ namespace WhatsApp.Helper
                     divElementChatSection.AddElement(div_SessionsTitle);
                     if (session.ChatMessages != null)
                     {
-                        // Send_date is parsed with the current culture for sorting only, and the
-                        // raw string is shown. A date that does not parse throws out of the sort
+                        // Send_date is parsed as en-US for sorting only, as in the paged exporter,
+                        // and the raw string is shown. A date that does not parse throws out of the sort
                         // and ends the whole export. The paged exporter keeps the stored order
                         // instead.
-                        foreach (ChatMessage msg in session.ChatMessages.OrderBy(p => DateTime.Parse(p.Send_date)))
+                        foreach (ChatMessage msg in session.ChatMessages.OrderBy(p => DateTime.Parse(p.Send_date, CultureInfo.CreateSpecificCulture("en-US"))))
                         {
                             if (stop)
                                 break;
@@ -819,7 +820,8 @@ namespace WhatsApp.Helper
                             sb.Append(semtemp);
                             sb.Append(", ");
                         });
-                        sb.Remove(sb.Length - 2, 2);
+                        if (sb.Length >= 2)
+                            sb.Remove(sb.Length - 2, 2);
                     }
                 }
                 else
@@ -1449,24 +1451,31 @@ namespace WhatsApp.Helper
             // cannot escape targetFolder.
             fileName = Path.Combine(targetFolder, TS.Common.PathExtension.TSGetFileName(fileName));
 
-            // A name clash is resolved only once. If "x(1).html" also exists, it is overwritten by
-            // FileMode.Create when the page is written.
-            if (File.Exists(fileName))
+            // A name clash is resolved by counting up, so "x(1).html", "x(2).html" and so on are
+            // tried until no file or folder has the name.
+            if (File.Exists(fileName) || Directory.Exists(fileName))
             {
-                string newFilename = Path.GetFileNameWithoutExtension(fileName) + "(1)" + Path.GetExtension(fileName);
-                fileName = Path.Combine(targetFolder, newFilename);
+                string baseName = Path.GetFileNameWithoutExtension(fileName);
+                string extension = Path.GetExtension(fileName);
+                int suffix = 1;
+                fileName = Path.Combine(targetFolder, baseName + "(" + suffix + ")" + extension);
+                while (File.Exists(fileName) || Directory.Exists(fileName))
+                {
+                    suffix++;
+                    fileName = Path.Combine(targetFolder, baseName + "(" + suffix + ")" + extension);
+                }
             }
             return fileName;
         }
 
         /// <summary>
-        /// This tries name1.html, name2.html and so on until a file does not exist. It recurses
-        /// once per existing file, so the depth grows with the number of clashes.
+        /// This tries name1.html, name2.html and so on until no file or folder has the name. It
+        /// recurses once per existing entry, so the depth grows with the number of clashes.
         /// </summary>
         public static string GenerateFileName(string folder, string defaultName, int index)
         {
             string fileName = Path.Combine(folder, defaultName + index + ".html");
-            if (File.Exists(fileName))
+            if (File.Exists(fileName) || Directory.Exists(fileName))
             {
                 fileName = GenerateFileName(folder, defaultName, index += 1);
             }
