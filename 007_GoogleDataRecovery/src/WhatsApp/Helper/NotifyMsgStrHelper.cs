@@ -15,7 +15,7 @@ namespace WhatsApp.Helper
     public class NotifyMsgStrHelper
     {
 
-        private static ILog _logger;
+        private static ILog _logger = LogManager.GetLogger("NotifyMsgStrHelper");
 
         private static ChatUserManager chatUserManager = null;
 
@@ -84,12 +84,12 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                                 res = string.Format(GetLanguageString("whatapp_notice_added_group", view), sbSysInfo.ToString());
                             }
                             else
                             {
-                                if (!string.IsNullOrEmpty(data.Sys_Info.ToString()))
+                                if (data.Sys_Info != null && !string.IsNullOrEmpty(data.Sys_Info.ToString()))
                                 {
                                     name = chatUserManager.GetUser(data.Sys_Info);
                                 }
@@ -169,7 +169,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_removed", view), name, sbSysInfo.ToString());
@@ -187,7 +187,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_group_notice_change_telephone_number", view), name, sbSysInfo.ToString());
@@ -204,7 +204,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             
                             if (!string.IsNullOrEmpty(data.Send_id))
@@ -242,7 +242,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_change_telephone_number", view), name, sbSysInfo.ToString());
@@ -259,7 +259,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_facebook_notice", view), name, sbSysInfo.ToString());
@@ -279,7 +279,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.Subgroup_subject[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_add_group", view), name, sbSysInfo.ToString());
@@ -347,7 +347,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.Subgroup_subject[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_xxx_remove_group", view), name, sbSysInfo.ToString());
@@ -433,12 +433,12 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                                 res = string.Format(GetLanguageString("whatapp_notice_added_group", view), sbSysInfo.ToString());
                             }
                             else
                             {
-                                if (!string.IsNullOrEmpty(data.Sys_Info.ToString()))
+                                if (data.Sys_Info != null && !string.IsNullOrEmpty(data.Sys_Info.ToString()))
                                 {
                                     name = chatUserManager.GetUser(data.Sys_Info);
                                 }
@@ -516,7 +516,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_removed", view), name, sbSysInfo.ToString());
@@ -534,7 +534,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_group_notice_change_telephone_number", view), name, sbSysInfo.ToString());
@@ -551,7 +551,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_group_notice_xxx_and_xxx_leave", view), name, sbSysInfo.ToString());
@@ -582,7 +582,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_change_telephone_number", view), name, sbSysInfo.ToString());
@@ -599,7 +599,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.System_Info[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_facebook_notice", view), name, sbSysInfo.ToString());
@@ -619,7 +619,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.Subgroup_subject[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_add_group", view), name, sbSysInfo.ToString());
@@ -687,7 +687,7 @@ namespace WhatsApp.Helper
                                     sbSysInfo.Append(chatUserManager.GetUser(data.Subgroup_subject[j]));
                                     sbSysInfo.Append(",");
                                 }
-                                sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
+                                if (sbSysInfo.Length > 0) sbSysInfo.Remove(sbSysInfo.Length - 1, 1);
                             }
                             string name = chatUserManager.GetUser(data.Send_id);
                             res = string.Format(GetLanguageString("whatapp_notice_xxx_remove_group", view), name, sbSysInfo.ToString());
