@@ -173,6 +173,7 @@ namespace WhatsApp.Helper
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
 
             }
