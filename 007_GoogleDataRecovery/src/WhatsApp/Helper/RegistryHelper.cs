@@ -15,9 +15,8 @@ namespace WhatsApp.Helper
             string result = "";
             try
             {
-                // Opens the key writable even though it is only read, so a key the process may not
-                // write also yields an empty string.
-                RegistryKey aimdir = root.OpenSubKey(subkey, true);
+                // Opens the key read-only, since it is only read.
+                RegistryKey aimdir = root.OpenSubKey(subkey);
                 if (aimdir != null)
                 {
                     result = aimdir.GetValue(name).ToString();
@@ -61,7 +60,7 @@ namespace WhatsApp.Helper
         {
             bool result = false;
             string[] subkeyNames;
-            RegistryKey aimdir = root.OpenSubKey(subkey, true);
+            RegistryKey aimdir = root.OpenSubKey(subkey);
             if (aimdir != null)
             {
                 subkeyNames = aimdir.GetSubKeyNames();
