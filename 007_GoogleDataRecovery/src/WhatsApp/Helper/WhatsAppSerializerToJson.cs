@@ -120,9 +120,8 @@ namespace WhatsApp.Helper
                 {
                     backupList = new Dictionary<String, BackupFileInfo>();
                 }
-                // Dictionary.Add throws on a duplicate Date, so writing two records with the same
-                // Date raises instead of overwriting.
-                backupList.Add(info.Date, info);
+                // A record with the same Date replaces the stored one.
+                backupList[info.Date] = info;
                 //写入
                 ObjSerializer.ObjectToJson(backupList, JsonPath);
                 iRes = 0;
