@@ -391,7 +391,7 @@ namespace WhatsApp.ViewModels
                                             {
                                                 srcFile12 = System.IO.Path.Combine(bigStickersPath, msgItem.Media_path.TSGetFileName());
                                                 fileFullPath12 = msgItem.Media_path;
-                                                if (!File.Exists(srcFile12))
+                                                if (!File.Exists(srcFile12) && adbService != null)
                                                 {
                                                     bool isExisted = false;
                                                     // If the file is not at the given path on the
@@ -430,7 +430,7 @@ namespace WhatsApp.ViewModels
                                                 file_exited12 = File.Exists(msgItem.Thumb_path);
                                             }
 
-                                            if (msgItem.Media_path != null)
+                                            if (msgItem.Media_path != null && adbService != null)
                                             {
                                                 // This counts messages whose original file is on the
                                                 // device but has no local copy yet.
@@ -454,7 +454,7 @@ namespace WhatsApp.ViewModels
                                                 // name use one local file.
                                                 srcFile = System.IO.Path.Combine(_chatImagesPath, msgItem.Media_path.TSGetFileName());
                                                 fileFullPath = msgItem.Media_path;
-                                                if (!File.Exists(srcFile))
+                                                if (!File.Exists(srcFile) && adbService != null)
                                                 {
                                                     bool isExisted = false;
                                                     AdbSdkError error = adbService.AdbCheckFileExisted(fileFullPath, ref isExisted);
@@ -483,7 +483,7 @@ namespace WhatsApp.ViewModels
                                                 file_exited = File.Exists(msgItem.Thumb_path);
                                             }
 
-                                            if (msgItem.Media_path != null)
+                                            if (msgItem.Media_path != null && adbService != null)
                                             {
                                                 AdbSdkError error = adbService.AdbCheckFileExisted(msgItem.Media_path, ref needCollect);
                                                 if (error == AdbSdkError.ASDKERR_SUCCESS && needCollect && !file_exited)
