@@ -164,9 +164,10 @@ namespace WhatsApp.ViewModels
                     // Free space is measured on the root of the folder the user picked, not on the
                     // shortened path that may replace it after the long-path prompt.
                     long freeSpace = DiskHelper.GetHardDiskFreeSpace(Directory.GetDirectoryRoot(selectedPath));
-                    // The export proceeds unless its size exceeds free space plus 10 MB. With 500
-                    // MB free, up to 510 MB of selected files still passes this check.
-                    if (exportDataSize > freeSpace + 10 * 1024 * 1024)//remain 10MB
+                    // The export proceeds unless its size exceeds free space minus 10 MB. With 500
+                    // MB free, up to 490 MB of selected files passes this check. A root that is not a
+                    // drive, such as a network folder, reads 0 free and keeps the 10 MB limit.
+                    if (exportDataSize > (freeSpace > 0 ? freeSpace - 10 * 1024 * 1024 : 10 * 1024 * 1024))//remain 10MB
                     {
                         logger.Info("ExportTask===>Export failed , Insufficient target disk space.");
                         // The first character of the picked path is passed into the message, which
