@@ -525,7 +525,10 @@ namespace WhatsApp.ViewModels
                             sb.Append(", ");
                         });
                         // This drops the trailing ", " after the last member.
-                        sb.Remove(sb.Length - 2, 2);
+                        if (sb.Length >= 2)
+                        {
+                            sb.Remove(sb.Length - 2, 2);
+                        }
                     }
                 }
                 else
