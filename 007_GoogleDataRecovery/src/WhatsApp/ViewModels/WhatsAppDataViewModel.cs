@@ -889,7 +889,8 @@ namespace WhatsApp.ViewModels
                 {
                     // The estimate comes fresh from GetRemainTime each tick, not from the previous
                     // value. Only the clamp check above uses the stored RemainTime.
-                    RemainTime = GetRemainTime() - new TimeSpan(0, 0, 1);
+                    TimeSpan estimate = GetRemainTime() - new TimeSpan(0, 0, 1);
+                    RemainTime = estimate.TotalSeconds < 1 ? new TimeSpan(0, 0, 1) : estimate;
                 }
                 // Moves the bar a tenth of the remaining gap per tick, scaled by how many seconds
                 // are left. For example, with 50% done and 10 s left it adds 1000/10000 * 0.1 * 50
