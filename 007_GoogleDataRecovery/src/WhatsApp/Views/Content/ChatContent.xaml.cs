@@ -603,9 +603,10 @@ namespace WhatsApp.Views.Content
 
 
                     // Free space is read from the drive root of the chosen folder. The fallback
-                    // path at 626 uses the same drive.
+                    // path at 626 uses the same drive. MinFreeDiskSpace must stay free; a root that
+                    // is not a drive, such as a network folder, reads 0 free and keeps it as the limit.
                     long homeDiskFreeSpace = DiskHelper.GetHardDiskFreeSpace(Directory.GetDirectoryRoot(backupPath));
-                    if (media_sizeD > homeDiskFreeSpace + MinFreeDiskSpace)//需要小于目标盘所剩大小
+                    if (media_sizeD > (homeDiskFreeSpace > 0 ? homeDiskFreeSpace - MinFreeDiskSpace : MinFreeDiskSpace))//需要小于目标盘所剩大小
                     {
                         LogHelper.WriteLog("", "ExportTask===>Export failed , Insufficient target disk space.");
 
@@ -812,6 +813,10 @@ namespace WhatsApp.Views.Content
                                 adbError = AdbSdkError.Success;
 
                             }
+                            else
+                            {
+                                adbError = AdbSdkError.Fail;
+                            }
                         }
 
                         // This second fallback covers the case where the first existence check
@@ -856,9 +861,17 @@ namespace WhatsApp.Views.Content
                                 string name = data.Media_path.Substring(index);
                                 path= Path.Combine(fileDirPath, name);
                                 // The timeout is 60000 ms, which is 60 seconds. For audio and
-                                // attachments, adbError keeps the result of the existence check
-                                // above, and the return value of this pull is not stored.
+                                // attachments, the pull counts as failed when no local file
+                                // results from it.
                                 service.AdbPullFileWithTimeOut(newMediaPath, path, 60000);
+                                if (!File.Exists(path))
+                                {
+                                    adbError = AdbSdkError.Fail;
+                                }
+                            }
+                            else
+                            {
+                                adbError = AdbSdkError.Fail;
                             }
                         }
                     }
@@ -975,6 +988,7 @@ namespace WhatsApp.Views.Content
             {
                 log4net.ILog Logger1 = log4net.LogManager.GetLogger("");
                 Logger1.Error("whatsapp ExportFile Exception", ex);
+                adbError = AdbSdkError.Fail;
             }
         }
 
