@@ -127,6 +127,7 @@ namespace UltData_Android.Themes.Controls {
             // From 0, To 360 and Duration 2s give one full turn every two seconds.
             animator.From = GetFrom(element);
             animator.To = GetTo(element);
+            animator.By = GetBy(element);
             // The default Duration is Automatic, which a DoubleAnimation treats as one second.
             animator.Duration = GetDuration(element);
             Storyboard storyboard = new Storyboard();
