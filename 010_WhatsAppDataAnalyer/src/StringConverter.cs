@@ -56,8 +56,8 @@ public class StringConverter
 		switch(codePage)
 		{
 		case 0:     // CP_ACP
-			// Code page 0 is decoded as ASCII, so every byte above 127 turns into '?'.
-			return Encoding.ASCII.GetString(buffer);
+			// Code page 0 is decoded with the system ANSI code page.
+			return Encoding.Default.GetString(buffer);
 		case 65000: // CP_UTF7
 			return Encoding.UTF7.GetString(buffer);
 		case 65001: // CP_UTF8
