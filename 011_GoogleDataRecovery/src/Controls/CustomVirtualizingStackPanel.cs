@@ -184,6 +184,7 @@ namespace GoogleDataRecovery.Controls
 
             // With the extent at zero, the next UpdateScrollInfo treats the whole realized height
             // as newly added.
+            vsp.VerticalOffset = 0;
             vsp.ExtentHeight = 0;
             vsp.SetVerticalOffset(0);
         }
@@ -238,6 +239,7 @@ namespace GoogleDataRecovery.Controls
                         {
                             RemoveInternalChildRange(childIndex, 1);
                         }
+                        childs[_pageIndex, childIndex % this.PageSize] = child;
                     }
 
                     // Unbounded height lets each entry take its natural height, while width stays
