@@ -23,12 +23,16 @@ namespace GoogleDataRecovery.Controls
         private static String lastKey = string.Empty;
 
         /// <summary>
-        /// Shared by every instance and set by the first highlight built. HighLightBrush or
-        /// HightLightBgBrush set on a later instance don't change these cached brushes.
+        /// Shared by every instance and rebuilt when a highlight is built with a different
+        /// HighLightBrush or HightLightBgBrush than the cached brushes came from.
         /// </summary>
         private static System.Windows.Media.Brush _b = null;
 
         private static System.Windows.Media.Brush _bgb = null;
+
+        private static string _bSource = null;
+
+        private static string _bgbSource = null;
 
         /// <summary>
         /// Built from the font at the first measurement and then kept, so later font changes don't
@@ -414,14 +418,16 @@ namespace GoogleDataRecovery.Controls
             // Line breaks and tabs are removed so the result stays on one line. A lone carriage
             // return is kept.
             result = result.Replace("\r\n", string.Empty).Replace("\n", string.Empty).Replace("\t", string.Empty);
-            if (_b == null)
+            if (_b == null || _bSource != tb.HighLightBrush)
             {
                 _b = new BrushConverter().ConvertFromString(string.IsNullOrEmpty(tb.HighLightBrush) ? "#FF0AB3CB" : tb.HighLightBrush) as System.Windows.Media.Brush;
+                _bSource = tb.HighLightBrush;
             }
 
-            if (_bgb == null)
+            if (_bgb == null || _bgbSource != tb.HightLightBgBrush)
             {
                 _bgb = new BrushConverter().ConvertFromString(string.IsNullOrEmpty(tb.HightLightBgBrush) ? "Transparent" : tb.HightLightBgBrush) as System.Windows.Media.Brush;
+                _bgbSource = tb.HightLightBgBrush;
             }
 
             List<string> cols = SplitText(result, key);
