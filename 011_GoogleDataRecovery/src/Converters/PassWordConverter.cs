@@ -42,8 +42,8 @@ namespace GoogleDataRecovery.Converters
         }
 
         /// <summary>
-        /// '*' is always dropped before the replace-char check, so with the default '*' every
-        /// masked position is removed.
+        /// '*' is dropped before the replace-char check unless it is the replace char, so with
+        /// the default '*' masked positions keep the stored character.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -52,15 +52,16 @@ namespace GoogleDataRecovery.Converters
             if (value != null)
             {
                 var hiddenValue = value.ToString();
+                var realIndex = 0;
                 for (var i = 0; i < hiddenValue.Length; i++)
                 {
-                    if (hiddenValue.ElementAt(i) != '*')
+                    if (hiddenValue.ElementAt(i) != '*' || replaceChar == '*')
                     {
-                        // With word "abc" and replace char '#', input "#x#" gives "axc": masked
-                        // positions take the stored character at the same index.
-                        if (hiddenValue.ElementAt(i) == replaceChar)
+                        // With word "abc" and replace char '#', input "#x##" gives "axbc": masked
+                        // positions take the stored characters in order.
+                        if (hiddenValue.ElementAt(i) == replaceChar && realIndex < realWord.Length)
                         {
-                            realValue += realWord.ElementAt(i);
+                            realValue += realWord.ElementAt(realIndex++);
                         }
                         else
                         {
