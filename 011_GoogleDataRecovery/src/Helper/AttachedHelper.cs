@@ -376,12 +376,12 @@ namespace GoogleDataRecovery.Helper
         }
 
         [AttachedPropertyBrowsableForType(typeof(FrameworkElement))]
-        public static double GetCheckBoxState(DependencyObject obj)
+        public static bool? GetCheckBoxState(DependencyObject obj)
         {
-            return (double)obj.GetValue(CheckBoxStateProperty);
+            return (bool?)obj.GetValue(CheckBoxStateProperty);
         }
 
-        public static void SetCheckBoxState(DependencyObject obj, double value)
+        public static void SetCheckBoxState(DependencyObject obj, bool? value)
         {
             obj.SetValue(CheckBoxStateProperty, value);
         }
@@ -598,7 +598,7 @@ namespace GoogleDataRecovery.Helper
 
         //设置资源内容
         public static readonly DependencyProperty ContentTemplateViewProperty =
-          DependencyProperty.RegisterAttached("ContentTemplateView", typeof(TemplateContent), typeof(AttachedHelper),
+          DependencyProperty.RegisterAttached("ContentTemplateView", typeof(string), typeof(AttachedHelper),
           new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender
           | FrameworkPropertyMetadataOptions.Inherits));
     }
