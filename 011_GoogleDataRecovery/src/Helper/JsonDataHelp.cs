@@ -241,6 +241,8 @@ namespace GoogleDataRecovery.Helper {
         p.StartInfo.Verb = "RunAs";
 
         p.Start();
+        // Error output is drained in the background so a full error buffer cannot stall the child.
+        p.BeginErrorReadLine();
         p.StandardInput.WriteLine(cmd);
         p.StandardInput.AutoFlush = true;
         // Output is read before WaitForExit so a full output buffer cannot stall the child while
