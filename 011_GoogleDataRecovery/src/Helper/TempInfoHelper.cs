@@ -11,7 +11,7 @@ namespace GoogleDataRecovery.Helper
     {
         private static log4net.ILog logger = log4net.LogManager.GetLogger("SavePathHelper");
         /// <summary>
-        /// The config folder is not created here, so writing fails when it is absent.
+        /// The config folder is created when writing if it is absent.
         /// </summary>
         public static string TxtPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "account.txt"); // save account info
 
@@ -44,6 +44,7 @@ namespace GoogleDataRecovery.Helper
         {
             try
             {
+                Directory.CreateDirectory(Path.GetDirectoryName(TxtPath));
                 if (!File.Exists(TxtPath))
                 {
                     File.Create(TxtPath).Close();
