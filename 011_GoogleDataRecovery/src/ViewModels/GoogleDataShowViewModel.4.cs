@@ -383,7 +383,7 @@ namespace GoogleDataRecovery.ViewModels
                     bool isFind = false;
                     // Only the message bodies inside ChatMessageDetail are searched. The
                     // conversation's Name is not compared with the key.
-                    if (listInfo.Name != null || listInfo.ChatMessageDetail != null)
+                    if (listInfo.ChatMessageDetail != null)
                     {
                         foreach (var item in listInfo.ChatMessageDetail)
                         {
