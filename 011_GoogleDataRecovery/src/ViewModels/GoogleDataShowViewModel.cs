@@ -85,9 +85,9 @@ namespace GoogleDataRecovery.ViewModels
             List<Calendars> calendarsList = new List<Calendars>();
             Calendars calendars;
             List<CalendarsJson> calendarsJsons = ObjSerializer.GetJsonList<CalendarsJson>(fileName);
-            try
+            foreach (var item in calendarsJsons)
             {
-                foreach (var item in calendarsJsons)
+                try
                 {
                     calendars = new Calendars();
                     calendars.Account = item.Shared;
@@ -154,10 +154,10 @@ namespace GoogleDataRecovery.ViewModels
 
                     calendarsList.Add(calendars);
                 }
-            }
-            catch(Exception e)
-            {
-                logger.Error("GetCalendarsList Exception===>" + e.ToString());
+                catch(Exception e)
+                {
+                    logger.Error("GetCalendarsList Exception===>" + e.ToString());
+                }
             }
             return calendarsList;
         }
@@ -169,8 +169,8 @@ namespace GoogleDataRecovery.ViewModels
 
             List<Messages> messagesList = new List<Messages>();
             Messages messages;
-            // There is no try block here, unlike the other loaders. A null Message or a bad date
-            // in any record makes the exception reach the caller.
+            // There is no try block here, unlike the other loaders. A bad date in any record
+            // makes the exception reach the caller.
             List<MessageInfoJson> messageInfoJsonList = ObjSerializer.GetJsonList<MessageInfoJson>(fileName); ;
 
 
@@ -241,7 +241,7 @@ namespace GoogleDataRecovery.ViewModels
                         // Every message overwrites LastMsg and time, so the list keeps the values
                         // of the last entry in Msg. That entry is treated as the latest only if
                         // the input is in time order.
-                        messages.LastMsg = item2.Message.Replace("\n", "");
+                        messages.LastMsg = item2.Message == null ? null : item2.Message.Replace("\n", "");
                         messages.time = dataExportBase.GetDateTime(item2.Date).ToString("yyyy/MM/dd");
                         if (string.IsNullOrEmpty(item2.Message))
                         {
@@ -279,9 +279,10 @@ namespace GoogleDataRecovery.ViewModels
         string ConvertUTCTimeToDurationTime(string str, bool isUtc)
         {
 
-            // Only a "+" sign marks a zone offset here. Strings without one, such as "...Z", go to
-            // the else branch and are labelled plain "(UTC)".
-            if (str.Contains("+"))
+            // A "+" sign, or a "-" six characters from the end followed later by ":", marks a zone
+            // offset here. Strings without one, such as "...Z", go to the else branch and are
+            // labelled plain "(UTC)".
+            if (str.Contains("+") || (str.Length >= 6 && str[str.Length - 6] == '-' && str[str.Length - 3] == ':'))
             {
                 string replaceStr = str.Replace("T", " ");
                 // The offset is taken to be the last six characters, in the form "+08:00". For
@@ -292,8 +293,8 @@ namespace GoogleDataRecovery.ViewModels
                 string m = duraionTimezoon.Substring(duraionTimezoon.Length - 2);
                 TimeSpan timespan = new TimeSpan(Convert.ToInt32(h), Convert.ToInt32(m), 0);
                 // Builds a label such as "(UTC+8)" from the sign character and the offset in
-                // hours. For "+05:30" the span is 5h30m, so TotalHours gives "(UTC+5.5)". Only
-                // offsets written with "+" reach this branch.
+                // hours. For "+05:30" the span is 5h30m, so TotalHours gives "(UTC+5.5)". An
+                // offset such as "-05:00" gives "(UTC-5)".
                 string timeString = "(UTC" + s + timespan.TotalHours + ")";
                 if (isUtc)
                 {
@@ -356,14 +357,14 @@ namespace GoogleDataRecovery.ViewModels
         string ConvertMinutes(long duration)
         {
             // The result is "HH:mm", e.g. 90 gives "01:30". A value of 0 gives an empty string.
-            // Whole days are dropped, so 1440 minutes (one day) also gives "".
+            // Whole days count as hours, so 1440 minutes (one day) gives "24:00".
             TimeSpan timeSpan = new TimeSpan(0, Convert.ToInt32(duration), 0);
             string str = "";
-            if (timeSpan.Hours > 0)
+            if ((int)timeSpan.TotalHours > 0)
             {
-                str = string.Format("{0:00}", timeSpan.Hours) + ":" + string.Format("{0:00}", timeSpan.Minutes);
+                str = string.Format("{0:00}", (int)timeSpan.TotalHours) + ":" + string.Format("{0:00}", timeSpan.Minutes);
             }
-            if (timeSpan.Hours == 0 && timeSpan.Minutes > 0)
+            if ((int)timeSpan.TotalHours == 0 && timeSpan.Minutes > 0)
             {
                 str = "00:" + string.Format("{0:00}", timeSpan.Minutes);
             }
@@ -508,11 +509,11 @@ namespace GoogleDataRecovery.ViewModels
             //重复直到某个指定日期:FREQ=DAILY;UNTIL=20180504T155959Z
             if (repeat.Contains("UNTIL"))
             {
-                // Expects the order FREQ, then two other pairs, then UNTIL at index 5 and a
-                // further value at index 7. A plain "FREQ=DAILY;UNTIL=..." has only four parts, so
-                // index 5 throws IndexOutOfRangeException. GetCalendarsList catches that and stops
-                // the whole calendar list at that event.
-                return ConvertFerq(replaceRepeat[1]) + replaceRepeat[7] + " UNTIL:" + ConvertUntilTime(replaceRepeat[5]);
+                // Takes the date from the value after the UNTIL key, and adds the value at index 7
+                // when the rule has that many parts. A plain "FREQ=DAILY;UNTIL=..." gives only the
+                // frequency and the date.
+                int untilIndex = Array.IndexOf(replaceRepeat, "UNTIL");
+                return ConvertFerq(replaceRepeat[1]) + (replaceRepeat.Length > 7 ? replaceRepeat[7] : "") + " UNTIL:" + ConvertUntilTime(replaceRepeat[untilIndex + 1]);
             }
             //重复一定的次数：FREQ=DAILY;COUNT=10
             if (repeat.Contains("COUNT"))
