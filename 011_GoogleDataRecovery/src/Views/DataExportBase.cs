@@ -173,13 +173,13 @@ namespace GoogleDataRecovery.Views
         /// </summary>
         public string DetailToJSON(string name, string member, List<MessageDetailInfo> objlist)
         {
-            string pre = "contentCallbackFunc({\"head\" : { \"name\":\"" + name + "\",\"member\":\"" + member + "\"},";
+            string pre = "contentCallbackFunc({\"head\" : { \"name\":" + JsonConvert.SerializeObject(name ?? "") + ",\"member\":\"" + member + "\"},";
             // A non-empty member is inserted between brackets as is, so it must already be
             // comma-separated JSON values. With name "Ann" and member "", the head becomes
             // {"name":"Ann","member":""}.
             if (member != "")
             {
-                pre = "contentCallbackFunc({\"head\" : { \"name\":\"" + name + "\",\"member\":[" + member + "]},";
+                pre = "contentCallbackFunc({\"head\" : { \"name\":" + JsonConvert.SerializeObject(name ?? "") + ",\"member\":[" + member + "]},";
             }
             string end = "})";
             string body = DetailMsgToJSON(objlist);
@@ -216,19 +216,18 @@ namespace GoogleDataRecovery.Views
         public DateTime GetDateTime(string timestamp)
         {
             DateTime dt = DateTime.MinValue;
-            // A DateTime of unspecified kind is treated as UTC here, so the epoch and every result
-            // are in local time.
-            DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+            // The epoch is taken in UTC, and every result is converted to local time.
+            DateTime dtStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             // Ten digits are read as seconds and thirteen as milliseconds; any other length
             // returns DateTime.MinValue. For example, "1000000000" gives 2001-09-09 01:46:40 UTC,
             // shown in local time.
             if (timestamp.Length == 10)
             {
-                dt = dtStart.AddSeconds(double.Parse(timestamp));
+                dt = dtStart.AddSeconds(double.Parse(timestamp)).ToLocalTime();
             }
             else if (timestamp.Length == 13)
             {
-                dt = dtStart.AddMilliseconds(double.Parse(timestamp));
+                dt = dtStart.AddMilliseconds(double.Parse(timestamp)).ToLocalTime();
             }
             return dt;
         }
