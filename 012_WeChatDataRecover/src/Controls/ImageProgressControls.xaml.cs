@@ -150,8 +150,11 @@ namespace WeChatDataRecover.Controls
         Brush _defaultBrush;
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // Each Loaded builds a new storyboard and transform, replacing any built earlier.
-            InitRotate();
+            // The storyboard and transform are built once, here or by an earlier BeginRotate.
+            if (storyboard == null)
+            {
+                InitRotate();
+            }
             _defaultBrush = tb_ProgressName.Foreground;
         }
 
