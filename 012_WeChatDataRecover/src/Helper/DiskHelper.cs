@@ -7,7 +7,7 @@ namespace WeChatDataRecover.Helper
     public static class DiskHelper
     {
         /// <summary>
-        /// The name must match DriveInfo.Name exactly, e.g. "C:\". When no drive matches the result
+        /// The name must match DriveInfo.Name, ignoring case, e.g. "C:\". When no drive matches the result
         /// is 0, so 0 also means an unknown drive.
         /// </summary>
         public static long GetHardDiskFreeSpace(string str_HardDiskName)
@@ -15,7 +15,7 @@ namespace WeChatDataRecover.Helper
             long freeSpace = new long();
             foreach (DriveInfo drive in DriveInfo.GetDrives())
             {
-                if (drive.Name == str_HardDiskName)
+                if (string.Equals(drive.Name, str_HardDiskName, StringComparison.OrdinalIgnoreCase))
                 {
                     freeSpace = drive.TotalFreeSpace;
                     break;
