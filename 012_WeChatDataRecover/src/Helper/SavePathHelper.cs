@@ -161,6 +161,7 @@ namespace WeChatDataRecover.Helper
                 
                 p.StartInfo.Verb = "RunAs" ;
                 p.Start();//启动程序
+                p.BeginErrorReadLine();
 
                 //向cmd窗口发送输入信息
                 p.StandardInput.WriteLine(cmd);
