@@ -433,8 +433,8 @@ namespace WeChatDataRecover.ViewModels
                                             ViewModelBase._adbService.AdbGetTargetFileSize(directoryInfo.Name, ref sizeCheck);
 
                                             // A size string that is not numeric throws here and
-                                            // ends the command in the outer catch, which only
-                                            // logs.
+                                            // ends the command in the outer catch, which shows
+                                            // the failure page.
                                             if (System.Convert.ToInt64(sizeCheck) <= directoryInfo.Size)
                                             {
                                                 backupSource = directoryInfo.Name;
@@ -603,6 +603,10 @@ namespace WeChatDataRecover.ViewModels
                         catch (Exception ex)
                         {
                             logger.Error("Command start backup finish====>" + ex.ToString());
+                            moreClick = false;
+                            isCloseNoDialog = true;
+                            DialogClose();
+                            FailedBackup();
                         }
 
                     });
@@ -751,7 +755,7 @@ namespace WeChatDataRecover.ViewModels
                             strOsversion = osversion;
                         }
                         // A major part that is not numeric throws here and is caught by the outer
-                        // handler, which only logs.
+                        // handler, which shows the failure page.
                         if (Convert.ToInt32(strOsversion) >= 10)
                         {
                             androidVersion = true;
@@ -942,6 +946,7 @@ namespace WeChatDataRecover.ViewModels
             catch (Exception ex)
             {
                 logger.Error("DecryptAndroidWechat Data Exception===>" + ex.ToString());
+                FailedBackup();
             }
         }
 
