@@ -78,6 +78,10 @@ namespace WeChatDataRecover.ViewModels
                     }
                     foreach (ContactsInfoFilesList dataFile in ContactsListFiles)
                     {
+                        if (dataFile == null || string.IsNullOrEmpty(dataFile.AccountInfoStr))
+                        {
+                            continue;
+                        }
                         if (cur.Contains(dataFile.AccountInfoStr))
                         {
                             //clear show data and add matched data to show
