@@ -112,6 +112,11 @@ namespace WeChatDataRecover.ViewModels
                                 // The counter is shared by the whole export and is never reset
                                 // inside the loop, so each renamed file gets a distinct number.
                                 string newTargetFile = findFileName + "_" + countStr.ToString() + "_1234567890" + retFileName;
+                                while (File.Exists(Path.Combine(exportMediaPath, targetFilePath, newTargetFile)))
+                                {
+                                    countStr++;
+                                    newTargetFile = findFileName + "_" + countStr.ToString() + "_1234567890" + retFileName;
+                                }
                                 targetFile = Path.Combine(exportMediaPath, targetFilePath, newTargetFile);
                                 countStr++;
                             }
@@ -505,14 +510,28 @@ namespace WeChatDataRecover.ViewModels
                             // copy.
                             if (!File.Exists(avatarStr))
                             {
-                                 File.Copy(RecoveryContact.ContactsHeadPic, avatarStr);
+                                try
+                                {
+                                    File.Copy(RecoveryContact.ContactsHeadPic, avatarStr);
+                                }
+                                catch (Exception ex)
+                                {
+                                    logger.Error("ExportContacts copy avatar failed===>" + ex.ToString());
+                                }
                             }
                         }
                         else{
                             avatarStr = Path.Combine(HeadPath,"User_Normal@2x.png");
                             if (!File.Exists(avatarStr))
                             {
-                                File.Copy(contactsHeadPicDefault, avatarStr);
+                                try
+                                {
+                                    File.Copy(contactsHeadPicDefault, avatarStr);
+                                }
+                                catch (Exception ex)
+                                {
+                                    logger.Error("ExportContacts copy default avatar failed===>" + ex.ToString());
+                                }
                             }
                         }
                         contactsInfo.Add(avatarStr);
@@ -645,7 +664,14 @@ namespace WeChatDataRecover.ViewModels
                         string descripPath = Path.Combine(DescribePath, Path.GetFileName(RecoveryContact.ContactsDescribePicPath));
                         if (!File.Exists(descripPath))
                         {
-                            File.Copy(RecoveryContact.ContactsDescribePicPath, descripPath);
+                            try
+                            {
+                                File.Copy(RecoveryContact.ContactsDescribePicPath, descripPath);
+                            }
+                            catch (Exception ex)
+                            {
+                                logger.Error("ExportContacts copy describe picture failed===>" + ex.ToString());
+                            }
                         }
                         contactsInfo.Add("描述图片");
                         contactsInfo.Add(descripPath);
@@ -665,7 +691,14 @@ namespace WeChatDataRecover.ViewModels
                         string QRcodePat = Path.Combine(QRcodePath, Path.GetFileName(RecoveryContact.ContactsQRcodePath));
                         if (!File.Exists(QRcodePat))
                         {
-                            File.Copy(RecoveryContact.ContactsQRcodePath, QRcodePat);
+                            try
+                            {
+                                File.Copy(RecoveryContact.ContactsQRcodePath, QRcodePat);
+                            }
+                            catch (Exception ex)
+                            {
+                                logger.Error("ExportContacts copy QR code failed===>" + ex.ToString());
+                            }
                         }
 
                         contactsInfo.Add("二维码");
