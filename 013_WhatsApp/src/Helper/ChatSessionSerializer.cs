@@ -64,7 +64,8 @@ namespace WhatsApp.Helper
                                 sb.Append(", ");
                             });
 
-                            sb.Remove(sb.Length - 2, 2);
+                            if (sb.Length >= 2)
+                                sb.Remove(sb.Length - 2, 2);
                         }
                     }
                     else
@@ -84,7 +85,7 @@ namespace WhatsApp.Helper
                     sessionDev.AddElement(headerDivEle);
                     if (item.ChatMessages != null)
                     {
-                        foreach (var msg in item.ChatMessages.OrderBy(p => DateTime.Parse(p.Send_date)))
+                        foreach (var msg in item.ChatMessages.OrderBy(p => DateTime.Parse(p.Send_date, System.Globalization.CultureInfo.CreateSpecificCulture("en-US"))))
                         {
                             if (stop)
                                 break;
@@ -654,6 +655,10 @@ namespace WhatsApp.Helper
                     }
                 }
                 fileName = Path.Combine(targetFolder, subject + ".html");
+                if (File.Exists(fileName) || Directory.Exists(fileName))
+                {
+                    fileName = GenerateFileName(targetFolder, subject, 1);
+                }
             }
             fileName = Path.Combine(targetFolder, PathExtension.TSGetFileName(fileName));
             return fileName;
@@ -661,7 +666,7 @@ namespace WhatsApp.Helper
         public static string GenerateFileName(string folder, string defaultName, int index)
         {
             var subFolder = Path.Combine(folder, defaultName + index + ".html");
-            if (File.Exists(subFolder))
+            if (File.Exists(subFolder) || Directory.Exists(subFolder))
             {
                 subFolder = GenerateFileName(folder, defaultName, index = index + 1);
             }
@@ -715,7 +720,8 @@ namespace WhatsApp.Helper
                             sb.Append(", ");
                         });
 
-                        sb.Remove(sb.Length - 2, 2);
+                        if (sb.Length >= 2)
+                            sb.Remove(sb.Length - 2, 2);
                     }
                 }
                 else
