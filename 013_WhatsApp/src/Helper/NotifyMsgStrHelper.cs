@@ -161,7 +161,7 @@ namespace WhatsApp.Helper
                             uids9.Append(chatUserManager.GetUser(data.System_Info[i]));
                             uids9.Append(",");
                         }
-                        uids9.Remove(uids9.Length - 1, 1);
+                        if (uids9.Length > 0) uids9.Remove(uids9.Length - 1, 1);
                     }
                     // The sender fills {0} and the joined list fills {1}. The other list-based
                     // notices below follow the same pattern.
@@ -177,7 +177,7 @@ namespace WhatsApp.Helper
                             uids.Append(chatUserManager.GetUser(data.System_Info[i]));
                             uids.Append(",");
                         }
-                        uids.Remove(uids.Length - 1, 1);
+                        if (uids.Length > 0) uids.Remove(uids.Length - 1, 1);
                     }
                     var uid7 = chatUserManager.GetUser(data.Send_id);
                     result = string.Format(GetLanguageString("whatapp_notice_group_notice_change_telephone_number", view), uid7, uids.ToString());
@@ -191,7 +191,7 @@ namespace WhatsApp.Helper
                             uids2.Append(chatUserManager.GetUser(data.System_Info[i]));
                             uids2.Append(",");
                         }
-                        uids2.Remove(uids2.Length - 1, 1);
+                        if (uids2.Length > 0) uids2.Remove(uids2.Length - 1, 1);
                     }
                     var uid8 = chatUserManager.GetUser(data.Send_id);
                     result = string.Format(GetLanguageString("whatapp_notice_group_notice_xxx_and_xxx_leave", view), uid8, uids2.ToString());
@@ -218,7 +218,7 @@ namespace WhatsApp.Helper
                             uids3.Append(chatUserManager.GetUser(data.System_Info[i]));
                             uids3.Append(",");
                         }
-                        uids3.Remove(uids3.Length - 1, 1);
+                        if (uids3.Length > 0) uids3.Remove(uids3.Length - 1, 1);
                     }
                     var uid11 = chatUserManager.GetUser(data.Send_id);
                     result = string.Format(GetLanguageString("whatapp_notice_change_telephone_number",view), uid11, uids3.ToString());
@@ -232,7 +232,7 @@ namespace WhatsApp.Helper
                             uids4.Append(chatUserManager.GetUser(data.System_Info[i]));
                             uids4.Append(",");
                         }
-                        uids4.Remove(uids4.Length - 1, 1);
+                        if (uids4.Length > 0) uids4.Remove(uids4.Length - 1, 1);
                     }
                     var uid9 = chatUserManager.GetUser(data.Send_id);
                     result = string.Format(GetLanguageString("whatapp_notice_facebook_notice",view), uid9, uids4.ToString());
@@ -383,7 +383,7 @@ namespace WhatsApp.Helper
                             uids9.Append(chatUserManager.GetUser(data.System_Info[i]));
                             uids9.Append(",");
                         }
-                        uids9.Remove(uids9.Length - 1, 1);
+                        if (uids9.Length > 0) uids9.Remove(uids9.Length - 1, 1);
                     }
                     var account = chatUserManager.GetUser(data.Send_id);
                     result = string.Format(GetLanguageString("whatapp_notice_removed", view), account, uids9.ToString());
@@ -397,7 +397,7 @@ namespace WhatsApp.Helper
                             uids.Append(chatUserManager.GetUser(data.System_Info[i]));
                             uids.Append(",");
                         }
-                        uids.Remove(uids.Length - 1, 1);
+                        if (uids.Length > 0) uids.Remove(uids.Length - 1, 1);
                     }
                     var uid7 = chatUserManager.GetUser(data.Send_id);
                     result = string.Format(GetLanguageString("whatapp_notice_group_notice_change_telephone_number", view), uid7, uids.ToString());
@@ -411,7 +411,7 @@ namespace WhatsApp.Helper
                             uids2.Append(chatUserManager.GetUser(data.System_Info[i]));
                             uids2.Append(",");
                         }
-                        uids2.Remove(uids2.Length - 1, 1);
+                        if (uids2.Length > 0) uids2.Remove(uids2.Length - 1, 1);
                     }
                     var uid8 = chatUserManager.GetUser(data.Send_id);
                     result = string.Format(GetLanguageString("whatapp_notice_group_notice_xxx_and_xxx_leave", view), uid8, uids2.ToString());
@@ -436,7 +436,7 @@ namespace WhatsApp.Helper
                             uids3.Append(chatUserManager.GetUser(data.System_Info[i]));
                             uids3.Append(",");
                         }
-                        uids3.Remove(uids3.Length - 1, 1);
+                        if (uids3.Length > 0) uids3.Remove(uids3.Length - 1, 1);
                     }
                     var uid11 = chatUserManager.GetUser(data.Send_id);
                     result = string.Format(GetLanguageString("whatapp_notice_change_telephone_number", view), uid11, uids3.ToString());
@@ -450,7 +450,7 @@ namespace WhatsApp.Helper
                             uids4.Append(chatUserManager.GetUser(data.System_Info[i]));
                             uids4.Append(",");
                         }
-                        uids4.Remove(uids4.Length - 1, 1);
+                        if (uids4.Length > 0) uids4.Remove(uids4.Length - 1, 1);
                     }
                     var uid9 = chatUserManager.GetUser(data.Send_id);
                     result = string.Format(GetLanguageString("whatapp_notice_facebook_notice", view), uid9, uids4.ToString());
