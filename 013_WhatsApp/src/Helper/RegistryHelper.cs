@@ -12,7 +12,7 @@ namespace WhatsApp.Helper
 
             try
             {
-                RegistryKey regKey = root.OpenSubKey(subkey, true);
+                RegistryKey regKey = root.OpenSubKey(subkey, false);
 
                 if (regKey != null)
                 {
@@ -59,7 +59,7 @@ namespace WhatsApp.Helper
         {
             bool exist = false;
 
-            RegistryKey regKey = root.OpenSubKey(subkey, true);
+            RegistryKey regKey = root.OpenSubKey(subkey, false);
 
             if (regKey != null)
             {
