@@ -92,9 +92,8 @@ namespace WhatsApp.Helper
             {
                 dictionary = new Dictionary<string, BackupFileInfo>();
             }
-            // Dictionary.Add throws ArgumentException if a record with the same Date already
-            // exists. It does not replace the record.
-            dictionary.Add(info.Date, info);
+            // A record with the same Date already present is replaced.
+            dictionary[info.Date] = info;
             ObjSerializer.ObjectToJson(dictionary, JsonPath);
             code = 0;
             return code;
