@@ -110,8 +110,11 @@ namespace WhatsApp.Manager
             {
                 // BeginInvoke runs the handler on a thread-pool thread without waiting, so
                 // handlers touching WPF controls must use the dispatcher. BeginInvoke accepts only
-                // a single-subscriber delegate.
-                DeviceConnectedEvent.BeginInvoke(this, args, null, null);
+                // a single-subscriber delegate, so each subscriber is started on its own.
+                foreach (DeviceConnectedEventHandler handler in DeviceConnectedEvent.GetInvocationList())
+                {
+                    handler.BeginInvoke(this, args, null, null);
+                }
             }
             else
             {
@@ -138,7 +141,10 @@ namespace WhatsApp.Manager
 
             if (DeviceStateChangeEvent != null)
             {
-                DeviceStateChangeEvent.BeginInvoke(this, args, null, null);
+                foreach (DeviceStatusChangedEventHandler handler in DeviceStateChangeEvent.GetInvocationList())
+                {
+                    handler.BeginInvoke(this, args, null, null);
+                }
             }
             else
             {
@@ -157,7 +163,10 @@ namespace WhatsApp.Manager
             LogHelper.WriteLog("ConnectManager.DeviceDisconnectedEvent", "ConnectManager.DeviceDisconnectedEvent===>:" + status + ";Manufacture===>" + args.Info.Manufacture);
             if (DeviceDisconnectEvent != null)
             {
-                DeviceDisconnectEvent.BeginInvoke(this, args, null, null);
+                foreach (DeviceDisconnectedEventHandler handler in DeviceDisconnectEvent.GetInvocationList())
+                {
+                    handler.BeginInvoke(this, args, null, null);
+                }
             }
             else
             {
@@ -176,7 +185,7 @@ namespace WhatsApp.Manager
         //获取当前手机的链接状态
         public DeviceStatus GetCurrentState()
         {
-            return deviceInfo.Status;
+            return deviceInfo != null ? deviceInfo.Status : deviceStatus;
         }
 
         //获取当前手机的adb服务
