@@ -1563,9 +1563,13 @@ namespace WhatsApp.ViewModels
 
                             AdbService adbservice = ConnectManager.GetInstance().GetCurrentAdbService();
 
-                            // Sorted by date using en-US rules. A Send_date that does not parse
-                            // throws here, which ends the whole analysis through the outer catch.
-                            session.ChatMessages = session.ChatMessages.OrderBy(p => DateTime.Parse(p.Send_date, CultureInfo.CreateSpecificCulture("en-US"))).ToList();
+                            // Sorted by date using en-US rules. A Send_date that is missing or
+                            // does not parse sorts first.
+                            session.ChatMessages = session.ChatMessages.OrderBy(p =>
+                            {
+                                DateTime sortDate;
+                                return DateTime.TryParse(p.Send_date, CultureInfo.CreateSpecificCulture("en-US"), DateTimeStyles.None, out sortDate) ? sortDate : DateTime.MinValue;
+                            }).ToList();
 
                             foreach (var msgItem in session.ChatMessages)
                             {
@@ -1692,7 +1696,7 @@ namespace WhatsApp.ViewModels
                                             {
                                                 isFileExistThumb = System.IO.File.Exists(msgItem.Thumb_path);
                                             }
-                                            if (msgItem.Media_path != null && adbservice.AdbCheckFileExisted(msgItem.Media_path, ref isFileExistMedia) == AdbSdkError.ADB_SDK_RESULT_SUCCESS && isFileExistMedia && !isFileExistThumb)
+                                            if (msgItem.Media_path != null && adbservice != null && adbservice.AdbCheckFileExisted(msgItem.Media_path, ref isFileExistMedia) == AdbSdkError.ADB_SDK_RESULT_SUCCESS && isFileExistMedia && !isFileExistThumb)
                                             {
                                                 ++originalImageOnlyCount;
                                             }
@@ -1710,7 +1714,7 @@ namespace WhatsApp.ViewModels
                                             // Counts images whose original is still on the device
                                             // while no local thumbnail exists. The total is
                                             // reported through _gAManager after the scan.
-                                            if (msgItem.Media_path != null && adbservice.AdbCheckFileExisted(msgItem.Media_path, ref isFileExistMedia) == AdbSdkError.ADB_SDK_RESULT_SUCCESS && isFileExistMedia && !isFileExistThumb)
+                                            if (msgItem.Media_path != null && adbservice != null && adbservice.AdbCheckFileExisted(msgItem.Media_path, ref isFileExistMedia) == AdbSdkError.ADB_SDK_RESULT_SUCCESS && isFileExistMedia && !isFileExistThumb)
                                             {
                                                 ++originalImageOnlyCount;
                                             }
@@ -2435,7 +2439,10 @@ namespace WhatsApp.ViewModels
                         }
                         if ((bool?)p == true)
                         {
-                            selectedChatsessions.Add(item.Data);
+                            if (!selectedChatsessions.Contains(item.Data))
+                            {
+                                selectedChatsessions.Add(item.Data);
+                            }
                         }
                         else
                         {
@@ -2817,9 +2824,10 @@ namespace WhatsApp.ViewModels
                         long availableSpace = DiskHelper.GetHardDiskFreeSpace(Directory.GetDirectoryRoot(targetPath));
 
                         // Only attachment files are counted here; the chat HTML is not. The 10 MiB
-                        // is added to the free space, so with 100 MiB free, 105 MiB of files
-                        // passes and 111 MiB is refused.
-                        if (allFileLength > availableSpace + 10 * 1024 * 1024)
+                        // must stay free, so with 100 MiB free, 90 MiB of files passes and 91 MiB
+                        // is refused. A root that is not a drive, such as a network folder, reads
+                        // 0 free and keeps 10 MiB as the limit.
+                        if (allFileLength > (availableSpace > 0 ? availableSpace - 10 * 1024 * 1024 : 10 * 1024 * 1024))
                         {
                             LogHelper.WriteLog(WhatsAppLog, "ExportTask===>Export failed , Insufficient target disk space.");
                             OkMessageDialogCustom.ShowMessage(string.Format(GetLanguageString("recover_data_title_clean_space"),
@@ -3778,7 +3786,10 @@ namespace WhatsApp.ViewModels
                             sb.Append(", ");
                         });
                         // Drops the trailing ", ".
-                        sb.Remove(sb.Length - 2, 2);
+                        if (sb.Length >= 2)
+                        {
+                            sb.Remove(sb.Length - 2, 2);
+                        }
                     }
                 }
                 else
