@@ -529,9 +529,10 @@ namespace WhatsApp.Views.Content
                         chatMessageValue = Convert.ToDouble(msg.Media_size);
                     }
                     long freeSpace = DiskHelper.GetHardDiskFreeSpace(Directory.GetDirectoryRoot(path));
-                    // The margin added to the free space of the chosen drive's root is 10 * 1024 *
-                    // 1024 = 10,485,760 bytes.
-                    if (chatMessageValue > (freeSpace + 10 * 1024 * 1024))
+                    // The margin kept free on the chosen drive's root is 10 * 1024 * 1024 =
+                    // 10,485,760 bytes. A root that is not a drive, such as a network folder,
+                    // reads 0 free and keeps the margin as the limit.
+                    if (chatMessageValue > (freeSpace > 0 ? freeSpace - 10 * 1024 * 1024 : 10 * 1024 * 1024))
                     {
                         LogHelper.WriteLog("", "ExportTask===>Export failed , Insufficient target disk space.");
                         // The message is given the drive letter, which is the first character of
@@ -652,8 +653,8 @@ namespace WhatsApp.Views.Content
         }
         /// <summary>
         /// Saves the media of one message into fileDirPath and records the outcome in adbError.
-        /// Exceptions escaping a branch are swallowed by the outer catch, and adbError keeps
-        /// whatever it last held.
+        /// Exceptions escaping a branch are swallowed by the outer catch, which marks adbError
+        /// as failed.
         /// </summary>
         public void ExportFile(string fileDirPath, ChatMessage data)
         {
@@ -702,6 +703,10 @@ namespace WhatsApp.Views.Content
                                     File.Copy(data.Thumb_path, fileDirPath, true);
                                     adbError = AdbSdkError.ADBERR_OK;
                                 }
+                                else
+                                {
+                                    adbError = AdbSdkError.ADBERR_UNKNOW;
+                                }
                             }
                         }
                         // Reached when the existence check or the download failed.
@@ -731,6 +736,11 @@ namespace WhatsApp.Views.Content
                                 destPath = GetPathInFolder(fileDirPath, data.Media_name);
                                 // The pull gives up after 60000 ms, that is one minute.
                                 ADB.AdbPullFileWithTimeOut(data.Media_path, destPath, 60000);
+                                adbError = File.Exists(destPath) ? AdbSdkError.ADBERR_OK : AdbSdkError.ADBERR_UNKNOW;
+                            }
+                            else
+                            {
+                                adbError = AdbSdkError.ADBERR_UNKNOW;
                             }
                         }
                     }
@@ -810,7 +820,7 @@ namespace WhatsApp.Views.Content
             }
             catch (Exception)
             {
-
+                adbError = AdbSdkError.ADBERR_UNKNOW;
             }
         }
 
