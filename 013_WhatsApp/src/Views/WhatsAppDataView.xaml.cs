@@ -316,7 +316,7 @@ namespace WhatsApp.Views
 
             // A click that lands on a CheckBox is left to that CheckBox. Only clicks elsewhere in
             // the row toggle IsChecked here.
-            if (e.OriginalSource is CheckBox)
+            if (IsWithinCheckBox(e.OriginalSource))
             {
                 return;
             }
@@ -324,6 +324,18 @@ namespace WhatsApp.Views
             info.IsChecked = !info.IsChecked;
 
             (base.DataContext as WhatsAppDataViewModel).AttachmentFileSelectedCommand.Execute(info);
+        }
+
+        private static bool IsWithinCheckBox(object source)
+        {
+            DependencyObject d = source as DependencyObject;
+            while (d is Visual)
+            {
+                if (d is CheckBox)
+                    return true;
+                d = VisualTreeHelper.GetParent(d);
+            }
+            return false;
         }
 
         /// <summary>
