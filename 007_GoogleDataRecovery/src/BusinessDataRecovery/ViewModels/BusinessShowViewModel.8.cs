@@ -368,6 +368,11 @@ namespace BusinessDataRecovery.ViewModels
                     string fName = Path.GetFileName(dirOne.Name);
                     string extFileName = Path.GetExtension(dirOne.Name);
                     string wallPath = Path.Combine(newPath, fName);
+                    int nameIndex = 0;
+                    while (File.Exists(wallPath))
+                    {
+                        wallPath = Path.Combine(newPath, Path.GetFileNameWithoutExtension(dirOne.Name) + "_" + (nameIndex++) + extFileName);
+                    }
 
                     // Each pull may take up to 180000 ms (3 minutes); only a result of 0 counts as
                     // success.
@@ -456,6 +461,11 @@ namespace BusinessDataRecovery.ViewModels
                     string fName = Path.GetFileName(dirOne.Name);
                     string extFileName = Path.GetExtension(dirOne.Name);
                     string wallPath = Path.Combine(newPath, fName);
+                    int nameIndex = 0;
+                    while (File.Exists(wallPath))
+                    {
+                        wallPath = Path.Combine(newPath, Path.GetFileNameWithoutExtension(dirOne.Name) + "_" + (nameIndex++) + extFileName);
+                    }
                     string tempName = Path.GetFileNameWithoutExtension(dirOne.Name);
                     int result = (int)_adbService.AdbPullFileWithTimeOut(dirOne.Name, wallPath, 180000);
                     if (result == 0)
@@ -549,6 +559,11 @@ namespace BusinessDataRecovery.ViewModels
                     string fName = Path.GetFileName(dirOne.Name);
                     string extFileName = Path.GetExtension(dirOne.Name);
                     string imagesPath = Path.Combine(newPath, fName);
+                    int nameIndex = 0;
+                    while (File.Exists(imagesPath))
+                    {
+                        imagesPath = Path.Combine(newPath, Path.GetFileNameWithoutExtension(dirOne.Name) + "_" + (nameIndex++) + extFileName);
+                    }
                     int result = (int)_adbService.AdbPullFileWithTimeOut(dirOne.Name, imagesPath, 180000);
                     if (result == 0)
                     {
@@ -616,6 +631,11 @@ namespace BusinessDataRecovery.ViewModels
                     string fName = Path.GetFileName(dirOne.Name);
                     string extFileName = Path.GetExtension(dirOne.Name);
                     string photosPath = Path.Combine(newPath, fName);
+                    int nameIndex = 0;
+                    while (File.Exists(photosPath))
+                    {
+                        photosPath = Path.Combine(newPath, Path.GetFileNameWithoutExtension(dirOne.Name) + "_" + (nameIndex++) + extFileName);
+                    }
                     int result = (int)_adbService.AdbPullFileWithTimeOut(dirOne.Name, photosPath, 180000);
                     if (result == 0)
                     {
@@ -685,6 +705,11 @@ namespace BusinessDataRecovery.ViewModels
                     string fName = Path.GetFileName(dirOne.Name);
                     string extFileName = Path.GetExtension(dirOne.Name);
                     string attachPath = Path.Combine(newPath, fName);
+                    int nameIndex = 0;
+                    while (File.Exists(attachPath))
+                    {
+                        attachPath = Path.Combine(newPath, Path.GetFileNameWithoutExtension(dirOne.Name) + "_" + (nameIndex++) + extFileName);
+                    }
                     string tempName = Path.GetFileNameWithoutExtension(dirOne.Name);
                     int result = (int)_adbService.AdbPullFileWithTimeOut(dirOne.Name, attachPath, 180000);
                     if (result == 0)
