@@ -191,6 +191,12 @@ namespace BusinessDataRecovery.ViewModels
                 });
                 return;
             }
+            catch (Exception e)
+            {
+                logger.Error("ChangeProgress Exception", e);
+                isClickStop = true;
+                IsCanClickStop = false;
+            }
         }
 
         private Task AnalysisTask(WABDataType dataType, Action<AndroidDirectoryInfo> analysisAction)
