@@ -123,6 +123,7 @@ namespace BusinessDataRecovery.Helper
                 p.StartInfo.Verb = "RunAs";
 
                 p.Start();
+                p.BeginErrorReadLine();
 
                 // The command goes in through standard input. Output is read to the end before
                 // WaitForExit, so a full output pipe cannot leave the child process waiting.
