@@ -1293,6 +1293,7 @@ namespace UltData_Android
                 p.StartInfo.Verb = @"RunAs";
                 //启动进程
                 p.Start();
+                p.BeginErrorReadLine();
                 //输入Cmd命令
                 p.StandardInput.WriteLine(cmd);
                 // Output is read to the end before WaitForExit, so a full output pipe cannot leave
