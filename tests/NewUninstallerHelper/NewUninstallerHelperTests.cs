@@ -20,6 +20,7 @@ namespace Tests.NewUninstallerHelper
 
         [Theory]
         [InlineData("en", 29.9, "$29.90", "en-US")]
+        [InlineData("en", 1234.5, "$1,234.50", "en-US")]
         [InlineData("JA", 1480, "1,480円", "ja-JP")]
         [InlineData("xx", 1480, "1480", "")]
         public void CurrencyShow_PlacesSymbolByLanguagesCurrency(string lang, double price, string shown, string culture)
