@@ -212,8 +212,8 @@ namespace DeleteDataRecover.ViewModels
                         PictureInfoFiles = new AsyncObservableCollection<MoreDataFileInfo>(PictureClassification.AllDataFileInfos.
                             OrderByDescending(m => m.IsCacheFile ).ThenByDescending(q => q.IsDeleted).ThenByDescending(k => k.CreateTime));
 
-                        //add picture infos of video
-                        foreach (MoreDataFileInfo info in VideoClassification.AllDataFileInfos)
+                        //add picture infos
+                        foreach (MoreDataFileInfo info in PictureClassification.AllDataFileInfos)
                         {
                             SearchClassification.AllDataFileInfos.Add(info);
                             if (info.IsDeleted)
@@ -249,9 +249,9 @@ namespace DeleteDataRecover.ViewModels
                     {
                         AudioInfoFiles = new AsyncObservableCollection<MoreDataFileInfo>(AudioClassification.AllDataFileInfos.OrderByDescending(m=>m.IsDeleted).ThenByDescending(q => q.Size));
 
-                        // The audio tab also copies the video entries, as the picture and video
-                        // tabs do.
-                        foreach (MoreDataFileInfo info in VideoClassification.AllDataFileInfos)
+                        // The audio tab copies the audio entries, as the picture and video tabs
+                        // copy theirs.
+                        foreach (MoreDataFileInfo info in AudioClassification.AllDataFileInfos)
                         {
                             SearchClassification.AllDataFileInfos.Add(info);
                             if (info.IsDeleted)
