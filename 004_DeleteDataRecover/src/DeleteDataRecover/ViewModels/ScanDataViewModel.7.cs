@@ -290,11 +290,11 @@ namespace DeleteDataRecover.ViewModels
                                 // On a name clash, "_<countStr>_1234567890" is inserted before the
                                 // extension. countStr is shared by the whole run, so "a.jpg"
                                 // becomes "a_1_1234567890.jpg" and the next clash of any file uses
-                                // 2.
-                                if (File.Exists(targetFile))
+                                // 2. Each renamed path is tested again until a free name is found.
+                                string fileNameg = Path.GetFileNameWithoutExtension(targetFile);
+                                string extensiong = Path.GetExtension(targetFile);
+                                while (File.Exists(targetFile))
                                 {
-                                    string fileNameg = Path.GetFileNameWithoutExtension(targetFile);
-                                    string extensiong = Path.GetExtension(targetFile);
                                     string targetFileg = fileNameg + "_" + countStr + "_1234567890" + extensiong;
                                     targetFile = Path.Combine(exportMediaPath, childFolder, targetFileg);
                                     countStr++;
@@ -479,13 +479,18 @@ namespace DeleteDataRecover.ViewModels
                                     {
                                         // Attachments are saved under their Title instead of the
                                         // device file name, so the clash renaming above does not
-                                        // apply. An existing file with the same name is
-                                        // overwritten.
+                                        // apply. An existing file with the same name gets its own
+                                        // numbered suffix here.
                                         string dir = Path.GetDirectoryName(targetFile);
                                         string attachmentName = exportDataFile[i].Title;
                                         foreach (char invalidChar in Path.GetInvalidFileNameChars())
                                             attachmentName = attachmentName.Replace(invalidChar.ToString(), "_");
                                         targetFile = Path.Combine(dir, attachmentName);
+                                        while (File.Exists(targetFile))
+                                        {
+                                            targetFile = Path.Combine(dir, Path.GetFileNameWithoutExtension(attachmentName) + "_" + countStr + "_1234567890" + Path.GetExtension(attachmentName));
+                                            countStr++;
+                                        }
                                         File.Copy(exportDataFile[i].LocalPath, targetFile, true);
 
                                         if (!File.Exists(targetFile))
