@@ -237,12 +237,12 @@ namespace DeleteDataRecover.ViewModels
                             else
                             {
                                 // "other" in the end field means older than 90 days. Files with no
-                                // CreateTime never match it.
+                                // CreateTime, or one that does not parse, never match it.
                                 if (conds[2] == "other")
                                 {
-                                    if (!string.IsNullOrEmpty(moreDataFileInfo.CreateTime))
+                                    DateTime dateTimeSource;
+                                    if (!string.IsNullOrEmpty(moreDataFileInfo.CreateTime) && DateTime.TryParse(moreDataFileInfo.CreateTime, out dateTimeSource))
                                     {
-                                        DateTime dateTimeSource = Convert.ToDateTime(moreDataFileInfo.CreateTime);
                                         TimeSpan ts = dateTimeNow.Subtract(dateTimeSource);
                                         // Duration makes the gap absolute, so a CreateTime in the
                                         // future is measured the same way as one in the past. Days
