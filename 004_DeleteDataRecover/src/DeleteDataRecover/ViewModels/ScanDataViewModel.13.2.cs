@@ -220,9 +220,9 @@ namespace DeleteDataRecover.ViewModels
                                 // makes future timestamps count the same way.
                                 if (arrSear[2] == "other")//90天前
                                 {
-                                    if (!string.IsNullOrEmpty(item.CreateTime))
+                                    DateTime klaterTime;
+                                    if (!string.IsNullOrEmpty(item.CreateTime) && DateTime.TryParse(item.CreateTime, out klaterTime))
                                     {
-                                        DateTime klaterTime = Convert.ToDateTime(item.CreateTime);
                                         TimeSpan timeSpan = now.Subtract(klaterTime);
                                         TimeSpan tsPositive = timeSpan.Duration();
                                         if (tsPositive.Days > 90)
