@@ -383,8 +383,8 @@ namespace DeleteDataRecover.ViewModels
                     }
                     else
                     {
-                        // A failure while building the list is only logged; the scan view still
-                        // opens.
+                        // A failure while building the list is logged and the scan view does not
+                        // open.
                         try
                         {
                             SelectedDataAdd();
@@ -392,6 +392,7 @@ namespace DeleteDataRecover.ViewModels
                         catch (Exception ex)
                         {
                             logger.Error("UltData_Android_1 exception===>" + ex.ToString());
+                            return;
                         }
                         // All types ticked is reported as "All" rather than the full
                         // slash-separated list.
