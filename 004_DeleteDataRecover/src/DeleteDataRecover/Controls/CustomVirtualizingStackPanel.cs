@@ -172,6 +172,7 @@ namespace DeleteDataRecover.Controls
             // Any change drops every cached child height, so the extent is rebuilt from scratch.
             panel.childs = new UIElement[panel._pageCount, panel.PageSize];
 
+            panel.VerticalOffset = 0;
             panel.ExtentHeight = 0;
             panel.SetVerticalOffset(0);
         }
@@ -224,6 +225,7 @@ namespace DeleteDataRecover.Controls
                     }
                     else
                     {
+                        childs[_pageIndex, childIndex%PageSize] = child;
 
                         // The child has already been created, let's be sure it's in the right spot
                         if (childIndex < children.Count && children[childIndex] != child)
