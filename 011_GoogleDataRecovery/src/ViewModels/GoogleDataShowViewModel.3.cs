@@ -246,6 +246,7 @@ namespace GoogleDataRecovery.ViewModels
                         selecteCheckListInfos.Where(c => c.DataName == "Calls").FirstOrDefault().IsSelected =
                             CallsCheckAll;
                     }
+                    ChangeAllDataSelected();
                 });
             }
         }
