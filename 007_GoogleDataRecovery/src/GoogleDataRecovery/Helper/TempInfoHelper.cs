@@ -13,7 +13,7 @@ namespace GoogleDataRecovery.Helper
 	{
         /// <summary>
         /// Resolved against the application base directory, not the working directory. The config
-        /// folder must already exist, because nothing here creates it.
+        /// folder is created when writing if it is absent.
         /// </summary>
         public static string TxtPath = System.IO.Path.Combine((System.AppDomain.CurrentDomain.BaseDirectory),
                                                    @"config\account.txt");
@@ -61,6 +61,7 @@ namespace GoogleDataRecovery.Helper
 		{
 			try
 			{
+				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(TempInfoHelper.TxtPath));
 				bool flag = !System.IO.File.Exists(TempInfoHelper.TxtPath);
 				if (flag)
 				{
