@@ -40,6 +40,22 @@ namespace Tests.Google
         }
 
         [Fact]
+        public void SignedInAccountIsSavedEvenWithoutAConfigFolder()
+        {
+            string txtPath = TempInfoHelper.TxtPath;
+            TempInfoHelper.TxtPath = Path.Combine(_dir, "config", "account.txt");
+            try
+            {
+                TempInfoHelper.WriteTxtToAccount("ann@mail.example");
+                Assert.Equal("ann@mail.example", TempInfoHelper.ReadTxtToAccount());
+            }
+            finally
+            {
+                TempInfoHelper.TxtPath = txtPath;
+            }
+        }
+
+        [Fact]
         public void DownloadHistoryListsEachDownloadUntilItIsDeleted()
         {
             JsonDataHelp.sysPath = Path.Combine(_dir, "history");
