@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Input;
 using AppService.Core;
+using GoogleDataRecovery.Export;
 using GoogleDataRecovery.Helper;
 using GoogleDataRecovery.Models;
 using GoogleDataRecovery.ViewModels;
 using GoogleDataRecovery.Models.WhatsApp;
+using WhatsAppDataAnalyer;
 using Xunit;
 
 namespace Tests.Google
@@ -53,6 +56,15 @@ namespace Tests.Google
             {
                 TempInfoHelper.TxtPath = txtPath;
             }
+        }
+
+        [Fact]
+        public void WhatsAppExportTitlesAChatWhoseIdHasNoServerPart()
+        {
+            var chat = new Chatsession { Jid = "status", SessionType = WhatsAppSessionType.CHAT_BROADCAST };
+            var export = new ExportWhatsApp(log4net.LogManager.GetLogger("GoogleTests"), key => key, "me@s.whatsapp.net");
+            var title = typeof(ExportWhatsApp).GetMethod("GetSessionTitle", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Equal("To: status", title.Invoke(export, new object[] { chat }));
         }
 
         [Fact]
