@@ -85,6 +85,10 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
                 {
                     foreach (WeChatFileInfo wxInfo in data)
                     {
+                        if (stop)
+                        {
+                            break;
+                        }
                         //小于5w条，直接导出一个html文件
                         if (wxInfo.ChatMessageDetail.Count <= splitLenght)
                         {
@@ -697,12 +701,18 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
 
                     // Only whole conversations get this clash check. An existing name gets "_" and
                     // the run-wide moreNameCount appended, e.g. Alice.html becomes Alice_0.html.
-                    // The next clash in the same export uses _1, whatever its name.
+                    // The next clash in the same export uses _1, whatever its name. Suffixes are
+                    // tried until a name that does not exist yet is found.
                     if (File.Exists(fileName))
                     {
-                        string moreName = Path.GetFileNameWithoutExtension(fileName) + "_" + moreNameCount;
-                        fileName = Path.Combine(PathExtension.TSGetDirectoryName(fileName), moreName + ".html");
-                        moreNameCount++;
+                        string baseName = Path.GetFileNameWithoutExtension(fileName);
+                        string directoryName = PathExtension.TSGetDirectoryName(fileName);
+                        do
+                        {
+                            string moreName = baseName + "_" + moreNameCount;
+                            fileName = Path.Combine(directoryName, moreName + ".html");
+                            moreNameCount++;
+                        } while (File.Exists(fileName));
                     }
                 }
 
@@ -793,6 +803,11 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
         private static string GetFileName(WeChatFileInfo data, string targetFolder)
         {
             string fileName = string.Empty;
+            string memberName = data.MessageMemberNoNumber ?? string.Empty;
+            foreach (char invalidChar in Path.GetInvalidFileNameChars())
+            {
+                memberName = memberName.Replace(invalidChar.ToString(), "_");
+            }
             // A conversation with no MessageMember gets a numbered unique name: Group1.html, or
             // MessageMemberNoNumber plus a number. Otherwise the name is
             // MessageMemberNoNumber.html, with no uniqueness check here.
@@ -804,12 +819,12 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
                 }
                 else
                 {
-                    fileName = GenerateFileName(targetFolder, data.MessageMemberNoNumber, 1);
+                    fileName = GenerateFileName(targetFolder, memberName, 1);
                 }
             }
             else
             {
-                fileName = Path.Combine(targetFolder, data.MessageMemberNoNumber + ".html");
+                fileName = Path.Combine(targetFolder, memberName + ".html");
             }
 
             string tascFileName = PathExtension.TSGetFileName(fileName);
