@@ -222,15 +222,15 @@ namespace WeChatDataRecover.ViewModels
                                                                     {
                                                                         string val = (string)dataJObj2["text"];
                                                                         string val2 = string.Empty;
-                                                                        // Keeps the text between tags but skips the first
-                                                                        // and last '<' segments. For example, "See <a
+                                                                        // Keeps the first '<' segment whole and the text after
+                                                                        // '>' of each later one. For example, "See <a
                                                                         // href=u>link</a> now" splits into "See ", "a
                                                                         // href=u>link" and "/a> now", and becomes "See
-                                                                        // link". Text after the closing tag is not kept.
+                                                                        // link now". A last segment with no '>' is left out.
                                                                         string[] outData1 = val.Split('<');
                                                                         for (int j = 0; j < outData1.Length; j++)
                                                                         {
-                                                                            if (j > 0 && j < outData1.Length - 1)
+                                                                            if (j > 0 && (j < outData1.Length - 1 || outData1[j].IndexOf('>') >= 0))
                                                                             {
                                                                                 string[] outData2 = outData1[j].Split('>');
                                                                                 val2 = val2 + outData2[1];
@@ -558,6 +558,9 @@ namespace WeChatDataRecover.ViewModels
             {
                 Directory.CreateDirectory(destVideoFileName);
             }
+            // Local paths given out in this scan. Files left in the folder by an earlier scan are
+            // overwritten as before.
+            HashSet<string> pulledFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             for (int i = 0; i < listCurrentData.Count; i++)
             {
                 string md5str = listCurrentData[i].DeviceMd5;
@@ -583,6 +586,14 @@ namespace WeChatDataRecover.ViewModels
                         // thumbnails below use the .jpg name in the same Video folder.
                         if (!videoExt.ToLower().Contains(".jpg"))
                         {
+                            // The accounts' folders share this local folder, so a name already
+                            // given out in this scan gets a numeric suffix, and so does its
+                            // thumbnail.
+                            for (int n = 0; !pulledFiles.Add(voicepNme); n++)
+                            {
+                                voiceThumbName = Path.GetFileNameWithoutExtension(fileNmae) + "_" + n;
+                                voicepNme = Path.Combine(destVideoFileName, voiceThumbName + videoExt);
+                            }
                             int voicepullResult = (int)ViewModelBase._adbService.AdbPullFileWithTimeOut(item.Name, voicepNme, 180000);
                             if (voicepullResult == (int)FilePullState.Success)
                             {
@@ -657,6 +668,9 @@ namespace WeChatDataRecover.ViewModels
             {
                 Directory.CreateDirectory(destVoiceFileName);
             }
+            // Local paths given out in this scan. Files left in the folder by an earlier scan are
+            // overwritten as before.
+            HashSet<string> pulledFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             for (int i = 0; i < listCurrentData.Count; i++)
             {
                 string md5str = listCurrentData[i].DeviceMd5;
@@ -673,9 +687,13 @@ namespace WeChatDataRecover.ViewModels
                         }
                         string voiceName = Path.GetFileName(item.Name);
                         string videoExt = Path.GetExtension(item.Name);
-                        // Files from different accounts with the same name land on the same local
-                        // path.
+                        // Files from different accounts share this local folder, so a name already
+                        // given out in this scan gets a numeric suffix.
                         string voicepNme = Path.Combine(destVoiceFileName, voiceName);
+                        for (int n = 0; !pulledFiles.Add(voicepNme); n++)
+                        {
+                            voicepNme = Path.Combine(destVoiceFileName, Path.GetFileNameWithoutExtension(voiceName) + "_" + n + videoExt);
+                        }
                         int voicepullResult = (int)ViewModelBase._adbService.AdbPullFileWithTimeOut(item.Name, voicepNme, 180000);
                         if (voicepullResult == (int)FilePullState.Success)
                         {
@@ -735,6 +753,9 @@ namespace WeChatDataRecover.ViewModels
             {
                 Directory.CreateDirectory(destVoiceFileName);
             }
+            // Local paths given out in this scan. Files left in the folder by an earlier scan are
+            // overwritten as before.
+            HashSet<string> pulledFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             // The loop runs one extra pass, with i == Count, for the shared Download folder after
             // every account's attachment folder. With an empty list it still runs that single
             // pass.
@@ -763,7 +784,13 @@ namespace WeChatDataRecover.ViewModels
                         }
                         string voiceName = Path.GetFileName(item.Name);
                         string videoExt = Path.GetExtension(item.Name);
+                        // The attachment folders and the Download folder share this local folder,
+                        // so a name already given out in this scan gets a numeric suffix.
                         string voicepNme = Path.Combine(destVoiceFileName, voiceName);
+                        for (int n = 0; !pulledFiles.Add(voicepNme); n++)
+                        {
+                            voicepNme = Path.Combine(destVoiceFileName, Path.GetFileNameWithoutExtension(voiceName) + "_" + n + videoExt);
+                        }
                         int voicepullResult = (int)ViewModelBase._adbService.AdbPullFileWithTimeOut(item.Name, voicepNme, 180000);
                         if (voicepullResult == (int)FilePullState.Success)
                         {
