@@ -358,9 +358,9 @@ namespace WeChatDataRecover.ViewModels
                 SelectedMessageInfo = null;
             }
 
-            // Recording the keyword here means an identical search issued right after this reset
-            // is skipped.
-            oldTrimKeyWord = trimKeyWord;
+            // The lists shown now are unfiltered, so the next search runs even with the same
+            // keyword.
+            oldTrimKeyWord = null;
 
             ChangeShowDataSelected();
             
