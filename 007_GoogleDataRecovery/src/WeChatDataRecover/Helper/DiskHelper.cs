@@ -17,7 +17,7 @@ namespace WeChatDataRecover.Helper
             DriveInfo[] drives = DriveInfo.GetDrives();
             foreach (DriveInfo info in drives)
             {
-                if (info.Name == str_HardDiskName)
+                if (string.Equals(info.Name, str_HardDiskName, StringComparison.OrdinalIgnoreCase))
                 {
                     freeSpace = info.TotalFreeSpace;
                     break;
