@@ -682,6 +682,10 @@ namespace WeChatDataRecover.ViewModels
                         catch (Exception ex)
                         {
                             logger.Error("Command start backup finish====>" + ex.ToString());
+                            moreClick = false;
+                            isCloseNoDialog = true;
+                            DialogClose();
+                            FailedBackup();
                         }
                     });
                 }
@@ -1056,6 +1060,7 @@ namespace WeChatDataRecover.ViewModels
             catch (Exception ex)
             {
                 logger.Error("DecryptAndroidWechat Data Exception===>" + ex.ToString());
+                FailedBackup();
             }
         }
 
