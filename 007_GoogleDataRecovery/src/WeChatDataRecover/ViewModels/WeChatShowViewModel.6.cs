@@ -90,8 +90,10 @@ namespace WeChatDataRecover.ViewModels
                             }
                             foreach (var contactsFiles in ContactsListFiles)
                             {
-                                // Unlike the message loop, this loop has no null or empty check on
-                                // the entry, so an empty AccountInfoStr matches any path.
+                                // As in the message loop, entries with no account string are
+                                // skipped.
+                                if (contactsFiles == null || string.IsNullOrEmpty(contactsFiles.AccountInfoStr))
+                                    continue;
                                 if (accountPath.Contains(contactsFiles.AccountInfoStr))
                                 {
                                     ContactsClassification.AllDataFileInfos =
