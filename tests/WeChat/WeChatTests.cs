@@ -1,5 +1,10 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Reflection;
+using System.Threading.Tasks;
 using AndroidProc;
+using WeChatDataRecover.Helper;
 using WeChatDataRecover.Helper.ChatSessionSerializer;
 using WeChatDataRecover.ViewModels;
 using Xunit;
@@ -67,6 +72,33 @@ namespace Tests.WeChat
             Assert.Contains(">Red packet", html);
             Assert.Contains(">Personal red packet", html);
             Assert.Contains("hongbao.png", html);
+        }
+
+        // A forced folder removal whose shell writes many error lines (many locked files) still
+        // returns. The shell is a stand-in cmd.exe put first on the path.
+        [Fact]
+        public void ForcedRemovalReturnsWhenTheShellWritesManyErrorLines()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "wechat_cmd_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string shell = Path.Combine(dir, "cmd.exe");
+            File.WriteAllText(shell, "#!/bin/sh\nread line\nyes 'Access is denied.' | head -n 20000 >&2\necho done\n");
+            Process.Start("chmod", "+x " + shell).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", dir + Path.PathSeparator + path);
+            try
+            {
+                string output = null;
+                var run = Task.Run(() => FileHelper.RunCmd("rmdir /s/q \"D:\\Android_WeChat\"", out output));
+
+                Assert.True(run.Wait(TimeSpan.FromSeconds(30)));
+                Assert.Contains("done", output);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(dir, true);
+            }
         }
     }
 }
