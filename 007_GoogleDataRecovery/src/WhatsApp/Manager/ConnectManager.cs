@@ -156,8 +156,8 @@ namespace WhatsApp.Manager
 
         public DeviceStatus GetCurrentState()
         {
-            // Throws if no device has been seen, since deviceInfo is dereferenced without a check.
-            return deviceInfo.Status;
+            // Before any device has been seen, the stored status is returned.
+            return deviceInfo != null ? deviceInfo.Status : deviceStatus;
         }
 
         /// <summary>
