@@ -287,7 +287,7 @@ namespace WhatsApp.Views
             if (!(base.DataContext as WhatsAppDataViewModel).ScanComplete) return;
             AttachmentInfo info = this.GetItemByMousePoint(sender as System.Windows.Controls.ItemsControl, e.GetPosition(sender as System.Windows.Controls.ItemsControl)) as AttachmentInfo;
             if (info == null) return;
-            if (e.OriginalSource is System.Windows.Controls.CheckBox)
+            if (IsWithinCheckBox(e.OriginalSource))
             {
 
             }
@@ -305,6 +305,18 @@ namespace WhatsApp.Views
                 }
                 (base.DataContext as WhatsAppDataViewModel).AttachmentFileSelectedCommand.Execute(info);
             }
+        }
+
+        private static bool IsWithinCheckBox(object source)
+        {
+            DependencyObject d = source as DependencyObject;
+            while (d is Visual)
+            {
+                if (d is System.Windows.Controls.CheckBox)
+                    return true;
+                d = VisualTreeHelper.GetParent(d);
+            }
+            return false;
         }
 
         /// <summary>
