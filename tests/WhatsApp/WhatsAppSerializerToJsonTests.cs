@@ -31,5 +31,25 @@ namespace Tests.WhatsApp
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void BackupRecordWithAStoredDateReplacesTheStoredOne()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                var records = new WhatsAppSerializerToJson { JsonPath = path };
+                Assert.Equal(0, records.WriteBackupFileInfo(new BackupFileInfo { Date = "d1", Path = "p1" }));
+                Assert.Equal(0, records.WriteBackupFileInfo(new BackupFileInfo { Date = "d1", Path = "p2" }));
+
+                var infos = new List<BackupFileInfo>();
+                Assert.Equal(0, records.LoadBackupFileInfos(ref infos));
+                Assert.Equal(new[] { "p2" }, infos.Select(i => i.Path));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
