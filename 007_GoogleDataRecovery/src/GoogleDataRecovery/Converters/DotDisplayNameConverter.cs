@@ -15,7 +15,7 @@ namespace GoogleDataRecovery.Converters
 		{
 			if (values[0] == DependencyProperty.UnsetValue)
 				return "";
-			var fileName = values[0] as string;
+			var fileName = values[0] as string ?? "";
 
 			if (fileName.Length > 0)
 			{
