@@ -33,6 +33,8 @@ namespace GoogleDataRecovery.Converters
                 if (isSelect)
                 {
                     MessageModel model = (values[1] as MessageModel);
+                    if (model == null)
+                        return visibility;
 
                     // Calls, statuses, polls, system messages and similar types are never
                     // exported.
