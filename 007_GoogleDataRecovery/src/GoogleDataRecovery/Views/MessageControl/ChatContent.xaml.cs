@@ -596,10 +596,11 @@ namespace GoogleDataRecovery.Views.MessageControl
                 // timestamped subfolder, which does not exist yet.
                 long sDiskSize = DiskHelper.GetHardDiskFreeSpace(Directory.GetDirectoryRoot(exportFilesPathTemp));
 
-                // Export is refused only when the attachment is more than 10 MB (10485760) larger
-                // than the reported free space, e.g. with 50 MB free a 55 MB file still passes and
-                // a 61 MB file is refused.
-                if (dfileSize > sDiskSize + 10 * 1024 * 1024)
+                // Export is refused when the attachment would leave less than 10 MB (10485760) of
+                // the reported free space, e.g. with 50 MB free a 40 MB file passes and a 41 MB file
+                // is refused. A root that is not a drive, such as a network folder, reads 0 free
+                // and keeps 10 MB as the limit.
+                if (dfileSize > (sDiskSize > 0 ? sDiskSize - 10 * 1024 * 1024 : 10 * 1024 * 1024))
                 {
                     // Failed.
                     LogHelper.WriteLog("", "ExportTask===>Export failed , Insufficient target disk space.");
