@@ -24,6 +24,7 @@ namespace GoogleDataRecovery.Converters
              var isSelect = (bool)values[0];
              // The second value must be a MessageModel; the icon depends only on its chat message
              // type.
+             if (!(values[1] is MessageModel)) return null;
              var message = (values[1] as MessageModel).ChatMessage;
              // The converter parameter is read but does not affect which icon is chosen.
              var param = parameter as string;                                           
