@@ -11,8 +11,8 @@ namespace WhatsApp.Helper
     public static class DiskHelper
     {
         /// <summary>
-        /// The name must equal DriveInfo.Name exactly, including the trailing separator and the
-        /// case. "C:\" matches, but "C:" or "c:\" return 0. A result of 0 also means no drive had
+        /// The name must equal DriveInfo.Name, including the trailing separator but ignoring
+        /// case. "C:\" or "c:\" match, but "C:" returns 0. A result of 0 also means no drive had
         /// that name.
         /// </summary>
         public static long GetHardDiskFreeSpace(string str_HardDiskName)
@@ -21,7 +21,7 @@ namespace WhatsApp.Helper
             DriveInfo[] drives = DriveInfo.GetDrives();
             foreach (DriveInfo drive in drives)
             {
-                if (drive.Name == str_HardDiskName)
+                if (string.Equals(drive.Name, str_HardDiskName, StringComparison.OrdinalIgnoreCase))
                 {
                     // Throws IOException if the drive is listed but not ready.
                     freeSpace = drive.TotalFreeSpace;
