@@ -16,13 +16,13 @@ namespace WhatsApp.Helper
         /// <returns></returns>
         public static long GetHardDiskFreeSpace(string str_HardDiskName)
         {
-            // Returns 0 when no drive name matches exactly. Names include the trailing separator,
+            // Returns 0 when no drive name matches, ignoring case. Names include the trailing separator,
             // so "C:\" matches but "C:" does not.
             long freeSpace = new long();
             DriveInfo[] drives = DriveInfo.GetDrives();
             foreach (DriveInfo drive in drives)
             {
-                if (drive.Name == str_HardDiskName)
+                if (string.Equals(drive.Name, str_HardDiskName, StringComparison.OrdinalIgnoreCase))
                 {
                     freeSpace = drive.TotalFreeSpace;
                     break;
