@@ -165,8 +165,8 @@ namespace DeleteDataRecover.Controls
                             {
                                 list.Add(new Run("..."));
                             }
-                            // The cached static brushes win over this instance's brush properties
-                            // once any instance has set them.
+                            // The cached static brushes were set from this instance's brush
+                            // properties when its runs were built.
                             list.Add(new Run(key)
                             {
                                 Foreground = _b ?? (Brush)new BrushConverter().ConvertFromString(string.IsNullOrEmpty(tb.HighLightBrush) ? "#FF0AB3CB" : tb.HighLightBrush),
@@ -237,11 +237,13 @@ namespace DeleteDataRecover.Controls
         {
         }
         /// <summary>
-        /// Static brushes are created from the first instance's settings and then reused by every
-        /// instance.
+        /// Static brushes are shared by every instance and rebuilt when a highlight is built with a
+        /// different HighLightBrush or HightLightBgBrush than they came from.
         /// </summary>
         static Brush _b = null;
         static Brush _bgb = null;
+        static string _bSource = null;
+        static string _bgbSource = null;
 
         private static void CreateHighLightText(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -290,8 +292,8 @@ namespace DeleteDataRecover.Controls
         {
             // Line breaks and tabs are removed so the result stays on one line.
             result = result.Replace("\r\n", string.Empty).Replace("\n", string.Empty).Replace("\t", string.Empty);
-            if (_b == null) _b = (Brush)new BrushConverter().ConvertFromString(string.IsNullOrEmpty(tb.HighLightBrush) ? "#FF0AB3CB" : tb.HighLightBrush);
-            if (_bgb == null) _bgb = (Brush)new BrushConverter().ConvertFromString(string.IsNullOrEmpty(tb.HightLightBgBrush) ? "Transparent" : tb.HightLightBgBrush);
+            if (_b == null || _bSource != tb.HighLightBrush) { _b = (Brush)new BrushConverter().ConvertFromString(string.IsNullOrEmpty(tb.HighLightBrush) ? "#FF0AB3CB" : tb.HighLightBrush); _bSource = tb.HighLightBrush; }
+            if (_bgb == null || _bgbSource != tb.HightLightBgBrush) { _bgb = (Brush)new BrushConverter().ConvertFromString(string.IsNullOrEmpty(tb.HightLightBgBrush) ? "Transparent" : tb.HightLightBgBrush); _bgbSource = tb.HightLightBgBrush; }
             var textItems = SplitText(result, key);
             if (textItems.Count == 1)
             {
