@@ -135,12 +135,15 @@ namespace BusinessDataRecovery.Controls
 
 		/// <summary>
 		/// These fields are static, so the cached highlight brushes are shared by every instance;
-		/// the first control to build runs fixes the colours for all later ones.
+		/// they are rebuilt when a control builds runs with a different HighLightBrush or
+		/// HightLightBgBrush than they came from.
 		/// </summary>
 		private static string lastDisplaText = string.Empty;
 		private static string lastKey = string.Empty;
 		private static Brush _b = null;
 		private static Brush _bgb = null;
+		private static string _bSource = null;
+		private static string _bgbSource = null;
 
 		/// <summary>
 		/// Replaces the inlines with the new runs and, when the text before the first match is too
@@ -310,8 +313,8 @@ namespace BusinessDataRecovery.Controls
 			// 将换行符、制表符等去掉，防止处理的时候进入死循环；
 			result = result.Replace("\r\n", string.Empty).Replace("\n", string.Empty).Replace("\t", string.Empty);
 
-			if (_b == null) _b = (Brush)new BrushConverter().ConvertFromString(string.IsNullOrEmpty(tb.HighLightBrush) ? "#FF0AB3CB" : tb.HighLightBrush);
-			if (_bgb == null) _bgb = (Brush)new BrushConverter().ConvertFromString(string.IsNullOrEmpty(tb.HightLightBgBrush) ? "Transparent" : tb.HightLightBgBrush);
+			if (_b == null || _bSource != tb.HighLightBrush) { _b = (Brush)new BrushConverter().ConvertFromString(string.IsNullOrEmpty(tb.HighLightBrush) ? "#FF0AB3CB" : tb.HighLightBrush); _bSource = tb.HighLightBrush; }
+			if (_bgb == null || _bgbSource != tb.HightLightBgBrush) { _bgb = (Brush)new BrushConverter().ConvertFromString(string.IsNullOrEmpty(tb.HightLightBgBrush) ? "Transparent" : tb.HightLightBgBrush); _bgbSource = tb.HightLightBgBrush; }
 			List<string> resultList = SplitText(result, key);
 
 			// No match gives a single part, which is added as one plain run unless empty.
