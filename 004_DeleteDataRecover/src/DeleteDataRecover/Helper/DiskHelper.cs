@@ -22,9 +22,9 @@ namespace DeleteDataRecover.Helper
             DriveInfo[] drives = DriveInfo.GetDrives();
             foreach (DriveInfo driveInfo in drives)
             {
-                // Exact string match against DriveInfo.Name, which has the form "C:\". "C:" or a
-                // different case never matches, and 0 comes back, the same as for a full drive.
-                if (driveInfo.Name == str_HardDiskName)
+                // Match against DriveInfo.Name, ignoring case, which has the form "C:\". "C:"
+                // never matches, and 0 comes back, the same as for a full drive.
+                if (string.Equals(driveInfo.Name, str_HardDiskName, StringComparison.OrdinalIgnoreCase))
                 {
                     num = driveInfo.TotalFreeSpace;
                     break;
