@@ -15,7 +15,7 @@ namespace DeleteDataRecover.Helper
             DriveInfo[] hardDiskList = DriveInfo.GetDrives();
             foreach (DriveInfo drive in hardDiskList)
             {
-                if (drive.Name == str_HardDiskName)
+                if (string.Equals(drive.Name, str_HardDiskName, System.StringComparison.OrdinalIgnoreCase))
                 {
                     HardDiskFreeSpace = drive.TotalFreeSpace;
                     break;
