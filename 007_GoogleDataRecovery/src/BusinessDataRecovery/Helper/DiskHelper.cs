@@ -8,8 +8,8 @@ namespace BusinessDataRecovery.Helper
     public static class DiskHelper
     {
         /// <summary>
-        /// Matches a drive only when its Name equals the argument exactly, as in "C:\". Any other
-        /// form, or an unknown drive, returns 0.
+        /// Matches a drive only when its Name equals the argument, ignoring case, as in "C:\". Any
+        /// other form, or an unknown drive, returns 0.
         /// </summary>
         public static long GetHardDiskFreeSpace(string str_HardDiskName)
 
@@ -18,7 +18,7 @@ namespace BusinessDataRecovery.Helper
             DriveInfo[] drive = DriveInfo.GetDrives();
             foreach (DriveInfo d in drive)
             {
-                if (d.Name == str_HardDiskName)
+                if (string.Equals(d.Name, str_HardDiskName, StringComparison.OrdinalIgnoreCase))
                 {
                     totalFreespace = d.TotalFreeSpace;
                     break;
