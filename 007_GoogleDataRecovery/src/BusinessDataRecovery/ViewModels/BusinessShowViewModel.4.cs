@@ -291,12 +291,12 @@ namespace BusinessDataRecovery.ViewModels
                         try
                         {
                             //路径中已有文件
-                            if (File.Exists(targetFile))
+                            var fileNameWithoutExtension = Path.GetFileNameWithoutExtension(targetFile);
+                            var extension = Path.GetExtension(targetFile);
+                            while (File.Exists(targetFile))
                             {
                                 // When a name clashes, a running counter suffix keeps it unique
                                 // across the whole export, not per folder.
-                                var fileNameWithoutExtension = Path.GetFileNameWithoutExtension(targetFile);
-                                var extension = Path.GetExtension(targetFile);
                                 var pjName = fileNameWithoutExtension + "_" + countStr.ToString() + "_1234567890" + extension;
                                 targetFile = System.IO.Path.Combine(exportMediaPath, $@"{typeTitleParent}", $"{pjName}");
 
