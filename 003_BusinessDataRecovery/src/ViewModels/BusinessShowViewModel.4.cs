@@ -188,13 +188,12 @@ namespace BusinessDataRecovery.ViewModels
                         }
                         try
                         {
-                            // A name clash is renamed once: photo.jpg becomes
-                            // photo_3_1234567890.jpg when countStr is 3. The new name is not
-                            // checked again.
-                            if (File.Exists(targetFile))
+                            // A name clash is renamed until the name is free: photo.jpg becomes
+                            // photo_3_1234567890.jpg when countStr is 3.
+                            string targetNew = Path.GetFileNameWithoutExtension(targetFile);
+                            string targetEXName = Path.GetExtension(targetFile);
+                            while (File.Exists(targetFile))
                             {
-                                string targetNew = Path.GetFileNameWithoutExtension(targetFile);
-                                string targetEXName = Path.GetExtension(targetFile);
                                 string tNameNew = targetNew + "_" + countStr.ToString() + "_1234567890" + targetEXName;
                                 targetFile = Path.Combine(exportMediaPath, titleParent, tNameNew);
                                 countStr++;
