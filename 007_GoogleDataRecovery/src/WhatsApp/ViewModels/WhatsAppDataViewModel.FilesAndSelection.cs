@@ -106,7 +106,6 @@ namespace WhatsApp.ViewModels
                                     }
                                 }
                                 //若路径长度大于260时，将文件更名为较短名称，防止后续删除时报错
-                                //fix issue To_pro#27640 若路径超过260个字符时文件恢复失败
                                 if (localPath.Length >= 260)
                                 {
                                     // Windows path APIs reject paths of 260 characters or more.
