@@ -334,7 +334,7 @@ namespace GoogleDataRecovery.ViewModels
         {
             // For example, 3 of 12 conversations done gives 25 percent. The value is a ratio of
             // conversations, not of messages.
-            double progress = (double)currentIndex / (double)exportListCount;
+            double progress = (double)currentIndex / exportListCount;
             double percentageComplete = progress * 100;
 
             exportDialog.UpdateProgress(percentageComplete);
@@ -364,7 +364,7 @@ namespace GoogleDataRecovery.ViewModels
                     exportDialog.IsCancel = false;
                     exportDialog.Close();
                 }
-                var t = UltData_Android.Themes.Controls.OkMessageDialogCustom.ShowMessage(
+                UltData_Android.Themes.Controls.OkMessageDialogCustom.ShowMessage(
                     AppService.Component.Components.LanSer.GetString("scan_export_path_lost"), "",
                     AppService.Component.Components.LanSer.GetString("btn_ok"),
                     MessageBoxImage.Warning, Application.Current.MainWindow);
