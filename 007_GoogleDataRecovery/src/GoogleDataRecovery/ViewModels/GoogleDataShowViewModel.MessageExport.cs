@@ -172,8 +172,7 @@ namespace GoogleDataRecovery.ViewModels
             TS.Common.Helper.DiskHelper.CopyDirectory(exeFileResourcePath, exportPath);
             try
             {
-                string typePath = exportPath;
-                typePath = Path.Combine(exportPath, "HTML");
+                string typePath = Path.Combine(exportPath, "HTML");
                 ExportItemsInTask(typePath, msgList);
             }
             catch (Exception ex)
