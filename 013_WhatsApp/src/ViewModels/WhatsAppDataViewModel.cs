@@ -2546,7 +2546,7 @@ namespace WhatsApp.ViewModels
                         }
 
                         ChangeSelectedAllCount(attachmentInfo);
-                        WhatsApp_XXXCBState(attachmentInfo.Title, attachmentInfo.IsChecked);
+                        SetCategoryCheckState(attachmentInfo.Title, attachmentInfo.IsChecked);
                         ChangeAllCheck();
                     }
                 }, (b) => { return ScanComplete; });
@@ -2642,7 +2642,7 @@ namespace WhatsApp.ViewModels
                     // With no folders listed, the category check box still follows the header.
                     if (AttachmentFolder.Count <= 0)
                     {
-                        WhatsApp_XXXCBState(titleStrName, Ischecked);
+                        SetCategoryCheckState(titleStrName, Ischecked);
                         ChangeAllCheck();
                     }
                     foreach (var item in AttachmentFolder)
@@ -2657,7 +2657,7 @@ namespace WhatsApp.ViewModels
                         }
                         else
                         {
-                            WhatsApp_XXXCBState(titleStrName, Ischecked);
+                            SetCategoryCheckState(titleStrName, Ischecked);
                             ChangeAllCheck();
                         }
                     }
@@ -3175,7 +3175,7 @@ namespace WhatsApp.ViewModels
             }
         }
 
-        private void WhatsApp_XXXCBState(string titleName, bool? isChecked)
+        private void SetCategoryCheckState(string titleName, bool? isChecked)
         {
             if (titleName == "WallPaper")
             {
@@ -3236,7 +3236,7 @@ namespace WhatsApp.ViewModels
                 }
                 else
                 {
-                    WhatsApp_XXXCBState(info.Parent.Title, true);
+                    SetCategoryCheckState(info.Parent.Title, true);
                     info.Parent.IsChecked = true;
                 }
             }
@@ -3249,7 +3249,7 @@ namespace WhatsApp.ViewModels
                 }
                 else
                 {
-                    WhatsApp_XXXCBState(info.Parent.Title, false);
+                    SetCategoryCheckState(info.Parent.Title, false);
                     info.Parent.IsChecked = false;
                 }
             }
@@ -3262,7 +3262,7 @@ namespace WhatsApp.ViewModels
                 }
                 else
                 {
-                    WhatsApp_XXXCBState(info.Parent.Title, null);
+                    SetCategoryCheckState(info.Parent.Title, null);
                     info.Parent.IsChecked = null;
                 }
             }

@@ -532,7 +532,7 @@ namespace WhatsApp.ViewModels
         /// Maps a category title to its checkbox state; titles must match exactly, and an unknown
         /// title changes nothing.
         /// </summary>
-        private void WhatsApp_XXXCBState(string titleName, bool? isChecked)
+        private void SetCategoryCheckState(string titleName, bool? isChecked)
         {
             if (titleName == "WallPaper")
             {
@@ -598,7 +598,7 @@ namespace WhatsApp.ViewModels
                 }
                 else
                 {
-                    WhatsApp_XXXCBState(info.Parent.Title, true);
+                    SetCategoryCheckState(info.Parent.Title, true);
                     info.Parent.IsChecked = true;
                 }
             }
@@ -611,7 +611,7 @@ namespace WhatsApp.ViewModels
                 }
                 else
                 {
-                    WhatsApp_XXXCBState(info.Parent.Title, false);
+                    SetCategoryCheckState(info.Parent.Title, false);
                     info.Parent.IsChecked = false;
                 }
             }
@@ -624,7 +624,7 @@ namespace WhatsApp.ViewModels
                 }
                 else
                 {
-                    WhatsApp_XXXCBState(info.Parent.Title, null);
+                    SetCategoryCheckState(info.Parent.Title, null);
                     info.Parent.IsChecked = null;
                 }
             }

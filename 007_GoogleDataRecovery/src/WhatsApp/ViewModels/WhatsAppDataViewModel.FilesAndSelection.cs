@@ -756,7 +756,7 @@ namespace WhatsApp.ViewModels
 
                         ChangeSelectedAllCount(data);
 
-                        WhatsApp_XXXCBState(data.Title, data.IsChecked);
+                        SetCategoryCheckState(data.Title, data.IsChecked);
 
                         ChangeAllCheck();
                     }
@@ -869,7 +869,7 @@ namespace WhatsApp.ViewModels
                     // updated.
                     if (AttachmentFolder.Count <= 0)
                     {
-                        WhatsApp_XXXCBState(languageCategory, isChecked);
+                        SetCategoryCheckState(languageCategory, isChecked);
                         ChangeAllCheck();
                     }
                     foreach (var item in AttachmentFolder)
@@ -887,7 +887,7 @@ namespace WhatsApp.ViewModels
                         {
                             // For each folder of another category, the checkbox of the requested
                             // category is set again.
-                            WhatsApp_XXXCBState(languageCategory, isChecked);
+                            SetCategoryCheckState(languageCategory, isChecked);
                             ChangeAllCheck();
                         }
                     }
