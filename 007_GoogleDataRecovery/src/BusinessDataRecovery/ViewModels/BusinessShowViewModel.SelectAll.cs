@@ -187,7 +187,7 @@ namespace BusinessDataRecovery.ViewModels
 					{
 						// Any failure in the handler is logged as a string and swallowed, so the
 						// UI stays up but may show a selection that was only partly applied.
-						logger.Error((object)("Business CheckBox Tree Exception===>" + ex.ToString()));
+						logger.Error("Business CheckBox Tree Exception===>" + ex.ToString());
 					}
 				}, (object b) => IsScaningComplete);
 			}
@@ -222,7 +222,7 @@ namespace BusinessDataRecovery.ViewModels
 								// value, so the category takes that value directly. A smaller list
 								// means only some items changed, and the state has to be worked
 								// out from the full category below.
-								if (((System.Collections.ObjectModel.Collection<BusinessDataInfo>)(object)VoiceNotesInfoFiles).Count == VoiceNotesClassification.AllDataFileInfos.Count)
+								if (VoiceNotesInfoFiles.Count == VoiceNotesClassification.AllDataFileInfos.Count)
 								{
 									VoiceNotesCheckState = item;
 								}
@@ -275,7 +275,7 @@ namespace BusinessDataRecovery.ViewModels
 								}
 								// The same count test as for voice notes: matching counts mean
 								// every audio item now holds the requested value.
-								if (((System.Collections.ObjectModel.Collection<BusinessDataInfo>)(object)AudioInfoFiles).Count == AudioClassification.AllDataFileInfos.Count)
+								if (AudioInfoFiles.Count == AudioClassification.AllDataFileInfos.Count)
 								{
 									AudioCheckState = item;
 								}
@@ -316,7 +316,7 @@ namespace BusinessDataRecovery.ViewModels
 								}
 								// The same count test as for voice notes: matching counts mean
 								// every document item now holds the requested value.
-								if (((System.Collections.ObjectModel.Collection<BusinessDataInfo>)(object)DocumentInfoFiles).Count == DocumentClassification.AllDataFileInfos.Count)
+								if (DocumentInfoFiles.Count == DocumentClassification.AllDataFileInfos.Count)
 								{
 									DocumentCheckState = item;
 								}
