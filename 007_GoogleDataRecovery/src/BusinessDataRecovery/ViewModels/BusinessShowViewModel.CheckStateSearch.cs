@@ -7,7 +7,6 @@ namespace BusinessDataRecovery.ViewModels
     {
         private void ChangeAllDataSelected()
         {
-            bool? nullable;
             // Sets the header box to a three-way state: false when no visible item is chosen, true
             // when every visible one is, null (mixed) otherwise. An item whose IsSelected is null
             // counts as neither chosen nor unchosen.
@@ -16,33 +15,26 @@ namespace BusinessDataRecovery.ViewModels
                 // All() is true on an empty sequence, so an empty list with visibCount 0 lands
                 // here and clears the header box.
                 if (this.selecteCheckListInfos.All((BusinessDataRecovery.Models.SelecteCheckListInfo item) => {
-                    bool? isSelected = item.IsSelected;
-                    bool flag = false;
-                    // Equivalent to isSelected == false. A null value never matches, so a single
-                    // null item stops the whole list counting as all-unchosen.
-                    return (isSelected.GetValueOrDefault() == flag) && isSelected.HasValue;
+                    // A null value never matches, so a single null item stops the whole list
+                    // counting as all-unchosen.
+                    return item.IsSelected == false;
                 }))
                 {
                     this.AllDataCheckState = false;
                 }
                 else if (this.selecteCheckListInfos.All((BusinessDataRecovery.Models.SelecteCheckListInfo item) => {
-                    bool? isSelected = item.IsSelected;
-                    bool flag = true;
-                    return (isSelected.GetValueOrDefault() == flag) && isSelected.HasValue;
+                    return item.IsSelected == true;
                 }))
                 {
                     this.AllDataCheckState = true;
                 }
                 else
                 {
-                    nullable = null;
-                    this.AllDataCheckState = nullable;
+                    this.AllDataCheckState = null;
                 }
             }
             else if (this.selecteCheckListInfos.All((BusinessDataRecovery.Models.SelecteCheckListInfo item) => {
-                bool? isSelected = item.IsSelected;
-                bool flag = false;
-                return (isSelected.GetValueOrDefault() == flag) && isSelected.HasValue;
+                return item.IsSelected == false;
             }))
             {
                 this.AllDataCheckState = false;
@@ -55,9 +47,7 @@ namespace BusinessDataRecovery.ViewModels
                 int num = 0;
                 foreach (BusinessDataRecovery.Models.SelecteCheckListInfo selecteCheckListInfo in this.selecteCheckListInfos)
                 {
-                    nullable = selecteCheckListInfo.IsSelected;
-                    bool flag = true;
-                    if ((nullable.GetValueOrDefault() == flag) && nullable.HasValue)
+                    if (selecteCheckListInfo.IsSelected == true)
                     {
                         num++;
                     }
@@ -70,8 +60,7 @@ namespace BusinessDataRecovery.ViewModels
                 }
                 else
                 {
-                    nullable = null;
-                    this.AllDataCheckState = nullable;
+                    this.AllDataCheckState = null;
                 }
             }
         }
@@ -90,19 +79,15 @@ namespace BusinessDataRecovery.ViewModels
             if (this.CurrentTbSelectedInfoType == 0 && this.WallPaperInfoFiles.Count > 0)
             {
                 if (this.WallPaperInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = true;
-                    // Equivalent to IsChecked == true. Items with a null IsChecked match neither
-                    // test, so they push the group to the mixed state.
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    // Items with a null IsChecked match neither test, so they push the group to
+                    // the mixed state.
+                    return item.IsChecked == true;
                 }))
                 {
                     this.WallPaperSelectedState = true;
                 }
                 else if (this.WallPaperInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = false;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == false;
                 }))
                 {
                     this.WallPaperSelectedState = false;
@@ -117,17 +102,13 @@ namespace BusinessDataRecovery.ViewModels
             if (this.CurrentTbSelectedInfoType == 1 && this.AnimatedGifsInfoFiles.Count > 0)
             {
                 if (this.AnimatedGifsInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = true;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == true;
                 }))
                 {
                     this.AnimatedGifsSelectedState = true;
                 }
                 else if (this.AnimatedGifsInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = false;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == false;
                 }))
                 {
                     this.AnimatedGifsSelectedState = false;
@@ -140,17 +121,13 @@ namespace BusinessDataRecovery.ViewModels
             if (this.CurrentTbSelectedInfoType == 4 && this.ImagesInfoFiles.Count > 0)
             {
                 if (this.ImagesInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = true;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == true;
                 }))
                 {
                     this.ImagesSelectedState = true;
                 }
                 else if (this.ImagesInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = false;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == false;
                 }))
                 {
                     this.ImagesSelectedState = false;
@@ -163,17 +140,13 @@ namespace BusinessDataRecovery.ViewModels
             if (this.CurrentTbSelectedInfoType == 5 && this.ProfilePhotosInfoFiles.Count > 0)
             {
                 if (this.ProfilePhotosInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = true;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == true;
                 }))
                 {
                     this.ProfilePhotosSelectedState = true;
                 }
                 else if (this.ProfilePhotosInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = false;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == false;
                 }))
                 {
                     this.ProfilePhotosSelectedState = false;
@@ -186,17 +159,13 @@ namespace BusinessDataRecovery.ViewModels
             if (this.CurrentTbSelectedInfoType == 6 && this.ReplyAttachmentsInfoFiles.Count > 0)
             {
                 if (this.ReplyAttachmentsInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = true;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == true;
                 }))
                 {
                     this.ReplyAttachmentsSelectedState = true;
                 }
                 else if (this.ReplyAttachmentsInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = false;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == false;
                 }))
                 {
                     this.ReplyAttachmentsSelectedState = false;
@@ -209,17 +178,13 @@ namespace BusinessDataRecovery.ViewModels
             if (this.CurrentTbSelectedInfoType == 7 && this.StickersInfoFiles.Count > 0)
             {
                 if (this.StickersInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = true;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == true;
                 }))
                 {
                     this.StickersSelectedState = true;
                 }
                 else if (this.StickersInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = false;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == false;
                 }))
                 {
                     this.StickersSelectedState = false;
@@ -232,17 +197,13 @@ namespace BusinessDataRecovery.ViewModels
             if (this.CurrentTbSelectedInfoType == 9 && this.VoiceNotesInfoFiles.Count > 0)
             {
                 if (this.VoiceNotesInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = true;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == true;
                 }))
                 {
                     this.VoiceNotesSelectedState = true;
                 }
                 else if (this.VoiceNotesInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = false;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == false;
                 }))
                 {
                     this.VoiceNotesSelectedState = false;
@@ -257,17 +218,13 @@ namespace BusinessDataRecovery.ViewModels
             if (this.CurrentTbSelectedInfoType == 8 && this.VideoInfoFiles.Count > 0)
             {
                 if (this.VideoInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = true;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == true;
                 }))
                 {
                     this.VideoSelectedState = true;
                 }
                 else if (this.VideoInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = false;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == false;
                 }))
                 {
                     this.VideoSelectedState = false;
@@ -280,17 +237,13 @@ namespace BusinessDataRecovery.ViewModels
             if (this.CurrentTbSelectedInfoType == 2 && this.AudioInfoFiles.Count > 0)
             {
                 if (this.AudioInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = true;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == true;
                 }))
                 {
                     this.AudioSelectedState = true;
                 }
                 else if (this.AudioInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = false;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == false;
                 }))
                 {
                     this.AudioSelectedState = false;
@@ -303,17 +256,13 @@ namespace BusinessDataRecovery.ViewModels
             if (this.CurrentTbSelectedInfoType == 3 && this.DocumentInfoFiles.Count > 0)
             {
                 if (this.DocumentInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = true;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == true;
                 }))
                 {
                     this.DocumentSelectedState = true;
                 }
                 else if (this.DocumentInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
-                    bool? isChecked = item.IsChecked;
-                    bool flag = false;
-                    return (isChecked.GetValueOrDefault() == flag) && isChecked.HasValue;
+                    return item.IsChecked == false;
                 }))
                 {
                     this.DocumentSelectedState = false;

@@ -228,25 +228,21 @@ namespace BusinessDataRecovery.ViewModels
 								}
 								else if (VoiceNotesClassification.AllDataFileInfos.All(delegate (BusinessDataInfo dataInfo)
 								{
-									bool? isChecked2 = dataInfo.IsChecked;
-									bool flag2 = true;
 									// Counts as true only when the value is set and true; an item
 									// left null (indeterminate) is not treated as checked. With 3
 									// items of true, true and null, All returns false here.
-									return isChecked2.GetValueOrDefault() == flag2 && isChecked2.HasValue;
+									return dataInfo.IsChecked == true;
 								}))
 								{
 									VoiceNotesCheckState = true;
 								}
 								else if (VoiceNotesClassification.AllDataFileInfos.All(delegate (BusinessDataInfo dataInfo)
 								{
-									bool? isChecked = dataInfo.IsChecked;
-									bool flag = false;
 									// Counts as false only when the value is set and false, so a
 									// null item is not taken as unchecked. Checks that are neither
 									// all set true nor all set false fall through to null, the
 									// partial state.
-									return isChecked.GetValueOrDefault() == flag && isChecked.HasValue;
+									return dataInfo.IsChecked == false;
 								}))
 								{
 									VoiceNotesCheckState = false;
@@ -281,18 +277,14 @@ namespace BusinessDataRecovery.ViewModels
 								}
 								else if (AudioClassification.AllDataFileInfos.All(delegate (BusinessDataInfo dataInfo)
 								{
-									bool? isChecked2 = dataInfo.IsChecked;
-									bool flag2 = true;
-									return isChecked2.GetValueOrDefault() == flag2 && isChecked2.HasValue;
+									return dataInfo.IsChecked == true;
 								}))
 								{
 									AudioCheckState = true;
 								}
 								else if (AudioClassification.AllDataFileInfos.All(delegate (BusinessDataInfo dataInfo)
 								{
-									bool? isChecked = dataInfo.IsChecked;
-									bool flag = false;
-									return isChecked.GetValueOrDefault() == flag && isChecked.HasValue;
+									return dataInfo.IsChecked == false;
 								}))
 								{
 									AudioCheckState = false;
@@ -322,18 +314,14 @@ namespace BusinessDataRecovery.ViewModels
 								}
 								else if (DocumentClassification.AllDataFileInfos.All(delegate (BusinessDataInfo dataInfo)
 								{
-									bool? isChecked2 = dataInfo.IsChecked;
-									bool flag2 = true;
-									return isChecked2.GetValueOrDefault() == flag2 && isChecked2.HasValue;
+									return dataInfo.IsChecked == true;
 								}))
 								{
 									DocumentCheckState = true;
 								}
 								else if (DocumentClassification.AllDataFileInfos.All(delegate (BusinessDataInfo dataInfo)
 								{
-									bool? isChecked = dataInfo.IsChecked;
-									bool flag = false;
-									return isChecked.GetValueOrDefault() == flag && isChecked.HasValue;
+									return dataInfo.IsChecked == false;
 								}))
 								{
 									DocumentCheckState = false;
