@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using static BusinessDataRecovery.Models.BusinessDataInfoEnums;
 
 namespace BusinessDataRecovery.ViewModels
 {
@@ -76,7 +77,7 @@ namespace BusinessDataRecovery.ViewModels
             // The Count > 0 guard matters because All() is true on an empty collection. Without
             // it, an empty search result would show the box as fully ticked. With the guard, an
             // empty group leaves its previous state untouched.
-            if (this.CurrentTbSelectedInfoType == 0 && this.WallPaperInfoFiles.Count > 0)
+            if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.WallPaper && this.WallPaperInfoFiles.Count > 0)
             {
                 if (this.WallPaperInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
                     // Items with a null IsChecked match neither test, so they push the group to
@@ -99,7 +100,7 @@ namespace BusinessDataRecovery.ViewModels
                     this.WallPaperSelectedState = null;
                 }
             }
-            if (this.CurrentTbSelectedInfoType == 1 && this.AnimatedGifsInfoFiles.Count > 0)
+            if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.AnimatedGifs && this.AnimatedGifsInfoFiles.Count > 0)
             {
                 if (this.AnimatedGifsInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
                     return item.IsChecked == true;
@@ -118,7 +119,7 @@ namespace BusinessDataRecovery.ViewModels
                     this.AnimatedGifsSelectedState = null;
                 }
             }
-            if (this.CurrentTbSelectedInfoType == 4 && this.ImagesInfoFiles.Count > 0)
+            if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.Images && this.ImagesInfoFiles.Count > 0)
             {
                 if (this.ImagesInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
                     return item.IsChecked == true;
@@ -137,7 +138,7 @@ namespace BusinessDataRecovery.ViewModels
                     this.ImagesSelectedState = null;
                 }
             }
-            if (this.CurrentTbSelectedInfoType == 5 && this.ProfilePhotosInfoFiles.Count > 0)
+            if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.ProfilePhotos && this.ProfilePhotosInfoFiles.Count > 0)
             {
                 if (this.ProfilePhotosInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
                     return item.IsChecked == true;
@@ -156,7 +157,7 @@ namespace BusinessDataRecovery.ViewModels
                     this.ProfilePhotosSelectedState = null;
                 }
             }
-            if (this.CurrentTbSelectedInfoType == 6 && this.ReplyAttachmentsInfoFiles.Count > 0)
+            if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.ReplyAttachments && this.ReplyAttachmentsInfoFiles.Count > 0)
             {
                 if (this.ReplyAttachmentsInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
                     return item.IsChecked == true;
@@ -175,7 +176,7 @@ namespace BusinessDataRecovery.ViewModels
                     this.ReplyAttachmentsSelectedState = null;
                 }
             }
-            if (this.CurrentTbSelectedInfoType == 7 && this.StickersInfoFiles.Count > 0)
+            if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.Stickers && this.StickersInfoFiles.Count > 0)
             {
                 if (this.StickersInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
                     return item.IsChecked == true;
@@ -194,7 +195,7 @@ namespace BusinessDataRecovery.ViewModels
                     this.StickersSelectedState = null;
                 }
             }
-            if (this.CurrentTbSelectedInfoType == 9 && this.VoiceNotesInfoFiles.Count > 0)
+            if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.VoiceNotes && this.VoiceNotesInfoFiles.Count > 0)
             {
                 if (this.VoiceNotesInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
                     return item.IsChecked == true;
@@ -215,7 +216,7 @@ namespace BusinessDataRecovery.ViewModels
             }
             // Code 8 is video and 9 is voice notes. The checks are not in numeric order, but the
             // blocks are independent, so their order has no effect.
-            if (this.CurrentTbSelectedInfoType == 8 && this.VideoInfoFiles.Count > 0)
+            if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.Video && this.VideoInfoFiles.Count > 0)
             {
                 if (this.VideoInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
                     return item.IsChecked == true;
@@ -234,7 +235,7 @@ namespace BusinessDataRecovery.ViewModels
                     this.VideoSelectedState = null;
                 }
             }
-            if (this.CurrentTbSelectedInfoType == 2 && this.AudioInfoFiles.Count > 0)
+            if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.Audio && this.AudioInfoFiles.Count > 0)
             {
                 if (this.AudioInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
                     return item.IsChecked == true;
@@ -253,7 +254,7 @@ namespace BusinessDataRecovery.ViewModels
                     this.AudioSelectedState = null;
                 }
             }
-            if (this.CurrentTbSelectedInfoType == 3 && this.DocumentInfoFiles.Count > 0)
+            if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.Document && this.DocumentInfoFiles.Count > 0)
             {
                 if (this.DocumentInfoFiles.All((BusinessDataRecovery.Models.BusinessDataInfo item) => {
                     return item.IsChecked == true;
@@ -290,7 +291,7 @@ namespace BusinessDataRecovery.ViewModels
                     // keyword without its outer spaces.
                     this.SearchKeyword = this.trimKeyWord = this.trimKeyWord.TrimEnd(new char[] { ' ' });
                     List<BusinessDataRecovery.Models.BusinessDataInfo> list = null;
-                    if (this.CurrentTbSelectedInfoType == 0)
+                    if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.WallPaper)
                     {
                         // Only the wallpaper and image searches write the keyword to the log.
                         this.logger.Info("Business Search WallPaperInfoType Key===>" + this.trimKeyWord);
@@ -305,50 +306,50 @@ namespace BusinessDataRecovery.ViewModels
                         // value.
                         this.WallPaperInfoFiles = new AppService.Core.AsyncObservableCollection<BusinessDataRecovery.Models.BusinessDataInfo>(list.OrderByDescending((BusinessDataRecovery.Models.BusinessDataInfo m) => m.CreateTime));
                     }
-                    if (this.CurrentTbSelectedInfoType == 1)
+                    if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.AnimatedGifs)
                     {
                         list = this.SearchDataFiles(this.AnimatedGifsClassification.AllDataFileInfos.ToList<BusinessDataRecovery.Models.BusinessDataInfo>(), this.trimKeyWord);
                         this.AnimatedGifsInfoFiles = new AppService.Core.AsyncObservableCollection<BusinessDataRecovery.Models.BusinessDataInfo>(list.OrderByDescending((BusinessDataRecovery.Models.BusinessDataInfo m) => m.CreateTime));
                     }
-                    if (this.CurrentTbSelectedInfoType == 4)
+                    if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.Images)
                     {
                         this.logger.Info("Business Search ImagesInfoType Key===>" + this.trimKeyWord);
                         list = this.SearchDataFiles(this.ImagesClassification.AllDataFileInfos.ToList<BusinessDataRecovery.Models.BusinessDataInfo>(), this.trimKeyWord);
                         this.ImagesInfoFiles = new AppService.Core.AsyncObservableCollection<BusinessDataRecovery.Models.BusinessDataInfo>(list.OrderByDescending((BusinessDataRecovery.Models.BusinessDataInfo m) => m.CreateTime));
                     }
-                    if (this.CurrentTbSelectedInfoType == 5)
+                    if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.ProfilePhotos)
                     {
                         list = this.SearchDataFiles(this.ProfilePhotosClassification.AllDataFileInfos.ToList<BusinessDataRecovery.Models.BusinessDataInfo>(), this.trimKeyWord);
                         this.ProfilePhotosInfoFiles = new AppService.Core.AsyncObservableCollection<BusinessDataRecovery.Models.BusinessDataInfo>(list.OrderByDescending((BusinessDataRecovery.Models.BusinessDataInfo m) => m.CreateTime));
                     }
-                    if (this.CurrentTbSelectedInfoType == 6)
+                    if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.ReplyAttachments)
                     {
                         list = this.SearchDataFiles(this.ReplyAttachmentsClassification.AllDataFileInfos.ToList<BusinessDataRecovery.Models.BusinessDataInfo>(), this.trimKeyWord);
                         this.ReplyAttachmentsInfoFiles = new AppService.Core.AsyncObservableCollection<BusinessDataRecovery.Models.BusinessDataInfo>(list.OrderByDescending((BusinessDataRecovery.Models.BusinessDataInfo m) => m.CreateTime));
                     }
-                    if (this.CurrentTbSelectedInfoType == 7)
+                    if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.Stickers)
                     {
                         list = this.SearchDataFiles(this.StickersClassification.AllDataFileInfos.ToList<BusinessDataRecovery.Models.BusinessDataInfo>(), this.trimKeyWord);
                         this.StickersInfoFiles = new AppService.Core.AsyncObservableCollection<BusinessDataRecovery.Models.BusinessDataInfo>(list.OrderByDescending((BusinessDataRecovery.Models.BusinessDataInfo m) => m.CreateTime));
                     }
-                    if (this.CurrentTbSelectedInfoType == 9)
+                    if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.VoiceNotes)
                     {
                         list = this.SearchDataFiles(this.VoiceNotesClassification.AllDataFileInfos.ToList<BusinessDataRecovery.Models.BusinessDataInfo>(), this.trimKeyWord);
                         // Voice notes, audio and documents are ordered by DataSize, largest first.
                         // The other groups are ordered by CreateTime, newest first.
                         this.VoiceNotesInfoFiles = new AppService.Core.AsyncObservableCollection<BusinessDataRecovery.Models.BusinessDataInfo>(list.OrderByDescending((BusinessDataRecovery.Models.BusinessDataInfo m) => m.DataSize));
                     }
-                    if (this.CurrentTbSelectedInfoType == 8)
+                    if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.Video)
                     {
                         list = this.SearchDataFiles(this.VideoClassification.AllDataFileInfos.ToList<BusinessDataRecovery.Models.BusinessDataInfo>(), this.trimKeyWord);
                         this.VideoInfoFiles = new AppService.Core.AsyncObservableCollection<BusinessDataRecovery.Models.BusinessDataInfo>(list.OrderByDescending((BusinessDataRecovery.Models.BusinessDataInfo m) => m.CreateTime));
                     }
-                    if (this.CurrentTbSelectedInfoType == 2)
+                    if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.Audio)
                     {
                         list = this.SearchDataFiles(this.AudioClassification.AllDataFileInfos.ToList<BusinessDataRecovery.Models.BusinessDataInfo>(), this.trimKeyWord);
                         this.AudioInfoFiles = new AppService.Core.AsyncObservableCollection<BusinessDataRecovery.Models.BusinessDataInfo>(list.OrderByDescending((BusinessDataRecovery.Models.BusinessDataInfo m) => m.DataSize));
                     }
-                    if (this.CurrentTbSelectedInfoType == 3)
+                    if (this.CurrentTbSelectedInfoType == BusinessMoreInfoType.Document)
                     {
                         list = this.SearchDataFiles(this.DocumentClassification.AllDataFileInfos.ToList<BusinessDataRecovery.Models.BusinessDataInfo>(), this.trimKeyWord);
                         this.DocumentInfoFiles = new AppService.Core.AsyncObservableCollection<BusinessDataRecovery.Models.BusinessDataInfo>(list.OrderByDescending((BusinessDataRecovery.Models.BusinessDataInfo m) => m.DataSize));

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using TS.UI.Presentations;
+using static BusinessDataRecovery.Models.BusinessDataInfoEnums;
 
 namespace BusinessDataRecovery.ViewModels
 {
@@ -32,7 +33,7 @@ namespace BusinessDataRecovery.ViewModels
                     // Audio, 3 Document, 4 Images, 5 ProfilePhotos, 6 ReplyAttachments, 7
                     // Stickers, 8 Video, 9 VoiceNotes. Any other value skips every branch and goes
                     // straight to ChangeAllDataSelected.
-                    if (CurrentTbSelectedInfoType == 0)
+                    if (CurrentTbSelectedInfoType == BusinessMoreInfoType.WallPaper)
                     {
                         // The check state is three-way: true when every file is ticked, false when
                         // none are, and null when it is mixed. For example, with 3 files and 2
@@ -73,7 +74,7 @@ namespace BusinessDataRecovery.ViewModels
                         var info = selecteCheckListInfos.Where((c) => c.DataName == "WallPaper").FirstOrDefault();
                         info.IsSelected = WallPaperCheckState;
                     }
-                    else if (CurrentTbSelectedInfoType == 1)
+                    else if (CurrentTbSelectedInfoType == BusinessMoreInfoType.AnimatedGifs)
                     {
                         // This branch follows the same three-way rule as WallPaper, applied to the
                         // AnimatedGifs files.
@@ -106,7 +107,7 @@ namespace BusinessDataRecovery.ViewModels
                         var info = selecteCheckListInfos.Where((c) => c.DataName == "AnimatedGifs").FirstOrDefault();
                         info.IsSelected = AnimatedGifsCheckState;
                     }
-                    else if (CurrentTbSelectedInfoType == 4)
+                    else if (CurrentTbSelectedInfoType == BusinessMoreInfoType.Images)
                     {
                         // This branch follows the same three-way rule, applied to the Images
                         // files.
@@ -139,7 +140,7 @@ namespace BusinessDataRecovery.ViewModels
                         var info = selecteCheckListInfos.Where((c) => c.DataName == "Images").FirstOrDefault();
                         info.IsSelected = ImagesCheckState;
                     }
-                    else if (CurrentTbSelectedInfoType == 5)
+                    else if (CurrentTbSelectedInfoType == BusinessMoreInfoType.ProfilePhotos)
                     {
                         // This branch follows the same three-way rule, applied to the
                         // ProfilePhotos files.
@@ -172,7 +173,7 @@ namespace BusinessDataRecovery.ViewModels
                         var info = selecteCheckListInfos.Where((c) => c.DataName == "ProfilePhotos").FirstOrDefault();
                         info.IsSelected = ProfilePhotosCheckState;
                     }
-                    else if (CurrentTbSelectedInfoType == 6)
+                    else if (CurrentTbSelectedInfoType == BusinessMoreInfoType.ReplyAttachments)
                     {
                         // This branch follows the same three-way rule, applied to the
                         // ReplyAttachments files.
@@ -205,7 +206,7 @@ namespace BusinessDataRecovery.ViewModels
                         var info = selecteCheckListInfos.Where((c) => c.DataName == "ReplyAttachments").FirstOrDefault();
                         info.IsSelected = ReplyAttachmentsCheckState;
                     }
-                    else if (CurrentTbSelectedInfoType == 7)
+                    else if (CurrentTbSelectedInfoType == BusinessMoreInfoType.Stickers)
                     {
                         // This branch follows the same three-way rule, applied to the Stickers
                         // files.
@@ -238,7 +239,7 @@ namespace BusinessDataRecovery.ViewModels
                         var info = selecteCheckListInfos.Where((c) => c.DataName == "Stickers").FirstOrDefault();
                         info.IsSelected = StickersCheckState;
                     }
-                    else if (CurrentTbSelectedInfoType == 9)
+                    else if (CurrentTbSelectedInfoType == BusinessMoreInfoType.VoiceNotes)
                     {
                         // This branch follows the same three-way rule, applied to the VoiceNotes
                         // files.
@@ -271,7 +272,7 @@ namespace BusinessDataRecovery.ViewModels
                         var info = selecteCheckListInfos.Where((c) => c.DataName == "VoiceNotes").FirstOrDefault();
                         info.IsSelected = VoiceNotesCheckState;
                     }
-                    else if (CurrentTbSelectedInfoType == 8)
+                    else if (CurrentTbSelectedInfoType == BusinessMoreInfoType.Video)
                     {
                         // This branch follows the same three-way rule, applied to the Video files.
                         if (VideoClassification.AllDataFileInfos.All((item) => item.IsChecked == true))
@@ -304,7 +305,7 @@ namespace BusinessDataRecovery.ViewModels
                         var info = selecteCheckListInfos.Where((c) => c.DataName == "Video").FirstOrDefault();
                         info.IsSelected = VideoCheckState;
                     }
-                    else if (CurrentTbSelectedInfoType == 2)
+                    else if (CurrentTbSelectedInfoType == BusinessMoreInfoType.Audio)
                     {
                         if (AudioClassification.AllDataFileInfos.All((item) => item.IsChecked == true))
                         {
@@ -336,7 +337,7 @@ namespace BusinessDataRecovery.ViewModels
                         var info = selecteCheckListInfos.Where((c) => c.DataName == "Audio").FirstOrDefault();
                         info.IsSelected = AudioCheckState;
                     }
-                    else if (CurrentTbSelectedInfoType == 3)
+                    else if (CurrentTbSelectedInfoType == BusinessMoreInfoType.Document)
                     {
                         if (DocumentClassification.AllDataFileInfos.All((item) => item.IsChecked == true))
                         {
