@@ -83,39 +83,39 @@ namespace DeleteDataRecover.ViewModels
 		/// These state fields are nullable, so besides true and false each can also hold null;
 		/// every category starts at false.
 		/// </summary>
-		private bool? contactsCheckState = new bool?(false);
+		private bool? contactsCheckState = false;
 
-		private bool? contactsSelectedState = new bool?(false);
+		private bool? contactsSelectedState = false;
 
-		private bool? messageCheckState = new bool?(false);
+		private bool? messageCheckState = false;
 
-		private bool? messageSelectedState = new bool?(false);
+		private bool? messageSelectedState = false;
 
-		private bool? messageFileCheckState = new bool?(false);
+		private bool? messageFileCheckState = false;
 
-		private bool? messageFileSelectedState = new bool?(false);
+		private bool? messageFileSelectedState = false;
 
-		private bool? callHistoryCheckState = new bool?(false);
+		private bool? callHistoryCheckState = false;
 
-		private bool? callHistorySelectedState = new bool?(false);
+		private bool? callHistorySelectedState = false;
 
-		private bool? pictureCheckState = new bool?(false);
+		private bool? pictureCheckState = false;
 
-		private bool? pictureSelectedState = new bool?(false);
+		private bool? pictureSelectedState = false;
 
-		private bool? videoCheckState = new bool?(false);
+		private bool? videoCheckState = false;
 
-		private bool? videoSelectedState = new bool?(false);
+		private bool? videoSelectedState = false;
 
-		private bool? audioCheckState = new bool?(false);
+		private bool? audioCheckState = false;
 
-		private bool? audioSelectedState = new bool?(false);
+		private bool? audioSelectedState = false;
 
-		private bool? documentCheckState = new bool?(false);
+		private bool? documentCheckState = false;
 
-		private bool? documentSelectedState = new bool?(false);
+		private bool? documentSelectedState = false;
 
-		private bool? allDataCheckState = new bool?(false);
+		private bool? allDataCheckState = false;
         
         private string currentComboxType = "all";
 
