@@ -140,9 +140,9 @@ namespace DeleteDataRecover.ViewModels
 
 			base.OnActivate();
 
-			if (aaz != null && aaz.CurrentDevice != null)
+			if (_deviceManager != null && _deviceManager.CurrentDevice != null)
 			{
-				DeviceBaseInfo deviceInfo = aaz.CurrentDevice;
+				DeviceBaseInfo deviceInfo = _deviceManager.CurrentDevice;
 				DeviceNameStr = deviceInfo.Manufacture + "(" + deviceInfo.Model + ")";
 
 				_adbService = new AdbService(deviceInfo);
@@ -235,7 +235,7 @@ namespace DeleteDataRecover.ViewModels
 						TimerProgress.Close();
 						TimerProgress = null;
 					}
-					if (aaz.CurrentDevice == null)
+					if (_deviceManager.CurrentDevice == null)
 					{
 						return;
 					}
@@ -281,14 +281,14 @@ namespace DeleteDataRecover.ViewModels
 					{
 						_gAManager.AsynSendGAReport("DeviceRecovery", "AppState", "None");
 						logger.Info("connector app is not exist");
-						if (aaz.CurrentDevice != null)
+						if (_deviceManager.CurrentDevice != null)
 						{
 							// Only these manufacturers show the install guide. The timer is paused
 							// while it is shown so the bar does not run on while the user confirms
 							// on the phone.
-							if (aaz.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
-							aaz.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
-							aaz.CurrentDevice.Manufacture.ToLower().Contains("vivo"))
+							if (_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
+							_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
+							_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("vivo"))
 							{
 								Execute.UIThreadBeginInvoke(() =>
 								{
@@ -302,7 +302,7 @@ namespace DeleteDataRecover.ViewModels
 											TimerProgress.Stop();
 										}
 
-										guideDialog = new AuthorizeGuideDialog(aaz.CurrentDevice.Manufacture);
+										guideDialog = new AuthorizeGuideDialog(_deviceManager.CurrentDevice.Manufacture);
 										guideDialog.DataContext = this;
 										guideDialog.SetBinding(AuthorizeGuideDialog.IsEnableProperty, "BoolEnableValue");
 										guideDialog.SetBinding(AuthorizeGuideDialog.CloseWindowGuideCommandProperty, "CloseWindowGuideCommand");
@@ -347,9 +347,9 @@ namespace DeleteDataRecover.ViewModels
 							// On the guided brands these results keep the guide open and arm isClickShowAgain, so the
 							// user can retry through ShowAgainGuideCommand instead of being sent
 							// to the failure page.
-							var guided = aaz.CurrentDevice != null && (aaz.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
-							aaz.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
-							aaz.CurrentDevice.Manufacture.ToLower().Contains("vivo"));
+							var guided = _deviceManager.CurrentDevice != null && (_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
+							_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
+							_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("vivo"));
 							if ((result == AndroidProc.InstallPakcageResult.InstallationFailed_InsufficientStorage || result == AndroidProc.InstallPakcageResult.Failed_UserInputTimeOut || result == AndroidProc.InstallPakcageResult.InstallationFailed_UserInputTimeOut) && guided)
 							{
 								isClickShowAgain = true;
@@ -361,7 +361,7 @@ namespace DeleteDataRecover.ViewModels
 							// retry. Other brands fall through to the failure page.
 							if (result == InstallPakcageResult.InstallationFailed_UserRejected)
 							{
-								var man = aaz.CurrentDevice.Manufacture.ToLower();
+								var man = _deviceManager.CurrentDevice.Manufacture.ToLower();
 								if (man.Contains("oppo") ||
 							man.Contains("xiaomi") ||
 							man.Contains("vivo"))
@@ -401,7 +401,7 @@ namespace DeleteDataRecover.ViewModels
 							// The pause lets the posted dialog close run before the page changes.
 							// Navigation is skipped if the device has gone in the meantime.
 							Thread.Sleep(1000);
-							if (aaz?.CurrentDevice == null)
+							if (_deviceManager?.CurrentDevice == null)
 								return;
 							Execute.UIThreadBeginInvoke(() =>
 							{
@@ -432,11 +432,11 @@ namespace DeleteDataRecover.ViewModels
 							{
 								_gAManager.AsynSendGAReport("DeviceRecovery", "AppState", "Old");
 								logger.Info("Version is updata connector");
-								if (aaz.CurrentDevice != null)
+								if (_deviceManager.CurrentDevice != null)
 								{
-									if (aaz.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
-									aaz.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
-									aaz.CurrentDevice.Manufacture.ToLower().Contains("vivo"))
+									if (_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
+									_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
+									_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("vivo"))
 									{
 										Execute.UIThreadBeginInvoke(() =>
 										{
@@ -447,7 +447,7 @@ namespace DeleteDataRecover.ViewModels
 													TimerProgress.Stop();
 												}
 
-												guideDialog = new AuthorizeGuideDialog(aaz.CurrentDevice.Manufacture);
+												guideDialog = new AuthorizeGuideDialog(_deviceManager.CurrentDevice.Manufacture);
 												guideDialog.DataContext = this;
 												guideDialog.SetBinding(AuthorizeGuideDialog.IsEnableProperty, "BoolEnableValue");
 												guideDialog.SetBinding(AuthorizeGuideDialog.CloseWindowGuideCommandProperty, "CloseWindowGuideCommand");
@@ -467,9 +467,9 @@ namespace DeleteDataRecover.ViewModels
 								else
 								{
 									#region 升级vivo报错
-									var guided = aaz.CurrentDevice != null && (aaz.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
-									aaz.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
-									aaz.CurrentDevice.Manufacture.ToLower().Contains("vivo"));
+									var guided = _deviceManager.CurrentDevice != null && (_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
+									_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
+									_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("vivo"));
 									if ((result == AndroidProc.InstallPakcageResult.InstallationFailed_InsufficientStorage
 									 || result == AndroidProc.InstallPakcageResult.Failed_UserInputTimeOut 
 									 || result == AndroidProc.InstallPakcageResult.InstallationFailed_UserInputTimeOut) && guided)
@@ -481,7 +481,7 @@ namespace DeleteDataRecover.ViewModels
 									}
 									if (result == AndroidProc.InstallPakcageResult.InstallationFailed_UserRejected)
 									{
-										var man = aaz.CurrentDevice.Manufacture.ToLower();
+										var man = _deviceManager.CurrentDevice.Manufacture.ToLower();
 										if (man.Contains("oppo") ||
 									man.Contains("xiaomi") ||
 									man.Contains("vivo"))
@@ -592,7 +592,7 @@ namespace DeleteDataRecover.ViewModels
 				TimerProgress = null;
 			}
 			Thread.Sleep(1500);
-			if (aaz.CurrentDevice == null)
+			if (_deviceManager.CurrentDevice == null)
 			{
 				return;
 			}
@@ -652,17 +652,17 @@ namespace DeleteDataRecover.ViewModels
 						}
 					}
 					_serverSDK.PrintServerInfoApp();
-					if (aaz.CurrentDevice == null)
+					if (_deviceManager.CurrentDevice == null)
 					{
 						return;
 					}
-					int ret = _serverSDK.NotifyDeviceAppEx(aaz.CurrentDevice.Serial);
+					int ret = _serverSDK.NotifyDeviceAppEx(_deviceManager.CurrentDevice.Serial);
 					if (ret == 0)
 					{
 						// The handler is attached only after the device is registered, and before
 						// the request whose answer it will receive.
 						_serverSDK.DataInfoChangedEvent += DataInfoChangedHandler;
-						int result = _serverSDK.GetDeviceDataApp(aaz.CurrentDevice.Serial, (int)GetDataType.AUTHORIZATION_STATUS);
+						int result = _serverSDK.GetDeviceDataApp(_deviceManager.CurrentDevice.Serial, (int)GetDataType.AUTHORIZATION_STATUS);
 						logger.Info("GetDeviceDataApp Result AUTHORIZATION_STATUS===>" + result);
 						if (result != 0)
 						{
@@ -674,7 +674,7 @@ namespace DeleteDataRecover.ViewModels
 					{
 						logger.Info("_serverSDK.NotifyDeviceAppEx failed error===>" + ret);
 						Thread.Sleep(1500);
-						if (aaz.CurrentDevice == null)
+						if (_deviceManager.CurrentDevice == null)
 						{
 							return;
 						}
@@ -820,7 +820,7 @@ namespace DeleteDataRecover.ViewModels
 									{
 										logger.Info("have state is not allowed ===>");
 										//检查设置权限状态成功
-										DeviceBaseInfo deviceInfo = aaz.CurrentDevice;
+										DeviceBaseInfo deviceInfo = _deviceManager.CurrentDevice;
 										int _devVersion = 0;
 										string[] str = deviceInfo.OSVersion.Split('.');
 										bool result = int.TryParse(str[0], out _devVersion);
@@ -832,7 +832,7 @@ namespace DeleteDataRecover.ViewModels
 										// This asks the phone for the authorization page, and that
 										// reply comes back through this handler again as TypeCount
 										// 16.
-										var codeUI = _serverSDK.GetDeviceDataApp(aaz.CurrentDevice.Serial, (int)GetDataType.AUTHORIZATION);
+										var codeUI = _serverSDK.GetDeviceDataApp(_deviceManager.CurrentDevice.Serial, (int)GetDataType.AUTHORIZATION);
 										logger.Info("1  GetDeviceDataApp Result AUTHORIZATION===>" + codeUI);
 
 										isBoolAuthorized = false;
@@ -967,7 +967,7 @@ namespace DeleteDataRecover.ViewModels
 									{
 										logger.Info("have state is not allowed ===>");
 										//检查设置权限状态成功
-										DeviceBaseInfo deviceInfo = aaz.CurrentDevice;
+										DeviceBaseInfo deviceInfo = _deviceManager.CurrentDevice;
 										int _devVersion = 0;
 										string[] str = deviceInfo.OSVersion.Split('.');
 										bool result = int.TryParse(str[0], out _devVersion);
@@ -975,7 +975,7 @@ namespace DeleteDataRecover.ViewModels
 										{
 											TimerProgress.Stop();
 										}
-										var codeUI = _serverSDK.GetDeviceDataApp(aaz.CurrentDevice.Serial, (int)GetDataType.AUTHORIZATION);
+										var codeUI = _serverSDK.GetDeviceDataApp(_deviceManager.CurrentDevice.Serial, (int)GetDataType.AUTHORIZATION);
 										logger.Info("GetDeviceDataApp Result AUTHORIZATION===>" + codeUI);
 										isBoolAuthorized = false;
 										if (deviceDialog == null)
@@ -1270,7 +1270,7 @@ namespace DeleteDataRecover.ViewModels
 							}
 						}
 						logger.Info($"CloseWindowGuideCommand gd {guideDialog == null}");
-						if (aaz.CurrentDevice == null)
+						if (_deviceManager.CurrentDevice == null)
 						{
 							return;
 						}
@@ -1289,11 +1289,11 @@ namespace DeleteDataRecover.ViewModels
 						// wherever guideDialog is closed.
 						Execute.UIThreadBeginInvoke(() =>
 						{
-							if (aaz.CurrentDevice == null)
+							if (_deviceManager.CurrentDevice == null)
 							{
 								return;
 							}
-							guideDialogNo = new AuthorizeGuideDialog(aaz.CurrentDevice.Manufacture);
+							guideDialogNo = new AuthorizeGuideDialog(_deviceManager.CurrentDevice.Manufacture);
 							guideDialogNo.DataContext = this;
 							guideDialogNo.SetBinding(AuthorizeGuideDialog.IsEnableProperty, "BoolEnableValue");
 							guideDialogNo.SetBinding(AuthorizeGuideDialog.CloseWindowGuideCommandProperty, "CloseWindowGuideCommand");
@@ -1362,9 +1362,9 @@ namespace DeleteDataRecover.ViewModels
 							}
 							if (result == AndroidProc.InstallPakcageResult.InstallationFailed_UserRejected)
 							{
-								if (aaz.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
-								aaz.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
-								aaz.CurrentDevice.Manufacture.ToLower().Contains("vivo"))
+								if (_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("oppo") ||
+								_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("xiaomi") ||
+								_deviceManager.CurrentDevice.Manufacture.ToLower().Contains("vivo"))
 								{
 									isClickShowAgain = true;
 									BoolEnableValue = true;
@@ -1399,7 +1399,7 @@ namespace DeleteDataRecover.ViewModels
 								TimerProgress = null;
 							}
 							Thread.Sleep(1500);
-							if (aaz?.CurrentDevice == null)
+							if (_deviceManager?.CurrentDevice == null)
 								return;
 							Execute.UIThreadBeginInvoke(() =>
 							{
@@ -1539,7 +1539,7 @@ namespace DeleteDataRecover.ViewModels
 
 							// This asks again for status, and the reply goes back through
 							// DataInfoChangedHandler as TypeCount 1.
-							var result = _serverSDK.GetDeviceDataApp(aaz.CurrentDevice.Serial, (int)GetDataType.AUTHORIZATION_STATUS);
+							var result = _serverSDK.GetDeviceDataApp(_deviceManager.CurrentDevice.Serial, (int)GetDataType.AUTHORIZATION_STATUS);
 							logger.Info("GetDeviceDataApp Result AUTHORIZATION_STATUS ShowAgain===>" + result);
 						}
 						else

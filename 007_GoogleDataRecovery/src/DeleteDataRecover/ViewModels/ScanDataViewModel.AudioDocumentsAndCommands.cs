@@ -487,24 +487,24 @@ namespace DeleteDataRecover.ViewModels
             {
                 return;
             }
-            if (aaz.CurrentDevice == null)
+            if (_deviceManager.CurrentDevice == null)
             {
                 logger.Info("_deviceManager.CurrentDevice == null");
                 OkMessageDialogCustom.ShowMessage(_view.GetRDString("sacn_export_undevice_tips"), "", _view.GetRDString("btn_ok"), MessageBoxImage.Exclamation, Application.Current.MainWindow);
             }
-            else if (aaz.CurrentDevice.Status != DeviceStatus.Online)
+            else if (_deviceManager.CurrentDevice.Status != DeviceStatus.Online)
             {
                 logger.Info("_deviceManager.CurrentDevice.Status RecoverToDevice error");
                 OkMessageDialogCustom.ShowMessage(_view.GetRDString("sacn_chat_lock_tips"), "", _view.GetRDString("btn_ok"), MessageBoxImage.Exclamation, Application.Current.MainWindow);
             }
-            else if (scanSearilKey.ToLower() != aaz.CurrentDevice.Serial.ToLower())
+            else if (scanSearilKey.ToLower() != _deviceManager.CurrentDevice.Serial.ToLower())
             {
                 logger.Info("_deviceManager.CurrentDevice.scanSearilKey RecoverToDevice error");
                 OkMessageDialogCustom.ShowMessage(_view.GetRDString("sacn_export_undevice_tips"), "", _view.GetRDString("btn_ok"), MessageBoxImage.Exclamation, Application.Current.MainWindow);
             }
             else
             {
-                DeviceBaseInfo di = aaz.CurrentDevice;
+                DeviceBaseInfo di = _deviceManager.CurrentDevice;
                 // A new AdbService is made for the current device and replaces the one used during
                 // the scan.
                 _adbService = new AdbService(di);
@@ -536,7 +536,7 @@ namespace DeleteDataRecover.ViewModels
                     logger.Info("Start recovery contact to device");
                     // 524288 is passed unchanged as the data-type argument. Zero means success,
                     // and any other value shows the failure dialog.
-                    int result = _serverSDK.GetDeviceDataWithInfoApp(aaz.CurrentDevice.Serial, 524288, json);
+                    int result = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, 524288, json);
                     logger.Info("recovery contact GetDeviceDataWithInfoApp:" + result);
                     if (result != 0)
                     {
@@ -577,12 +577,12 @@ namespace DeleteDataRecover.ViewModels
                     logger.Info("InitDeviceNetServerApp Failed value ===>" + result);
                 }
                 _serverSDK.PrintServerInfoApp();
-                if (aaz.CurrentDevice != null)
+                if (_deviceManager.CurrentDevice != null)
                 {
                     logger.Info("Start NotifyDeviceAppEx _reConnectSDK");
                     // The data-changed handler is attached only when registration succeeds; the
                     // earlier subscription is removed first, so each event is delivered once.
-                    _reConnectSDK = _serverSDK.NotifyDeviceAppEx(aaz.CurrentDevice.Serial);
+                    _reConnectSDK = _serverSDK.NotifyDeviceAppEx(_deviceManager.CurrentDevice.Serial);
                     if (_reConnectSDK == 0)
                     {
                         _serverSDK.DataInfoChangedEvent -= DataInfoChangedHandler;
@@ -644,7 +644,7 @@ namespace DeleteDataRecover.ViewModels
             string item = obj as string;
             jsonlist.Add(item);
             string json = JsonConvert.SerializeObject(jsonlist.ToArray(), Formatting.Indented);
-            int result = _serverSDK.GetDeviceDataWithInfoApp(aaz.CurrentDevice.Serial, 524288, json);
+            int result = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, 524288, json);
             if (result != 0)
             {
                 logger.Error("recovery contact to result:" + result);

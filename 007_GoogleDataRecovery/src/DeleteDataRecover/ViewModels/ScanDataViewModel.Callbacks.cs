@@ -507,7 +507,7 @@ namespace DeleteDataRecover.ViewModels
                     // fails afterwards.
                     if (failedTimeOut >= 360)
                     {
-                        if (_deviceData.CurrentDevice.Serial != null)
+                        if (_deviceManager.CurrentDevice.Serial != null)
                         {
                             try
                             {
@@ -519,7 +519,7 @@ namespace DeleteDataRecover.ViewModels
 
                                 // Asks the phone app again for data type 2. A non-zero return is
                                 // only logged, and the checks below still run.
-                                int value = _serverSDK.GetDeviceDataApp(_deviceData.CurrentDevice.Serial, 2);
+                                int value = _serverSDK.GetDeviceDataApp(_deviceManager.CurrentDevice.Serial, 2);
                                 if (value != 0)
                                 { //设置了但是失败
                                     logger.Warn(string.Format("time out GetDeviceDataApp return {0}", value));

@@ -273,7 +273,7 @@ namespace DeleteDataRecover.ViewModels
                 // literal "null" instead of device details.
                 var checkIsGoogleDrive = UltData_Android.Helper.GetCurrentModelHelper.mainModuleName.Equals("GoogleDrive", StringComparison.CurrentCultureIgnoreCase);
                 string statInfoLabel = string.Empty;
-                var LabelModel = string.Format("{0}_{1}_{2}", aaz?.CurrentDevice?.Manufacture ?? "", aaz?.CurrentDevice?.Model ?? "", aaz?.CurrentDevice?.OSVersion ?? "");
+                var LabelModel = string.Format("{0}_{1}_{2}", _deviceManager?.CurrentDevice?.Manufacture ?? "", _deviceManager?.CurrentDevice?.Model ?? "", _deviceManager?.CurrentDevice?.OSVersion ?? "");
                 // Only categories with at least one selected item are reported. statInfoLabel
                 // builds up as "Key(count);", for example "Photos(3);Video(1);".
                 foreach (var dataCountMap in dataCountMaps)
@@ -286,9 +286,9 @@ namespace DeleteDataRecover.ViewModels
                         _gAManager.SendCoreFuncMultiLabelGAReportAsyn("DataInfo", "Info_ClickRecover", new Dictionary<string, string>()
                         {
                             {"Label1", Key ?? ""},//具体文件可视类型
-						    {"Label2", checkIsGoogleDrive ? "null" : aaz?.CurrentDevice?.Manufacture ?? ""},//设备品牌
-						    {"Label3", checkIsGoogleDrive ? "null" : aaz?.CurrentDevice?.Model ?? ""},//型号
-						    {"Label4", checkIsGoogleDrive ? "null" : aaz?.CurrentDevice?.OSVersion ?? ""}//系统版本号
+						    {"Label2", checkIsGoogleDrive ? "null" : _deviceManager?.CurrentDevice?.Manufacture ?? ""},//设备品牌
+						    {"Label3", checkIsGoogleDrive ? "null" : _deviceManager?.CurrentDevice?.Model ?? ""},//型号
+						    {"Label4", checkIsGoogleDrive ? "null" : _deviceManager?.CurrentDevice?.OSVersion ?? ""}//系统版本号
 					    }, "");
                     }
                 }
@@ -414,7 +414,7 @@ namespace DeleteDataRecover.ViewModels
                     return;
                 }
             }
-            if (aaz.CurrentDevice == null)
+            if (_deviceManager.CurrentDevice == null)
             {
                 logger.Info("_deviceManager.CurrentDevice == null");
                 OkMessageDialogCustom.ShowMessage(_view.GetRDString("sacn_export_undevice_tips"),
@@ -422,7 +422,7 @@ namespace DeleteDataRecover.ViewModels
                 return;
             }
 
-            if (aaz.CurrentDevice.Status != DeviceStatus.Online)
+            if (_deviceManager.CurrentDevice.Status != DeviceStatus.Online)
             {
                 logger.Info("_deviceManager.CurrentDevice.Status error");
                 OkMessageDialogCustom.ShowMessage(_view.GetRDString("sacn_export_undevice_tips"),
@@ -432,7 +432,7 @@ namespace DeleteDataRecover.ViewModels
 
             // Export is refused unless the online device is the one that was scanned, comparing
             // serials without regard to case. scanSearilKey must not be null here.
-            if (scanSearilKey.ToLower() != aaz.CurrentDevice.Serial.ToLower())
+            if (scanSearilKey.ToLower() != _deviceManager.CurrentDevice.Serial.ToLower())
             {
                 logger.Info("_deviceManager.CurrentDevice.scanSearilKey error");
                 OkMessageDialogCustom.ShowMessage(_view.GetRDString("sacn_export_undevice_tips"),

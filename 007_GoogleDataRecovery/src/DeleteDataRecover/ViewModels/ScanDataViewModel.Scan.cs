@@ -362,7 +362,7 @@ namespace DeleteDataRecover.ViewModels
                                 // 32768 is passed as the data-type value for the attachment
                                 // request. The JSON array of content paths tells the phone which
                                 // files to send.
-                                int result3 = ViewModelBase._serverSDK.GetDeviceDataWithInfoApp(DeviceManager.CurrentDevice.Serial, 32768, mmsPathJson);
+                                int result3 = ViewModelBase._serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, 32768, mmsPathJson);
 
                                 logger.Info("request sms_attachment result:" + result3.ToString());
 

@@ -367,7 +367,7 @@ namespace DeleteDataRecover.ViewModels
                             // The manufacturer is compared in lower case, so "HUAWEI" and "Huawei"
                             // both add the extra path. This is added only when the JSON parsed to
                             // a non-null array, and it is added even if that array is empty.
-                            if (DeviceManager.CurrentDevice != null && DeviceManager.CurrentDevice.Manufacture.ToLower() == "huawei")//Mate30_5G 专属testingpro/data/hw_init/
+                            if (_deviceManager.CurrentDevice != null && _deviceManager.CurrentDevice.Manufacture.ToLower() == "huawei")//Mate30_5G 专属testingpro/data/hw_init/
                             {
                                 sdPathList.Add("/data/hw_init/");
                             }

@@ -125,9 +125,9 @@ namespace DeleteDataRecover.ViewModels
                             });
                             try
                             {
-                                if (AndroidDataManager.CurrentDevice.Serial != null)
+                                if (_deviceManager.CurrentDevice.Serial != null)
                                 {
-                                    int contractCode = ViewModelBase._serverSDK.GetDeviceDataApp(AndroidDataManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_CONTACT);
+                                    int contractCode = ViewModelBase._serverSDK.GetDeviceDataApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_CONTACT);
                                     logger.Info("request contact profile path result:" + contractCode.ToString());
                                     // totleFilesCount counts the requests sent, whatever their
                                     // result, and is added to only for contacts, messages and call
@@ -156,7 +156,7 @@ namespace DeleteDataRecover.ViewModels
                             });
                             try
                             {
-                                if (AndroidDataManager.CurrentDevice.Serial != null)
+                                if (_deviceManager.CurrentDevice.Serial != null)
                                 {
                                     _isOverSms = false;
                                     ReSendTSDev(DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_SMS, 1);
@@ -185,9 +185,9 @@ namespace DeleteDataRecover.ViewModels
                             });
                             try
                             {
-                                if (AndroidDataManager.CurrentDevice.Serial != null)
+                                if (_deviceManager.CurrentDevice.Serial != null)
                                 {
-                                    int callcode = ViewModelBase._serverSDK.GetDeviceDataApp(AndroidDataManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_CALL);
+                                    int callcode = ViewModelBase._serverSDK.GetDeviceDataApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_CALL);
                                     logger.Info("request call history result:" + callcode);
                                     totleFilesCount++;
                                     SendGetDeviceDataFailedGa(callcode);
@@ -207,7 +207,7 @@ namespace DeleteDataRecover.ViewModels
                             });
                             try
                             {
-                                if (AndroidDataManager.CurrentDevice.Serial != null)
+                                if (_deviceManager.CurrentDevice.Serial != null)
                                 {
                                     // Photo and video both clear callPicVideoBack, so it stays
                                     // false until a reply resets it even when only one of the two
@@ -231,7 +231,7 @@ namespace DeleteDataRecover.ViewModels
                             });
                             try
                             {
-                                if (AndroidDataManager.CurrentDevice.Serial != null)
+                                if (_deviceManager.CurrentDevice.Serial != null)
                                 {
                                     callPicVideoBack = false;
                                     _isOverVideo = false;
@@ -662,7 +662,7 @@ namespace DeleteDataRecover.ViewModels
             // The request body is a one-key JSON object, e.g. status 1 gives {"first_time": 1};
             // callers here always pass 1.
             string ss = JsonConvert.SerializeObject(dic, Newtonsoft.Json.Formatting.Indented);
-            int reSendCode = ViewModelBase._serverSDK.GetDeviceDataWithInfoApp(AndroidDataManager.CurrentDevice.Serial, (int)deviceNetServer, ss);
+            int reSendCode = ViewModelBase._serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, (int)deviceNetServer, ss);
             SendGetDeviceDataFailedGa(reSendCode);
         }
         #endregion Private 方法

@@ -795,7 +795,7 @@ namespace DeleteDataRecover.ViewModels
         protected override void OnDeviceDisconnected(DeviceBaseInfoEventArgs info)
         {
             //确保停止扫描线程
-            if (aaz.CurrentDevice == null || scanSearilKey != aaz.CurrentDevice.Serial)
+            if (_deviceManager.CurrentDevice == null || scanSearilKey != _deviceManager.CurrentDevice.Serial)
             {
                 StopScan();
                 if (!IsScaningComplete)
@@ -874,9 +874,9 @@ namespace DeleteDataRecover.ViewModels
         protected override void OnDeviceStatusChanged(DeviceBaseInfoEventArgs info)
         {
             //判断设备状态
-            if (aaz.CurrentDevice.Status != DeviceStatus.DeviceConnected)
+            if (_deviceManager.CurrentDevice.Status != DeviceStatus.DeviceConnected)
             {
-                logger.Info("Scan OnDeviceStatusChanged Device Status Change===>" + aaz.CurrentDevice.Status.ToString());
+                logger.Info("Scan OnDeviceStatusChanged Device Status Change===>" + _deviceManager.CurrentDevice.Status.ToString());
                 isClickStop = true;//点击暂停的时候需要验证线程是否响应了(继续  导出  返回),否则不能退出  
                 StopAdbConnect();
                 ReStartService();
@@ -892,7 +892,7 @@ namespace DeleteDataRecover.ViewModels
                 }
                 // Any other not-connected state stops work and restarts the service but shows no
                 // message.
-                if (aaz.CurrentDevice.Status != DeviceStatus.DeviceDisconnected)
+                if (_deviceManager.CurrentDevice.Status != DeviceStatus.DeviceDisconnected)
                 {
                     return;
                 }

@@ -36,7 +36,7 @@ namespace DeleteDataRecover.ViewModels
         private bool finishCount { get; set; }
 
         /// <summary>
-        /// Rebuilt from aaz whenever a current device is present on activation.
+        /// Rebuilt from _deviceManager whenever a current device is present on activation.
         /// </summary>
         private ConnectionService _conService;
         private CancellationToken analysisDataToken;
@@ -748,19 +748,19 @@ namespace DeleteDataRecover.ViewModels
             IntiData();
            
             base.OnActivate();
-            // If aaz or its CurrentDevice is null, DeviceModel stays empty. In that case
+            // If _deviceManager or its CurrentDevice is null, DeviceModel stays empty. In that case
             // _adbService, _conService and scanSearilKey are not replaced and keep their previous
             // values.
-            if (aaz != null)
+            if (_deviceManager != null)
             {
-                if (aaz.CurrentDevice != null)
+                if (_deviceManager.CurrentDevice != null)
                 {
                     // The display text is the maker followed by the model in brackets. For
                     // example, maker "Acme" and model "X1" give "Acme(X1)".
-                    this.DeviceModel = aaz.CurrentDevice.Manufacture + "(" + aaz.CurrentDevice.Model + ")";
-                    DeviceBaseInfo current = aaz.CurrentDevice;
+                    this.DeviceModel = _deviceManager.CurrentDevice.Manufacture + "(" + _deviceManager.CurrentDevice.Model + ")";
+                    DeviceBaseInfo current = _deviceManager.CurrentDevice;
                     _adbService = new AdbService(current);
-                    _conService = new ConnectionService(aaz);
+                    _conService = new ConnectionService(_deviceManager);
                     if (current != null)
                     {
                         logger.Info(string.Format("device info status:{0} serial:{1} model:{2} Manufacture:{3} OSVer:{4} name:{5}",

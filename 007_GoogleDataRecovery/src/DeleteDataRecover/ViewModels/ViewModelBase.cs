@@ -17,13 +17,6 @@ namespace DeleteDataRecover.ViewModels
         /// 设备管理
         /// </summary>
         protected IDeviceManager _deviceManager;
-        // The other names the view models read _deviceManager under.
-        protected IDeviceManager aaz => _deviceManager;
-        protected IDeviceManager AndroidDataManager => _deviceManager;
-        protected IDeviceManager GlobalData => _deviceManager;
-        protected IDeviceManager DeviceManager => _deviceManager;
-        protected IDeviceManager _deviceData => _deviceManager;
-        protected IDeviceManager AndroidDevice => _deviceManager;
         /// <summary>
         /// Set in OnActivate along with _deviceManager.
         /// </summary>
