@@ -534,9 +534,8 @@ namespace DeleteDataRecover.ViewModels
                         return;
                     }
                     logger.Info("Start recovery contact to device");
-                    // 524288 is passed unchanged as the data-type argument. Zero means success,
-                    // and any other value shows the failure dialog.
-                    int result = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, 524288, json);
+                    // Zero means success, and any other value shows the failure dialog.
+                    int result = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_INSERT, json);
                     logger.Info("recovery contact GetDeviceDataWithInfoApp:" + result);
                     if (result != 0)
                     {
@@ -644,7 +643,7 @@ namespace DeleteDataRecover.ViewModels
             string item = obj as string;
             jsonlist.Add(item);
             string json = JsonConvert.SerializeObject(jsonlist.ToArray(), Formatting.Indented);
-            int result = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, 524288, json);
+            int result = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_INSERT, json);
             if (result != 0)
             {
                 logger.Error("recovery contact to result:" + result);

@@ -517,9 +517,9 @@ namespace DeleteDataRecover.ViewModels
                                     _gAManager.AsynSendGAReport("Dev_Scan", "Timeout_Start", "");
                                 }
 
-                                // Asks the phone app again for data type 2. A non-zero return is
-                                // only logged, and the checks below still run.
-                                int value = _serverSDK.GetDeviceDataApp(_deviceManager.CurrentDevice.Serial, 2);
+                                // Asks the phone app again for the authorization status. A
+                                // non-zero return is only logged, and the checks below still run.
+                                int value = _serverSDK.GetDeviceDataApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_AUTHORIZATION_STATUS);
                                 if (value != 0)
                                 { //设置了但是失败
                                     logger.Warn(string.Format("time out GetDeviceDataApp return {0}", value));

@@ -744,14 +744,14 @@ namespace DeleteDataRecover.ViewModels
                     {
                         var strRetValue = JsonConvert.SerializeObject(listContactPath.ToArray(),
                                                             Newtonsoft.Json.Formatting.Indented);
-                        var resultContactPhoto = ViewModelBase._serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, 16384, strRetValue);
+                        var resultContactPhoto = ViewModelBase._serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_CONTACT_PROFILE, strRetValue);
                         logger.Info($"request contact profile result:{resultContactPhoto}");
                         SendGetDeviceDataFailedGa(resultContactPhoto);
                     }
 
                     // The contact data request is sent whenever the file parsed, whether or not
                     // there were photo paths. It is sent after the photo request.
-                    var resultContact = ViewModelBase._serverSDK.GetDeviceDataApp(_deviceManager.CurrentDevice.Serial, 4);
+                    var resultContact = ViewModelBase._serverSDK.GetDeviceDataApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_CONTACT);
                     logger.Info($"request contact result:{resultContact}");
 
                     SendGetDeviceDataFailedGa(resultContact);

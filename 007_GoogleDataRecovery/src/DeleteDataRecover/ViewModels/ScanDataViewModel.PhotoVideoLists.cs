@@ -88,7 +88,7 @@ namespace DeleteDataRecover.ViewModels
                         }
                         // Only one data request is sent per call, and it carries every path
                         // gathered from all batches in result.
-                        int ret = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, 8192, filenames);
+                        int ret = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_VIDEO_THUMBNAIL, filenames);
                         SendGetDeviceDataFailedGa((int)ret);
                         // When the phone has reported the video list as complete, no further list
                         // is requested and the scan loop for videos ends here.
@@ -218,7 +218,7 @@ namespace DeleteDataRecover.ViewModels
                         {
                             return;
                         }
-                        int ret = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, 4096, filenames);
+                        int ret = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_PHOTO_THUMBNAIL, filenames);
                         SendGetDeviceDataFailedGa((int)ret);
                         // Mirrors the video flow. Once the photo list is complete, this call does
                         // not ask for another list.

@@ -359,10 +359,9 @@ namespace DeleteDataRecover.ViewModels
 
                                 totleFilesCount = pullFileCount + mmsPaths.Count;
 
-                                // 32768 is passed as the data-type value for the attachment
-                                // request. The JSON array of content paths tells the phone which
-                                // files to send.
-                                int result3 = ViewModelBase._serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, 32768, mmsPathJson);
+                                // The JSON array of content paths tells the phone which files
+                                // to send.
+                                int result3 = ViewModelBase._serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_SMS_ATTACHMENT, mmsPathJson);
 
                                 logger.Info("request sms_attachment result:" + result3.ToString());
 
