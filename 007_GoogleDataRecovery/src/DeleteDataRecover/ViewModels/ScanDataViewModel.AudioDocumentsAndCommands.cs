@@ -159,7 +159,7 @@ namespace DeleteDataRecover.ViewModels
                             kj0.ExtensionName = Path.GetExtension(localFile);
                             kj0.Title = localFile.TSGetFileName();
                             kj0.TitleParent = "Audio";
-                            FileInfo ifFile = new System.IO.FileInfo(localFile.ToString());
+                            FileInfo ifFile = new System.IO.FileInfo(localFile);
                             kj0.Size = ifFile.Length;
                             // CreateTime takes the local copy's LastWriteTime, which is whatever
                             // time the pull left on the file rather than a time read from the
@@ -322,7 +322,7 @@ namespace DeleteDataRecover.ViewModels
                             kj0.ExtensionName = Path.GetExtension(localFile);
                             kj0.Title = localFile.TSGetFileName();
                             kj0.TitleParent = "Documents";
-                            FileInfo ifFile = new System.IO.FileInfo(localFile.ToString());
+                            FileInfo ifFile = new System.IO.FileInfo(localFile);
                             kj0.Size = ifFile.Length;
                             kj0.CreateTime = ifFile.LastWriteTime.ToShortDateString();
                             kj0.CreateTimeSort = ifFile.LastWriteTime;

@@ -246,7 +246,7 @@ namespace DeleteDataRecover.ViewModels
         /// </summary>
         private void GetErrorThumbInfo(string thumbPath, string exterPath)
         {
-            FileInfo fi = new FileInfo(thumbPath.ToString());
+            FileInfo fi = new FileInfo(thumbPath);
             if (fi.Length <= 0)
             {
                 string ext = PathExtension.TSGetExtension(exterPath);

@@ -47,7 +47,7 @@ namespace DeleteDataRecover.ViewModels
                         {
                             // A status field only ever updates the flag. When the field is absent,
                             // the value from an earlier batch stays in force.
-                            _isOverVideo = ((bool)statusArry == true) ? true : false;
+                            _isOverVideo = (bool)statusArry;
                         }
 
                         // A message with only a status field adds no paths. The batches still
@@ -89,7 +89,7 @@ namespace DeleteDataRecover.ViewModels
                         // Only one data request is sent per call, and it carries every path
                         // gathered from all batches in result.
                         int ret = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_VIDEO_THUMBNAIL, filenames);
-                        SendGetDeviceDataFailedGa((int)ret);
+                        SendGetDeviceDataFailedGa(ret);
                         // When the phone has reported the video list as complete, no further list
                         // is requested and the scan loop for videos ends here.
                         if (_isOverVideo)
@@ -184,7 +184,7 @@ namespace DeleteDataRecover.ViewModels
                         JToken statusArry = jsonObj["status"];
                         if (statusArry != null)
                         {
-                            _isOverPhoto = ((bool)statusArry == true) ? true : false;
+                            _isOverPhoto = (bool)statusArry;
                         }
                         if (fileNameArry == null)
                         {
@@ -219,7 +219,7 @@ namespace DeleteDataRecover.ViewModels
                             return;
                         }
                         int ret = _serverSDK.GetDeviceDataWithInfoApp(_deviceManager.CurrentDevice.Serial, (int)DeviceNetServerRequestDataType.TSDEVICENETSERVER_REQUEST_PHOTO_THUMBNAIL, filenames);
-                        SendGetDeviceDataFailedGa((int)ret);
+                        SendGetDeviceDataFailedGa(ret);
                         // Mirrors the video flow. Once the photo list is complete, this call does
                         // not ask for another list.
                         if (_isOverPhoto)
