@@ -56,7 +56,6 @@ namespace DeleteDataRecover.ViewModels
             {
                 failedDataFile.Add(item);
             }
-            string exportMediaPath = exportPath;
             logger.Info("ExportTask===>Set export exportPath1 = " + exportPath);
             
             isTryAgain = false;//重试
@@ -152,12 +151,12 @@ namespace DeleteDataRecover.ViewModels
                         }
 
                         string backupPath = exportDataFile[i].TitleParent;
-                        string targetFile = Path.Combine(exportMediaPath, backupPath, fileNameOrigin);
+                        string targetFile = Path.Combine(exportPath, backupPath, fileNameOrigin);
 
                         // One subfolder is used per category, named after TitleParent.
-                        if (!Directory.Exists(Path.Combine(exportMediaPath, backupPath)))
+                        if (!Directory.Exists(Path.Combine(exportPath, backupPath)))
                         {
-                            Directory.CreateDirectory(Path.Combine(exportMediaPath, backupPath));
+                            Directory.CreateDirectory(Path.Combine(exportPath, backupPath));
                         }
 
                         //重名文件处理 
@@ -175,7 +174,7 @@ namespace DeleteDataRecover.ViewModels
                                 // "a_3_1234567890.jpg". countStr counts renames across the whole
                                 // run, not per name.
                                 string renameFile = myFileName + "_" + countStr.ToString() + "_1234567890" + myFileExte;
-                                targetFile = Path.Combine(exportMediaPath, backupPath, renameFile);
+                                targetFile = Path.Combine(exportPath, backupPath, renameFile);
                                 countStr++;
                             }
                         }
