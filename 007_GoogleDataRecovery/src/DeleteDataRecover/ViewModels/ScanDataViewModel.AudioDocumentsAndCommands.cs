@@ -59,16 +59,16 @@ namespace DeleteDataRecover.ViewModels
                     {
                         try
                         {
-                            JObject iis = ReadFromJsonFile(outJsonPath);
-                            if (iis != null)
+                            JObject filesJson = ReadFromJsonFile(outJsonPath);
+                            if (filesJson != null)
                             {
-                                JToken jToken1 = iis["file_count"];
+                                JToken jToken1 = filesJson["file_count"];
                                 string file_count = jToken1.ToString();
                                 // totleFilesCount adds the count the device reports, not the
                                 // number of entries actually read. A stop request or a bad entry
                                 // can leave it higher than remoteFiles.Count.
                                 totleFilesCount += Convert.ToInt32(file_count);
-                                JToken jToken2 = iis["files"];
+                                JToken jToken2 = filesJson["files"];
 
                                 foreach (JToken item in jToken2)
                                 {
@@ -154,38 +154,38 @@ namespace DeleteDataRecover.ViewModels
                         }
                         else
                         {
-                            MoreDataFileInfo kj0 = new MoreDataFileInfo();
-                            kj0.LocalPath = localFile;
-                            kj0.ExtensionName = Path.GetExtension(localFile);
-                            kj0.Title = localFile.TSGetFileName();
-                            kj0.TitleParent = "Audio";
+                            MoreDataFileInfo pulledFile = new MoreDataFileInfo();
+                            pulledFile.LocalPath = localFile;
+                            pulledFile.ExtensionName = Path.GetExtension(localFile);
+                            pulledFile.Title = localFile.TSGetFileName();
+                            pulledFile.TitleParent = "Audio";
                             FileInfo ifFile = new System.IO.FileInfo(localFile);
-                            kj0.Size = ifFile.Length;
+                            pulledFile.Size = ifFile.Length;
                             // CreateTime takes the local copy's LastWriteTime, which is whatever
                             // time the pull left on the file rather than a time read from the
                             // phone.
-                            kj0.CreateTime = ifFile.LastWriteTime.ToShortDateString();
-                            kj0.CreateTimeSort = ifFile.LastWriteTime;
+                            pulledFile.CreateTime = ifFile.LastWriteTime.ToShortDateString();
+                            pulledFile.CreateTimeSort = ifFile.LastWriteTime;
                             // Sorting rule: a file whose remote path holds no "/audio/" or
                             // "/music/" segment (any case) counts as deleted ("A"). Anything under
                             // those folders counts as existing ("B").
                             if (!filePath.ToLower().Contains("/audio/") && !filePath.ToLower().Contains("/music/"))
                             {
-                                kj0.IsDeleted = true;
-                                kj0.DeletedStr = "A";
-                                audioClassification.DeletedDataFileInfos.Add(kj0);
+                                pulledFile.IsDeleted = true;
+                                pulledFile.DeletedStr = "A";
+                                audioClassification.DeletedDataFileInfos.Add(pulledFile);
                             }
                             else
                             {
-                                kj0.IsDeleted = false;
-                                kj0.DeletedStr = "B";
-                                audioClassification.ExistDataFileInfos.Add(kj0);
+                                pulledFile.IsDeleted = false;
+                                pulledFile.DeletedStr = "B";
+                                audioClassification.ExistDataFileInfos.Add(pulledFile);
                             }
                             // Each item goes into three collections: the deleted or existing list,
                             // AudioInfoFiles, and AllDataFileInfos. Anything that clears or counts
                             // them has to keep all three in step.
-                            AudioInfoFiles.Add(kj0);
-                            AudioClassification.AllDataFileInfos.Add(kj0);
+                            AudioInfoFiles.Add(pulledFile);
+                            AudioClassification.AllDataFileInfos.Add(pulledFile);
                             AudioCountTotal++;
                             ShowBoxCount();
                             AudioSearchCountTotal = AudioCountTotal;
@@ -238,13 +238,13 @@ namespace DeleteDataRecover.ViewModels
                     {
                         try
                         {
-                            JObject iis = ReadFromJsonFile(outJsonPath);
-                            if (iis != null)
+                            JObject filesJson = ReadFromJsonFile(outJsonPath);
+                            if (filesJson != null)
                             {
-                                JToken jToken1 = iis["file_count"];
+                                JToken jToken1 = filesJson["file_count"];
                                 string file_count = jToken1.ToString();
                                 totleFilesCount += Convert.ToInt32(file_count);
-                                JToken jToken2 = iis["files"];
+                                JToken jToken2 = filesJson["files"];
 
                                 foreach (JToken item in jToken2)
                                 {
@@ -317,21 +317,21 @@ namespace DeleteDataRecover.ViewModels
                         }
                         else
                         {
-                            MoreDataFileInfo kj0 = new MoreDataFileInfo();
-                            kj0.LocalPath = localFile;
-                            kj0.ExtensionName = Path.GetExtension(localFile);
-                            kj0.Title = localFile.TSGetFileName();
-                            kj0.TitleParent = "Documents";
+                            MoreDataFileInfo pulledFile = new MoreDataFileInfo();
+                            pulledFile.LocalPath = localFile;
+                            pulledFile.ExtensionName = Path.GetExtension(localFile);
+                            pulledFile.Title = localFile.TSGetFileName();
+                            pulledFile.TitleParent = "Documents";
                             FileInfo ifFile = new System.IO.FileInfo(localFile);
-                            kj0.Size = ifFile.Length;
-                            kj0.CreateTime = ifFile.LastWriteTime.ToShortDateString();
-                            kj0.CreateTimeSort = ifFile.LastWriteTime;
+                            pulledFile.Size = ifFile.Length;
+                            pulledFile.CreateTime = ifFile.LastWriteTime.ToShortDateString();
+                            pulledFile.CreateTimeSort = ifFile.LastWriteTime;
                             // Documents are always classed as deleted. ExistDataFileInfos is never
                             // filled and DeletedStr is not set here.
-                            kj0.IsDeleted = true;
-                            documentClassification.DeletedDataFileInfos.Add(kj0);
-                            DocumentInfoFiles.Add(kj0);
-                            DocumentClassification.AllDataFileInfos.Add(kj0);
+                            pulledFile.IsDeleted = true;
+                            documentClassification.DeletedDataFileInfos.Add(pulledFile);
+                            DocumentInfoFiles.Add(pulledFile);
+                            DocumentClassification.AllDataFileInfos.Add(pulledFile);
                             DocumentCountTotal++;
                             // Unlike the audio pass, this pass does not call ShowBoxCount.
                             DocumentSearchCountTotal = DocumentCountTotal;
