@@ -731,7 +731,6 @@ namespace DeleteDataRecover.ViewModels
             localSavePaths.Clear();
             sdPathList.Clear();
             contactExitName.Clear();
-            int pictCount = this.PictureInfoFiles.Count;
             // A new decoder replaces the previous one on every activation. It has to exist before
             // anything decodes thumbnails during the scan.
             decoderThumb = new CacheDecoder();
