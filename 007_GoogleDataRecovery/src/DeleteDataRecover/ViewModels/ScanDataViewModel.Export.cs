@@ -518,8 +518,8 @@ namespace DeleteDataRecover.ViewModels
                     string statusStr = "F";
 
                     // The outcome depends on exportedCount against the full list, which also
-                    // includes the call, contact and message items. Those items are never counted,
-                    // so a mix that contains them can only end as partial or failed.
+                    // includes the call, contact and message items; their exporters add what they
+                    // wrote to exportedCount.
                     if (exportedCount == exportDataFile.Count)
                     {
                         if(stopExport == true)
