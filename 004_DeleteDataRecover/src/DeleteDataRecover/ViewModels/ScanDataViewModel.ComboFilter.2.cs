@@ -148,8 +148,8 @@ namespace DeleteDataRecover.ViewModels
 
                         }
 
-                        // Attachments are taken from MessageClassification, the same source as the
-                        // messages tab, and are then sorted by title descending.
+                        // Attachments are taken from MessageFileClassification and are then sorted
+                        // by title descending.
                         if (CurrentTbSelectedInfoType == (int)DataTypeEnum.AttachmentFile)
                         {
                             if (trimKeyWord != null && trimKeyWord != "" && oldTrimKeyWord == trimKeyWord)
@@ -158,7 +158,7 @@ namespace DeleteDataRecover.ViewModels
                             }
                             else
                             {
-                                list = MessageClassification.AllDataFileInfos.ToList();
+                                list = MessageFileClassification.AllDataFileInfos.ToList();
                             }
 
                             // This tab fills MessageFileInfoFiles, not MessageInfoFiles, so it
