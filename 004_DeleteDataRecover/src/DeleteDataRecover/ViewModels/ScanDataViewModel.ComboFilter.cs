@@ -148,7 +148,7 @@ namespace DeleteDataRecover.ViewModels
                     }
                     else
                     {
-                        clone = MessageClassification.AllDataFileInfos.ToList();
+                        clone = MessageFileClassification.AllDataFileInfos.ToList();
                     }
 
                     MessageFileInfoFiles = new AsyncObservableCollection<MoreDataFileInfo>(clone.OrderByDescending(m => m.Title));
