@@ -564,8 +564,10 @@ namespace WeChatDataRecover.ViewModels
                                     localPath = Path.Combine(SavePathHelper.TempWeChatPath, SavePathHelper.deviceSeril, "(com.tencent.mm).bak");
                                     backupType = BuackupType.XIAOMI;
                                 }
-                                // The pull is given 60000 ms.
-                                int res = (int)ViewModelBase._adbService.AdbPullFileWithTimeOut(backupSource, localPath, 60000);
+                                // The pull's limit grows with the backup size, as for the chat
+                                // files below: over 1.5 GiB 360 s, over 1 GiB 180 s, from 512 MiB
+                                // 90 s, else 60 s.
+                                int res = (int)ViewModelBase._adbService.AdbPullFileWithTimeOut(backupSource, localPath, this.sizeSource > 1610612736 ? 360000u : this.sizeSource > 1073741824 ? 180000u : this.sizeSource >= 536870912 ? 90000u : 60000u);
                                 if (res != 0)
                                 {
                                     logger.Info("AdbPullFileWithTimeOut Chat Backup result===>" + res);
