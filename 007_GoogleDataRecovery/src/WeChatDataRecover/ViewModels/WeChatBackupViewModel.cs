@@ -634,10 +634,12 @@ namespace WeChatDataRecover.ViewModels
                                         buackupType = BuackupType.XIAOMI;
                                     }
 
-                                    // A pull with a 60-second limit. Any non-zero result ends the
+                                    // The pull's limit grows with the backup size, as for the chat
+                                    // files below: above 1.5 GiB 360 s, above 1 GiB 180 s, from
+                                    // 0.5 GiB 90 s, else 60 s. Any non-zero result ends the
                                     // step. If the device is already gone, the disconnect handler
                                     // has handled the failure, so nothing is reported here.
-                                    int resP = (int)_adbService.AdbPullFileWithTimeOut(backupSource, localPath, 60000);
+                                    int resP = (int)_adbService.AdbPullFileWithTimeOut(backupSource, localPath, sizeSource > 1024L * 1024L * 1024L + 536870912L ? 360000u : sizeSource > 1024L * 1024L * 1024L ? 180000u : sizeSource >= 1024L * 1024L * 1024L / 2 ? 90000u : 60000u);
                                     if (resP != 0)
                                     {
                                         logger.Info("AdbPullFileWithTimeOut Chat Backup result===>" + resP.ToString());
