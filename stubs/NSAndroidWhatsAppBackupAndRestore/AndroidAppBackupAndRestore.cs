@@ -26,8 +26,9 @@ namespace NSAndroidWhatsAppBackupAndRestore
     public class AndroidWechatAppBackupAndRestore
     {
         public int RedisplayBackup() => AndroidWhatsAppBackupAndRestore.NoDevice;
+        public int RetryAfterFailed() => AndroidWhatsAppBackupAndRestore.NoDevice;
 
-        /// <summary>Installs the older WeChat that allows the backup; the phone asks the user to allow it.</summary>
+        /// <summary>Installs the older WeChat that allows the backup; the phone asks the user to allow it (RetryAfterFailed tries again).</summary>
         public int InstallApk(string serial) => AndroidWhatsAppBackupAndRestore.NoDevice;
 
         /// <summary>Backs WeChat up from the phone into backupFolder (apps/com.tencent.mm/...).</summary>

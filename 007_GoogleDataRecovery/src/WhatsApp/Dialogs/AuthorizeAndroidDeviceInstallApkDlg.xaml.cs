@@ -29,7 +29,7 @@ namespace WhatsApp.Dialogs
         #endregion
 
         /// <summary>
-        /// WhatsApp variant; only this instance is used by ShowAgain_Click.
+        /// WhatsApp variant; ShowAgain_Click retries on this instance.
         /// </summary>
         public AuthorizeAndroidDeviceInstallApkDlg(DeviceBaseInfo deviceBaseInfo, NSAndroidWhatsAppBackupAndRestore.AndroidWhatsAppBackupAndRestore AndroidWhatsAppBackupInstance)
         {
@@ -42,8 +42,7 @@ namespace WhatsApp.Dialogs
         }
 
         /// <summary>
-        /// WeChat variant. ShowAgain_Click only checks the WhatsApp instance, so here the click
-        /// logs and returns.
+        /// WeChat variant; ShowAgain_Click retries on this instance.
         /// </summary>
         public AuthorizeAndroidDeviceInstallApkDlg(DeviceBaseInfo deviceBaseInfo, NSAndroidWhatsAppBackupAndRestore.AndroidWechatAppBackupAndRestore AndroidWechatBackupInstance)
         {
@@ -110,7 +109,7 @@ namespace WhatsApp.Dialogs
         /// </summary>
         private void ShowAgain_Click(object sender, RoutedEventArgs e)
         {
-            if (null == _AndroidWhatsAppBackupInstance)
+            if (null == _AndroidWhatsAppBackupInstance && null == _AndroidWechatAppBackupInstance)
             {
                 string tips = string.Format("AuthorizeAndroidDeviceInstallApkDlg.ShowAgain_Click====>this._AndroidWhatsAppBackupInstance is null.");
                 Helper.LogHelper.WriteLog("", tips);
@@ -126,7 +125,7 @@ namespace WhatsApp.Dialogs
                     "AuthorizeAndroidDeviceInstallApkDlg GetCurrentInfo()===>" + dev.Serial + ";" + dev.Status + ";" + dev.Manufacture
                 );
             }
-            var Result = _AndroidWhatsAppBackupInstance.RetryAfterFailed();
+            var Result = null != _AndroidWechatAppBackupInstance ? _AndroidWechatAppBackupInstance.RetryAfterFailed() : _AndroidWhatsAppBackupInstance.RetryAfterFailed();
 
             Helper.LogHelper.WriteLog("", "AuthorizeAndroidDeviceInstallApkDlg.ShowAgain_Click===="+ "Error:" + Result.ToString());
         }
