@@ -458,9 +458,9 @@ namespace WeChatDataRecover.Views
         }
         private void View_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            // Arrow and Backspace keys are blocked for the whole view. Backspace is let through
-            // again only for the search box.
-            if (e.Key == Key.Up || e.Key == Key.Down || e.Key == Key.Left || e.Key == Key.Right || (e.Key == Key.Back && !tb_searchKey.IsKeyboardFocusWithin))
+            // Arrow and Backspace keys are blocked for the whole view except the search box, where
+            // they edit the text and move the caret.
+            if ((e.Key == Key.Up || e.Key == Key.Down || e.Key == Key.Left || e.Key == Key.Right || e.Key == Key.Back) && !tb_searchKey.IsKeyboardFocusWithin)
             {
                 e.Handled = true;
             }
