@@ -1027,10 +1027,16 @@ namespace GoogleDataRecovery.ViewModels
                 newpath = System.IO.Path.Combine(newpath, "HTML");
                 ExportItemsInTask(newpath, msgList);
             }
+            catch (IOException)
+            {
+                // A failed write goes on to the export command, which reports it as lack of
+                // space (or a lost folder) and stops the export.
+                throw;
+            }
             catch (Exception ex)
             {
-                // On failure, the progress dialog is closed first. The error is then shown on the
-                // UI thread, because this method may run off the UI thread.
+                // On any other failure, the progress dialog is closed first. The error is then
+                // shown on the UI thread, because this method may run off the UI thread.
                 if (exportDialog != null)
                 {
                     exportDialog.Close();

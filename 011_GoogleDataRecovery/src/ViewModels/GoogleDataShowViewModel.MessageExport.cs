@@ -313,7 +313,8 @@ namespace GoogleDataRecovery.ViewModels
                 {
                     logger.Error("Export Message no EnoughSpace" + typePath);
                     isError = true;
-                    break;
+                    // Passed on, so the export command reports the failed write and stops.
+                    throw;
                 }
               
             }
