@@ -175,10 +175,16 @@ namespace GoogleDataRecovery.ViewModels
                 string typePath = Path.Combine(exportPath, "HTML");
                 ExportItemsInTask(typePath, msgList);
             }
+            catch (IOException)
+            {
+                // A failed write goes on to the export command, which reports it as lack of
+                // space (or a lost folder) and stops the export.
+                throw;
+            }
             catch (Exception ex)
             {
-                // The dialog is closed before the error is shown so the message box does not
-                // appear behind a progress window that no longer moves.
+                // On any other failure, the dialog is closed before the error is shown so the
+                // message box does not appear behind a progress window that no longer moves.
                 if (exportDialog != null)
                 {
                     exportDialog.Close();
@@ -313,7 +319,8 @@ namespace GoogleDataRecovery.ViewModels
                 {
                     logger.Error("Export Message no EnoughSpace" + typePath);
                     isSpaceNoEnough = true;
-                    break;
+                    // Passed on, so the export command reports the failed write and stops.
+                    throw;
                 }
             }
 
