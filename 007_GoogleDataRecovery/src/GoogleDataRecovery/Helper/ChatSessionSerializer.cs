@@ -863,9 +863,10 @@ namespace GoogleDataRecovery.Helper
                             }
                             SessionBox sb_box = new SessionBox();
                             // Parses Send_date with en-US rules and rewrites it in the fixed
-                            // format "yyyy-MM-dd HH:mm:ss". A date that does not parse is caught
-                            // by the outer catch, which logs it and abandons this page.
-                            sb_box.SessionTime = DateTime.Parse(msgItem.Send_date, CultureInfo.CreateSpecificCulture("en-US")).ToString("yyyy-MM-dd HH:mm:ss");
+                            // format "yyyy-MM-dd HH:mm:ss". A date that does not parse is shown
+                            // as stored, so the page is still written.
+                            DateTime sendDate;
+                            sb_box.SessionTime = DateTime.TryParse(msgItem.Send_date, CultureInfo.CreateSpecificCulture("en-US"), DateTimeStyles.None, out sendDate) ? sendDate.ToString("yyyy-MM-dd HH:mm:ss") : msgItem.Send_date;
 
 
                             if (string.IsNullOrEmpty(msgItem.Send_name))
