@@ -865,8 +865,11 @@ namespace WhatsApp.Helper
                             SessionBox sessionBox = new SessionBox();
                             // The date is parsed as en-US so stored dates read the same whatever
                             // the machine's culture. It is shown as 24-hour ISO-like text, for
-                            // example "2019-03-05 14:07:09".
-                            sessionBox.SessionTime = DateTime.Parse(msg.Send_date, CultureInfo.CreateSpecificCulture("en-US")).ToString("yyyy-MM-dd HH:mm:ss");
+                            // example "2019-03-05 14:07:09". A date that does not parse, such as
+                            // the "0000-00-00 00:00:00" placeholder, is shown as stored, so the
+                            // page is still written.
+                            DateTime sendDate;
+                            sessionBox.SessionTime = DateTime.TryParse(msg.Send_date, CultureInfo.CreateSpecificCulture("en-US"), DateTimeStyles.None, out sendDate) ? sendDate.ToString("yyyy-MM-dd HH:mm:ss") : msg.Send_date;
                             if (string.IsNullOrEmpty(msg.Send_name))
                             {
                                 sessionBox.Sender = Util.SendId2Name(msg.Send_id);
