@@ -756,8 +756,9 @@ namespace WhatsApp.Helper
                             }
                             var box = new global::ChatSessionSerializer.SessionBox();
 
-                            //send time
-                            box.SessionTime = DateTime.Parse(msg.Send_date, System.Globalization.CultureInfo.CreateSpecificCulture("en-US")).ToString("yyyy-MM-dd HH:mm:ss");
+                            //send time; one that does not parse is shown as stored
+                            DateTime sendDate;
+                            box.SessionTime = DateTime.TryParse(msg.Send_date, System.Globalization.CultureInfo.CreateSpecificCulture("en-US"), System.Globalization.DateTimeStyles.None, out sendDate) ? sendDate.ToString("yyyy-MM-dd HH:mm:ss") : msg.Send_date;
                             //send person
                             if (string.IsNullOrEmpty(msg.Send_name))
                             {
