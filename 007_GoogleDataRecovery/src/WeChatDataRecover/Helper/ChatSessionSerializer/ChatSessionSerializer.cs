@@ -232,10 +232,11 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
                                 continue;
                             }
                             SessionBox sessionBox = new SessionBox();
-                            // MessageTime has to parse under en-US rules. An unparsable time
-                            // throws out of the loop, and the outer generic catch then only logs
-                            // it, so the whole page is lost, not just one message.
-                            sessionBox.SessionTime = DateTime.Parse(chat.MessageTime, CultureInfo.CreateSpecificCulture("en-US")).ToString("yyyy-MM-dd HH:mm:ss");
+                            // MessageTime is parsed under en-US rules. An unparsable time is
+                            // shown as stored (HTML-encoded, like the sender), as the chat view
+                            // shows it, so the page is still written.
+                            DateTime messageTime;
+                            sessionBox.SessionTime = DateTime.TryParse(chat.MessageTime, CultureInfo.CreateSpecificCulture("en-US"), DateTimeStyles.None, out messageTime) ? messageTime.ToString("yyyy-MM-dd HH:mm:ss") : WebUtility.HtmlEncode(chat.MessageTime);
                             if (string.IsNullOrEmpty(chat.MessageSendName))
                             {
                                 sessionBox.Sender = Util.SendId2Name(chat.MessageSendID);
