@@ -269,11 +269,11 @@ namespace WeChatDataRecover.Helper.ChatSessionSerializer
                             {
                                 SessionBox sessionBox = new SessionBox();
                                 // Times are parsed with en-US rules and written as yyyy-MM-dd
-                                // HH:mm:ss. A null or unparsable MessageTime throws outside the
-                                // per-type handlers. The generic handler at the end of this method
-                                // catches it, and the whole page is then left without a file.
-                                sessionBox.SessionTime = DateTime.Parse(message.MessageTime,
-                                    CultureInfo.CreateSpecificCulture("en-US")).ToString("yyyy-MM-dd HH:mm:ss");
+                                // HH:mm:ss. A null or unparsable MessageTime is shown as stored
+                                // (HTML-encoded, like the sender), so the page is still written.
+                                DateTime messageTime;
+                                sessionBox.SessionTime = DateTime.TryParse(message.MessageTime,
+                                    CultureInfo.CreateSpecificCulture("en-US"), DateTimeStyles.None, out messageTime) ? messageTime.ToString("yyyy-MM-dd HH:mm:ss") : WebUtility.HtmlEncode(message.MessageTime);
                                 if (string.IsNullOrEmpty(message.MessageSendName))
                                 {
                                     sessionBox.Sender = Util.SendId2Name(message.MessageSendID);
