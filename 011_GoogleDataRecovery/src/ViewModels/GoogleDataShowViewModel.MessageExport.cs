@@ -232,8 +232,8 @@ namespace GoogleDataRecovery.ViewModels
                 try
                 {
                     MessagesList messagesChatSession = dataExportBase.GetChatSessionJsonData(itemMsg, MediaPath);
-                    // Ids count only conversations that had a message list, so detail file names
-                    // and session ids stay in step.
+                    // Every conversation takes its own id, also one without a message list (it
+                    // writes no detail file), so detail file names and session ids stay in step.
                     messagesChatSession.id = chatID;
                     saveMsgList.Add(messagesChatSession);
                     string me = "";
@@ -301,8 +301,8 @@ namespace GoogleDataRecovery.ViewModels
                                 dataExportBase.WriteMsgDatailFile(WriteFileList[l], JsonPath, string.Format("{0}-{1}", chatID, l));
                             }
                         }
-                        chatID++;
                     }
+                    chatID++;
 
                     // Counts every conversation, including ones without messages, so progress
                     // still reaches the total.
