@@ -236,8 +236,8 @@ namespace GoogleDataRecovery.ViewModels
                 {
                     //每一页写入道Json中
                     MessagesList messageJson = dataExportBase.GetChatSessionJsonData(msg, resPath);
-                    // The id is taken from msgTotal rather than the loop position, so
-                    // conversations with a null Msg do not use up a number.
+                    // The id is taken from msgTotal, which every conversation moves on, also
+                    // one with a null Msg (it writes no detail file), so no two share an id.
                     messageJson.id = msgTotal;
                     messageList.Add(messageJson);
 
@@ -308,9 +308,9 @@ namespace GoogleDataRecovery.ViewModels
                                 dataExportBase.WriteMsgDatailFile(jsonStrs[ii], jsonPath, string.Format("{0}-{1}", msgTotal, ii));
                             }
                         }
-
-                        msgTotal++;
                     }
+                    msgTotal++;
+
                     // This is incremented for every conversation, including those with no
                     // messages, but progress is updated only for those that have messages.
                     currentIndex++;
