@@ -32,7 +32,7 @@ namespace DeleteDataRecover.Controls
         public void SetVerticalOffset(double offset)
         {
             // ExtentHeight is 0 until a measure pass has run, and is reset to 0 on each count
-            // change.
+            // change that does not keep it.
             if (ExtentHeight == 0)
             {
                 // 意味着没有数据, 初始化的时候只会进来这里
@@ -169,12 +169,22 @@ namespace DeleteDataRecover.Controls
 
             panel.totalCount = newCount;
             panel._pageIndex = panel._pageCount == 0 ? 0 : panel._pageCount - 1;
-            // Any change drops every cached child height, so the extent is rebuilt from scratch.
+            // Items added to a list whose containers are still realized keep the cached child
+            // heights, the extent and the offset; any other change rebuilds the extent from scratch.
+            var oldChilds = panel.childs;
+            var oldExtentHeight = panel.ExtentHeight;
+            var oldVerticalOffset = panel.VerticalOffset;
             panel.childs = new UIElement[panel._pageCount, panel.PageSize];
 
             panel.VerticalOffset = 0;
             panel.ExtentHeight = 0;
             panel.SetVerticalOffset(0);
+            if (oldChilds != null && newCount > (int)e.OldValue && panel.VisualChildrenCount > 0)
+            {
+                Array.Copy(oldChilds, panel.childs, oldChilds.Length);
+                panel.ExtentHeight = oldExtentHeight;
+                panel.VerticalOffset = oldVerticalOffset;
+            }
         }
 
         private UIElement[,] childs;
@@ -218,14 +228,14 @@ namespace DeleteDataRecover.Controls
                         {
                             InsertInternalChild(childIndex, child);
                         }
-                        // Records the child in the current page's slot so UpdateScrollInfo can add
-                        // up the heights per page.
-                        childs[_pageIndex, childIndex%PageSize] = child;
+                        // Records the child in its item's own slot (row i / PageSize), so
+                        // UpdateScrollInfo adds each realized child's height once.
+                        childs[i / PageSize, i % PageSize] = child;
                         generator.PrepareItemContainer(child);
                     }
                     else
                     {
-                        childs[_pageIndex, childIndex%PageSize] = child;
+                        childs[i / PageSize, i % PageSize] = child;
 
                         // The child has already been created, let's be sure it's in the right spot
                         if (childIndex < children.Count && children[childIndex] != child)
