@@ -72,14 +72,24 @@ namespace DeleteDataRecover.Controls
             // Starts on the last page so the newest items show first; zero items give page index
             // 0.
             panel._pageIndex = (panel._pageCount == 0) ? 0 : panel._pageCount - 1;
-            // The page grid is rebuilt on each count change, so heights recorded for the old pages
-            // are lost.
+            // Items added to a list whose containers are still realized keep the cached child
+            // heights, the extent and the offset; any other change rebuilds the grid, and the
+            // extent is summed from scratch.
+            UIElement[,] oldChilds = panel.childs;
+            double oldExtentHeight = panel.ExtentHeight;
+            double oldVerticalOffset = panel.VerticalOffset;
             panel.childs = new UIElement[panel._pageCount, panel.PageSize];
             // The offset is reset here because SetVerticalOffset returns early while ExtentHeight
             // is zero, so the call below leaves the offset unchanged.
             panel.VerticalOffset = 0;
             panel.ExtentHeight = 0;
             panel.SetVerticalOffset(0);
+            if (oldChilds != null && newChildCount > (int)e.OldValue && panel.VisualChildrenCount > 0)
+            {
+                Array.Copy(oldChilds, panel.childs, oldChilds.Length);
+                panel.ExtentHeight = oldExtentHeight;
+                panel.VerticalOffset = oldVerticalOffset;
+            }
         }
 
         protected override Size MeasureOverride(Size constraint)
@@ -113,14 +123,14 @@ namespace DeleteDataRecover.Controls
                         {
                             InsertInternalChild(childIndex, child);
                         }
-                        // childIndex modulo PageSize gives the slot within the current page, and
-                        // UpdateScrollInfo later sums slot heights.
-                        childs[_pageIndex, childIndex % PageSize] = child;
+                        // Each item has its own slot (row i / PageSize), and UpdateScrollInfo later
+                        // sums slot heights, so each realized child counts once.
+                        childs[i / PageSize, i % PageSize] = child;
                         generator.PrepareItemContainer(child);
                     }
                     else
                     {
-                        childs[_pageIndex, childIndex % PageSize] = child;
+                        childs[i / PageSize, i % PageSize] = child;
                         // A recycled container in the wrong slot is removed so the children stay
                         // in item order.
                         if (childIndex < children.Count && children[childIndex] != child)
