@@ -22,7 +22,7 @@ namespace GoogleDataRecovery.Controls
         #region 属性
         /// <summary>
         /// Setting ChildCount resets paging: the page count, the current page (the last one) and
-        /// the per-page container table.
+        /// the container table, which keeps its entries only when items were added.
         /// </summary>
         public static readonly DependencyProperty ChildCountProperty = DependencyProperty.Register("ChildCount", typeof(int), typeof(CustomVirtualizingStackPanel), new UIPropertyMetadata(0, ChildCountPropertyChangedCallback));
 
@@ -178,15 +178,25 @@ namespace GoogleDataRecovery.Controls
             vsp.totalCount = childCount;
             // Start on the last page, which holds the newest items.
             vsp._pageIndex = vsp._pageCount == 0 ? 0 : vsp._pageCount - 1;
-            // One row per page and one slot per position in a page. UpdateScrollInfo sums the
-            // heights held here.
+            // One slot per item, PageSize to a row. UpdateScrollInfo sums the heights held here.
+            // Items added to a list whose containers are still realized keep the held entries,
+            // the extent and the offset.
+            UIElement[,] oldChilds = vsp.childs;
+            double oldExtentHeight = vsp.ExtentHeight;
+            double oldVerticalOffset = vsp.VerticalOffset;
             vsp.childs = new UIElement[vsp._pageCount, vsp.PageSize];
 
-            // With the extent at zero, the next UpdateScrollInfo treats the whole realized height
-            // as newly added.
+            // Unless kept below, the extent is zero, so the next UpdateScrollInfo treats the whole
+            // realized height as newly added.
             vsp.VerticalOffset = 0;
             vsp.ExtentHeight = 0;
             vsp.SetVerticalOffset(0);
+            if (oldChilds != null && childCount > (int)e.OldValue && vsp.VisualChildrenCount > 0)
+            {
+                Array.Copy(oldChilds, vsp.childs, oldChilds.Length);
+                vsp.ExtentHeight = oldExtentHeight;
+                vsp.VerticalOffset = oldVerticalOffset;
+            }
         }
         #endregion
 
@@ -227,9 +237,9 @@ namespace GoogleDataRecovery.Controls
                         {
                             InsertInternalChild(childIndex, child);
                         }
-                        // Records the container under the current page so its height counts toward
-                        // the extent.
-                        childs[_pageIndex, childIndex % this.PageSize] = child;
+                        // Records the container in its item's own slot so its height counts once
+                        // toward the extent.
+                        childs[itemIndex / this.PageSize, itemIndex % this.PageSize] = child;
                         generator.PrepareItemContainer(child);
                     }
                     else
@@ -239,7 +249,7 @@ namespace GoogleDataRecovery.Controls
                         {
                             RemoveInternalChildRange(childIndex, 1);
                         }
-                        childs[_pageIndex, childIndex % this.PageSize] = child;
+                        childs[itemIndex / this.PageSize, itemIndex % this.PageSize] = child;
                     }
 
                     // Unbounded height lets each entry take its natural height, while width stays
