@@ -22,8 +22,8 @@ namespace WeChatDataRecover.Controls
         #endregion
 
         /// <summary>
-        /// Realized containers indexed by [page, slot]; it is reallocated whenever ChildCount
-        /// changes.
+        /// Realized containers indexed by [item index / PageSize, item index % PageSize]; it is
+        /// reallocated whenever ChildCount changes.
         /// </summary>
         private UIElement[,] childs = null;
 
@@ -194,13 +194,14 @@ namespace WeChatDataRecover.Controls
                         {
                             this.InsertInternalChild(childIndex, child);
                         }
-                        // The slot is childIndex modulo PageSize, so the cache keeps at most
-                        // PageSize entries per page.
-                        childs[_pageIndex, childIndex % PageSize] = child;
+                        // Each item has its own slot, which stays the same when items are
+                        // appended, so each realized container counts once.
+                        childs[itemIndex / PageSize, itemIndex % PageSize] = child;
                         generator.PrepareItemContainer(child);
                     }
                     else
                     {
+                        childs[itemIndex / PageSize, itemIndex % PageSize] = child;
                         if (childIndex < children.Count && children[childIndex] != child)
                         {
                             this.RemoveInternalChildRange(childIndex, 1);
