@@ -191,6 +191,9 @@ namespace GoogleDataRecovery.Controls
             vsp.VerticalOffset = 0;
             vsp.ExtentHeight = 0;
             vsp.SetVerticalOffset(0);
+            // SetVerticalOffset returns at once on the zero extent, so the measure that rebuilds
+            // the extent is asked for here.
+            vsp.InvalidateMeasure();
             if (oldChilds != null && childCount > (int)e.OldValue && vsp.VisualChildrenCount > 0)
             {
                 Array.Copy(oldChilds, vsp.childs, oldChilds.Length);
