@@ -84,6 +84,9 @@ namespace DeleteDataRecover.Controls
             panel.VerticalOffset = 0;
             panel.ExtentHeight = 0;
             panel.SetVerticalOffset(0);
+            // SetVerticalOffset returns at once on the zero extent, so the measure that rebuilds
+            // the extent is asked for here.
+            panel.InvalidateMeasure();
             if (oldChilds != null && newChildCount > (int)e.OldValue && panel.VisualChildrenCount > 0)
             {
                 Array.Copy(oldChilds, panel.childs, oldChilds.Length);
