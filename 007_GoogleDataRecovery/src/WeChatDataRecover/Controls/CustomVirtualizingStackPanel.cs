@@ -135,6 +135,9 @@ namespace WeChatDataRecover.Controls
             customPanel.VerticalOffset = 0;
             customPanel.ExtentHeight = 0;
             customPanel.SetVerticalOffset(0);
+            // SetVerticalOffset returns at once on the zero extent, so the measure that rebuilds
+            // the extent is asked for here.
+            customPanel.InvalidateMeasure();
             if (oldChilds != null && childCount > (int)e.OldValue && customPanel.VisualChildrenCount > 0)
             {
                 for (int i = 0; i < oldChilds.GetLength(0) && i < customPanel._pageCount; i++)
